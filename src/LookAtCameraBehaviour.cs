@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class LookAtCameraBehaviour : MonoBehaviour {
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		if (Camera.current == null)
+			return;
+
+		// Keeping our own y turns the object only about the vertical axis.
+		transform.LookAt (new Vector3 (Camera.current.transform.position.x, transform.position.y, Camera.current.transform.position.z));
+	}
+}

@@ -1,0 +1,104 @@
+// Stand-in for the Unibill billing plug-in: only what the game calls, written from its callers.
+// Billing is not rebuilt, so it answers unpaid: every purchase fails, unless a test's own call
+// (Unibiller.CompletePendingPurchaseForTest) completes it.
+using System;
+using System.Collections.Generic;
+
+namespace Unibill {
+	public enum PurchaseFailureReason { USER_CANCELLED, BILLING_UNAVAILABLE }
+
+	public class PurchaseEvent {
+		public PurchasableItem PurchasedItem { get; private set; }
+		public string Receipt { get; private set; }
+
+		public PurchaseEvent(PurchasableItem item, string receipt) {
+			PurchasedItem = item;
+			Receipt = receipt;
+		}
+	}
+
+	public class PurchaseFailedEvent {
+		public PurchasableItem PurchasedItem { get; private set; }
+		public PurchaseFailureReason Reason { get; private set; }
+
+		public PurchaseFailedEvent(PurchasableItem item, PurchaseFailureReason reason) {
+			PurchasedItem = item;
+			Reason = reason;
+		}
+	}
+}
+
+public enum UnibillState { SUCCESS, FAILED, INITIALISING }
+
+public enum UnibillError {
+	BILLER_BUSY, BILLER_DISPOSED, BILLING_UNAVAILABLE, CANT_PURCHASE_UNKNOWN_ITEM, IN_PROGRESS,
+	NO_INTERNET_CONNECTION, PURCHASE_FAILED, REQUEST_REFUND_FAILURE, RESTORE_IN_PROGRESS, UNKNOWN
+}
+
+public class PurchasableItem {
+	public string Id { get; private set; }
+	public string name { get; private set; }
+
+	public PurchasableItem(string id, string name) {
+		Id = id;
+		this.name = name;
+	}
+}
+
+public static class Unibiller {
+	// The store's products. The game names product ids only in server data, so whoever starts
+	// the game (the host or a test) fills this before BillingManager is first used.
+	public static readonly List<PurchasableItem> catalogue = new List<PurchasableItem>();
+
+	public static event Action<UnibillState> onBillerReady;
+	public static event Action<bool> onTransactionsRestored;
+	public static event Action<Unibill.PurchaseFailedEvent> onPurchaseFailed;
+	public static event Action<Unibill.PurchaseEvent> onPurchaseCompleteEvent;
+
+	static PurchasableItem pendingItem;
+	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
+
+	public static UnibillError[] Errors {
+		get { return new UnibillError[0]; }
+	}
+
+	public static PurchasableItem[] AllPurchasableItems {
+		get { return catalogue.ToArray(); }
+	}
+
+	// The game passes null; ready at once.
+	public static void Initialise(object unused) {
+		if (onBillerReady != null) {
+			onBillerReady(UnibillState.SUCCESS);
+		}
+	}
+
+	public static PurchasableItem GetPurchasableItemById(string id) {
+		return catalogue.Find(item => item.Id == id);
+	}
+
+	// No store here: the purchase fails at once (not as a user cancel, so the game shows its alert).
+	public static void initiatePurchase(PurchasableItem item, string payload) {
+		pendingItem = item;
+		if (onPurchaseFailed != null) {
+			onPurchaseFailed(new Unibill.PurchaseFailedEvent(item, Unibill.PurchaseFailureReason.BILLING_UNAVAILABLE));
+		}
+	}
+
+	// For tests only (nothing in the game or the host calls it): completes the last initiated purchase.
+	public static void CompletePendingPurchaseForTest(string receipt) {
+		PurchasableItem item = pendingItem;
+		pendingItem = null;
+		purchaseCounts[item.Id] = GetPurchaseCount(item) + 1;
+		if (onPurchaseCompleteEvent != null) {
+			onPurchaseCompleteEvent(new Unibill.PurchaseEvent(item, receipt));
+		}
+	}
+
+	// Completed purchases only.
+	public static int GetPurchaseCount(PurchasableItem item) {
+		int count;
+		purchaseCounts.TryGetValue(item.Id, out count);
+		return count;
+	}
+}

@@ -161,12 +161,15 @@ public class CascadingSpinService : ISpinService
     }
 
     /// <summary>
-    /// Replacing the odds service after construction drops the side experience parsers registered
-    /// on the old one.
+    /// The side experience parsers are registered again on the new service.
     /// </summary>
     public void setOddsService(IOddsService oddsService)
     {
         oddService = oddsService;
+        foreach (MelriRia.ISideExperience sideExperience in sideExperiences)
+        {
+            oddService.addSideExperienceParser(sideExperience.getSideExperinceOddsParser());
+        }
     }
 
     public void setPlayer(MelriRia.IPlayer player)
@@ -271,7 +274,6 @@ public class CascadingSpinService : ISpinService
             if (spinCounters.CurrentFreeSpins > 0)
             {
                 effectiveBet = 0;
-                spinCounters.CurrentFreeSpins--;
                 IsFreeSpin = true;
 
                 spinResultsCalculator.setPayTable(freeSpinpayTable);
@@ -292,6 +294,11 @@ public class CascadingSpinService : ISpinService
             {
                 sideExperience.ModifyResultSetBeforeCalculation(resultSet, spinCounters.NumOfSpins, false, IsFreeSpin);
             }
+            // The free spin is counted off once its odds were used, so the last one still gets free-spin odds.
+            if (IsFreeSpin)
+            {
+                spinCounters.CurrentFreeSpins--;
+            }
         }
         else
         {
@@ -311,9 +318,10 @@ public class CascadingSpinService : ISpinService
             MelriRia.CascadeGenerateResultContainer cascadseGenerateResultContainer = symbolsGenerator.generate(collapsedSymbols, currentOdds);
             cascadedSymbols = cascadseGenerateResultContainer.cascadedSymbols;
 
-            // A new ResultSet replaces the previous one, so a sack win from the first spin does
-            // not carry into cascade steps.
+            // The sack drawn with the sequence's first board carries to each new board, so the last step pays it.
+            FlyingSackGenerator.SackWin sackWin = resultSet.SackWin;
             resultSet = new MelriRia.ResultSet(machineSettings.HEIGHT_CONFIGURATION, machineSettings.GetMachineTableDimensions());
+            resultSet.SackWin = sackWin;
 
             resultSet.setResultSymbols(cascadseGenerateResultContainer.resultSymbols);
 

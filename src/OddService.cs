@@ -388,6 +388,7 @@ public class OddService : IOddsService
 		{
 			Debug.Log(exception.StackTrace);
 			LogManager.sharedManager.LogError(C.R(57621));
+			_oddsForAllTypes = new Dictionary<OddsType, OddsTypeData>();
 			loadDefaultOdds();
 		}
 	}

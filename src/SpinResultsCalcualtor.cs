@@ -240,10 +240,10 @@ public class SpinResultsCalcualtor
                     foreach (Vector2 position in lineWinData.winningSymbols)
                     {
                         int x = (int)position.x, y = (int)position.y;
-                        // winingListContainsWild is never filled, so a cell that appears in both a
-                        // row and a column win is priced once per win.
+                        // A cell in both a row and a column win is priced once.
                         if (!winingListContainsWild.Contains(position))
                         {
+                            winingListContainsWild.Add(position);
                             OddsData.SYMBOLS symbol = (OddsData.SYMBOLS)spinResult.resultSet.actualSymbols[x][y].symbolIdentifier;
                             // Match-any pays each winning cell by its own symbol's first
                             // BET_MULTIPLIER entry times the bet, not by the run length.
@@ -490,7 +490,7 @@ public class SpinResultsCalcualtor
         int wild = (int)OddsData.SYMBOLS.WILD;
         // -1 marks the end of a row or column and an empty match; it is never a real symbol id.
         int bonusFunctionalSymbol = -1;
-        for (int i = 0; i < resultSet.actualSymbols.Length; i++)
+        for (int i = 0; i < (horizontal ? resultSet.actualSymbols.Length : resultSet.actualSymbols[0].Length); i++)
         {
             // setup iteration vars
             int currentMatchingSymbol = bonusFunctionalSymbol;
@@ -499,11 +499,11 @@ public class SpinResultsCalcualtor
             int lastWildMatch = -1;
             // The loop runs one step past the end so the sentinel closes a run that reaches the
             // last cell.
-            for (int k = 0; k <= resultSet.actualSymbols[i].Length; k++)
+            for (int k = 0; k <= (horizontal ? resultSet.actualSymbols[i].Length : resultSet.actualSymbols.Length); k++)
             {
                 //get current symbto to match
                 int currentSymbol = bonusFunctionalSymbol;
-                if (k < resultSet.actualSymbols[i].Length)
+                if (k < (horizontal ? resultSet.actualSymbols[i].Length : resultSet.actualSymbols.Length))
                 {
                     currentSymbol = horizontal ? resultSet.actualSymbols[i][k].symbolIdentifier : resultSet.actualSymbols[k][i].symbolIdentifier;
                 }

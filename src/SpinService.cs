@@ -235,7 +235,6 @@ public class SpinService : ISpinService
             totalBet = 0;
             // A free spin takes no balance and uses the free-spin pay table; totalBet is 0 only
             // for side experiences, and win tiers still use bet times lines.
-            spinCounters.CurrentFreeSpins--;
             isFreeSpin = true;
             stickWilds = true;
             spinResultsCalculator.setPayTable(freeSpinsPayTable);
@@ -257,6 +256,11 @@ public class SpinService : ISpinService
             sideExperience.SetOddsData(oddService.getCurrentOdds(spinCounters).Odds);
             sideExperience.ModifyResultSetBeforeCalculation(result, spinCounters.NumOfSpins, stickWilds, isFreeSpin);
         }
+        // The free spin is counted off once its odds were used, so the last one still gets free-spin odds.
+        if (isFreeSpin)
+        {
+            spinCounters.CurrentFreeSpins--;
+        }
 
         IJackpot jackpot = null;
         if (this.machineSettings.PROGRESSIVE_JACKPOT_CONFIGURATION.hasProgressiveJackpot)
@@ -271,6 +275,7 @@ public class SpinService : ISpinService
         SpinResult spinResult = spinResultsCalculator.calculate(result, bet, lines, jackpot, result.SackWin);
         spinResult.isFreeSpin = isFreeSpin;
         spinResult.odds_id = this.oddService.getOddsId();
+        oddService.IncrementSpin();
         if (spinResult.hasScatter)
         {
             // Scatter free spins are added after this spin's own free spin was used, so a new

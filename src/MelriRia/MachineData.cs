@@ -99,29 +99,19 @@ namespace MelriRia {
             return false;
         }
 
-        /// <summary>
-        /// Tier values are written only where a key already exists, so this method never creates a
-        /// bronze, silver or gold entry. The main jackpot is always written.
-        /// </summary>
         public void save () {
             if (progressiveJackpotConfiguration != null && progressiveJackpotConfiguration.hasProgressiveJackpot) {
                 foreach (ProgressiveJackpotParams jackpotParams in progressiveJackpotConfiguration.progressiveJackpots) {
                     // Only tiers listed in the configuration are saved; any other type is ignored.
                     switch (jackpotParams.jackpotType) {
                         case eJackpotType.BRONZE:
-                            if (PlayerPreferencesWriter.HasKey(getTagForMachine(BRONZE_JACKPOT_ENTRY_TAG))) {
                                 PlayerPreferencesWriter.SetLong(getTagForMachine(BRONZE_JACKPOT_ENTRY_TAG), BronzeJackpot);
-                            }
                             break;
                         case eJackpotType.SILVER:
-                            if (PlayerPreferencesWriter.HasKey(getTagForMachine(SILVER_JACKPOT_ENTRY_TAG))) {
                                 PlayerPreferencesWriter.SetLong(getTagForMachine(SILVER_JACKPOT_ENTRY_TAG), SilverJackpot);
-                            }
                             break;
                         case eJackpotType.GOLD:
-                            if (PlayerPreferencesWriter.HasKey(getTagForMachine(GOLD_JACKPOT_ENTRY_TAG))) {
                                 PlayerPreferencesWriter.SetLong(getTagForMachine(GOLD_JACKPOT_ENTRY_TAG), GoldJackpot);
-                            }
                             break;
                         default:
 

@@ -378,9 +378,7 @@ namespace MelriRia {
 			// the surplus carries over.
 			double neededScore = LevelComponent.getLevelUpNeededScore(this.getLevel());
 			if( neededScore <= getScore()) {
-				// The result is cast to int before being stored in a long score, so the carried
-				// surplus must fit in int range.
-				this.gameData.score = (int)Math.Max(0d, this.getScore() - neededScore);
+				this.gameData.score = (long)Math.Max(0d, this.getScore() - neededScore);
 				this.addLevel(1);
 			}
 		}

@@ -1,0 +1,6 @@
+public enum BIG_WIN_TYPE {
+	NONE,
+	BIG_WIN,
+	MEGA_WIN,
+	ULTRA_WIN
+}

@@ -1,0 +1,7 @@
+namespace MelriRia {
+	public enum CalculationType {
+		LINES,
+		MATCH_ANY,
+		WAYS
+	}
+}

@@ -1,0 +1,7 @@
+namespace MelriRia {
+	public enum CascadeType {
+		REGULAR,
+		MATCH_ANY,
+		BURSTING
+	}
+}

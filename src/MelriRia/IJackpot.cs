@@ -1,0 +1,6 @@
+namespace MelriRia {
+	public interface IJackpot {
+		long getWinAmountByNumOfMatches(int numOfMatches);
+		eJackpotType JackpotType { get; }
+	}
+}

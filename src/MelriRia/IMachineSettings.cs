@@ -1,0 +1,4 @@
+namespace MelriRia {
+	public interface IMachineSettings {
+	}
+}

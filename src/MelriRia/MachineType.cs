@@ -1,0 +1,7 @@
+namespace MelriRia {
+	public enum MachineType {
+		NORMAL,
+		CLASSIC,
+		CASCADE
+	}
+}

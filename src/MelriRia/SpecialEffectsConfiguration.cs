@@ -1,0 +1,7 @@
+namespace MelriRia {
+	[System.Serializable]
+	public class SpecialEffectsConfiguration {
+		public bool hasExperienceGainAnimation;
+		public bool showLineWinAmount;
+	}
+}

@@ -1,0 +1,5 @@
+public enum SackWinType {
+	NONE,
+	SMALL,
+	BIG
+}

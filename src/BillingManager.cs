@@ -223,6 +223,7 @@ public class BillingManager
         if (purchasedItem == null)
         {
             MelriRia.LogManager.sharedManager.LogError("Purchacable Item not found for tag: " + packID);
+            return;
         }
         Buy(purchasedItem,
             delegate(PurchasableItem purchasedItem2, string reciept) { onBuyComplete(purchasedItem2, reciept); });
@@ -234,14 +235,18 @@ public class BillingManager
     }
 
     /// <summary>
-    /// Forwards the item and receipt to the callback set by the latest Buy.
+    /// Forwards the item and receipt to the callback set by the latest Buy, once; a completion with no
+    /// Buy waiting is only logged.
     /// </summary>
     private void handlePurchaseComplete(Unibill.PurchaseEvent e)
     {
         Debug.Log("Purchase Succeeded. Item:" + e.PurchasedItem.Id);
         Debug.Log("Receipt:" + e.Receipt);
         Debug.Log(string.Format("Purchased {0}. You now have {1}", e.PurchasedItem.name, Unibiller.GetPurchaseCount(e.PurchasedItem)));
-        onPurchaseCompleteCallback(e.PurchasedItem, e.Receipt);
+        BillingManager.OnPurchaseComplete callback = onPurchaseCompleteCallback;
+        onPurchaseCompleteCallback = null;
+        if (callback != null)
+            callback(e.PurchasedItem, e.Receipt);
     }
 
     /// <summary>

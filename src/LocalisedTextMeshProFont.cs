@@ -82,11 +82,11 @@ public class LocalisedTextMeshProFont : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only the exact codes ja, zh and ko count; regional codes such as zh-TW do not match.
+	/// Only the exact codes jp, zh and kr (ResourceManager's codes) count; regional codes such as zh-TW do not match.
 	/// </summary>
 	bool isLanguageCJK () {
 		string language = MelriRia.LocalizationManager.sharedManager.LoadedLanguage;
-		return language.Equals("ja") || language.Equals("zh") || language.Equals("ko");
+		return language.Equals("jp") || language.Equals("zh") || language.Equals("kr");
 	}
 
 	/// Gets the data for lang.

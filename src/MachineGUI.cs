@@ -5,6 +5,7 @@ using MelriRia.GUI;
 using System;
 public class MachineGUI : MonoBehaviour
 {
+	public const string STOP_BUTTON_LABEL_TEXT = Utils.LocalisedStrings.COLLECT, SPIN_BUTTON_LABEL_TEXT = Utils.LocalisedStrings.SPIN, MORE_GAMES_BUTTON_TEXT_LOBBY = "LOBBY";
 	public SpinButton spinButton;
 	public tk2dUIItem reelsSpinButton;
 	public tk2dUIItem moreGamesButton;

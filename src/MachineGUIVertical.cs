@@ -63,14 +63,12 @@ public class MachineGUIVertical : MachineGUI
 		/// </summary>
 		private void onAutoSpinPressed()
 		{
+				// The machine shows auto-spin itself when it starts it; mid-spin the press only stops the reels.
 				if (!f_isAutoSpinInProgress) {
-						AutoSpinBtn.setButtonPressedState(true);
-						showAutoSpin();
 						onAutoSpin();
 						return;
 				}
 
-				AutoSpinBtn.setButtonPressedState(false);
 				disableAutoSpin();
 				onAutoSpinStopped();
 		}
@@ -87,6 +85,7 @@ public class MachineGUIVertical : MachineGUI
 				// an auto-spin run owns the buttons.
 				f_isAutoSpinInProgress = true;
 				AutoSpinBtn.SetParticleState(true);
+				AutoSpinBtn.setButtonPressedState(true);
 		}
 
 
@@ -94,6 +93,7 @@ public class MachineGUIVertical : MachineGUI
 		{
 				f_isAutoSpinInProgress = false;
 				AutoSpinBtn.SetParticleState(false);
+				AutoSpinBtn.setButtonPressedState(false);
 		}
 
 		#endregion

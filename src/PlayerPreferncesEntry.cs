@@ -24,7 +24,7 @@ public class PlayerPreferncesEntry
         JSONObject jsonReturn = new JSONObject();
         jsonReturn.AddField("key", key);
         jsonReturn.AddField("val", val);
-        jsonReturn.AddField("type", type);
+        jsonReturn.AddField("type", type.ToString());
         return jsonReturn;
     }
 }

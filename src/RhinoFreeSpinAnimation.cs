@@ -8,7 +8,6 @@ public class RhinoFreeSpinAnimation : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		runAnimation();
 	}
 
 	private void Awake() {

@@ -19,9 +19,6 @@ public class SpinButtonBonanza : SpinButton {
     protected override void RegisterButtonEvents()
     {
         base.RegisterButtonEvents();
-        // The base already subscribes when btn_quick is set, so this adds a second handler and
-        // requires btn_quick to be non-null.
-        btn_quick.OnToggle += onQuickToggle;
     }
     #endregion
 

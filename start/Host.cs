@@ -15,6 +15,8 @@ namespace Start {
 		/// <summary>Starts the game from a prefab of src/Resources, the way Unity opens its first scene.</summary>
 		public static GameObject Boot(string prefabName) {
 			EngineLoop.Reset();
+			// Unity loads the game's scripts before its first scene; here their assembly is loaded before the first prefab names them.
+			System.Reflection.Assembly.Load("Game");
 			var prefab = Resources.Load<GameObject>(prefabName);
 			if (prefab == null) throw new ArgumentException("No prefab named " + prefabName + " in " + Resources.Root);
 			var root = (GameObject)UnityEngine.Object.Instantiate(prefab);
@@ -114,6 +116,7 @@ namespace Start {
 	public static class Program {
 		public static int Main(string[] args) {
 			Host.Boot(args.Length > 0 ? args[0] : "Boot");
+			Host.Wait(1);
 			Console.Write(Host.Screen());
 			string line;
 			while ((line = Console.ReadLine()) != null) {
@@ -124,9 +127,9 @@ namespace Start {
 					Console.WriteLine("error: " + e.Message);
 					continue;
 				}
+				if (!more) return 0;
 				Console.WriteLine("--- " + line.Trim());
 				Console.Write(Host.Screen());
-				if (!more) return 0;
 			}
 			EngineLoop.Quit();
 			return 0;

@@ -1,13 +1,127 @@
+using System.Linq;
+using MelriRia;
+using MelriRia.GUI;
 using Spine;
+using Start;
+using Telbevex.SpriteDeformerTools;
+using UnityEngine;
 using Xunit;
 
 namespace Tests {
 
+	/// <summary>The effects, tween helpers and plug-in samples, each started by its owner: a machine, its GUI or a sample prefab.</summary>
 	public class EffectsTests : GameTest {
+
+		/// <summary>Boots the game, enters the tag's machine from the lobby and returns the machine.</summary>
+		static GameObject Machine(string tag) {
+			Object.Instantiate(Resources.Load<GameObject>("Boot")).name = "Boot";
+			LobbyTests.Enter(tag);
+			return EngineLoop.SceneObjects().First(g => g.name == tag);
+		}
+
+		[Fact]
+		public void TheVolcanoShakesItsBackgroundBackToRestAndStartsAndStopsItsParticles() {
+			var background = Machine("a55595").transform.Find("Background");
+			var volcano = background.GetComponent<VolcanoAnimationController>();
+			var eruption = background.Find("Eruption").GetComponent<ParticleSystem>();
+			Vector3 rest = background.position;
+			volcano.play(VolcanoAnimationController.AnimationType.SHAKE_BIG);
+			Host.Wait(1f);
+			Assert.NotEqual(rest, background.position);
+			volcano.play(VolcanoAnimationController.AnimationType.SHAKE_SMALL);
+			Assert.Equal(rest, background.position);
+			Host.Wait(1f);
+			Assert.NotEqual(rest, background.position);
+			Host.Wait(1.6f);
+			Assert.Equal(rest, background.position);
+			volcano.play(VolcanoAnimationController.AnimationType.ERUPTION);
+			Assert.True(eruption.isPlaying);
+			volcano.play(VolcanoAnimationController.AnimationType.NONE);
+			Assert.False(eruption.isPlaying);
+		}
+
+		[Fact]
+		public void TheVolcanoBackgroundTurnsItsSunRaysAndScrollsItsLava() {
+			var background = Machine("a55595").transform.Find("Background");
+			var rays = background.Find("SunRays");
+			var lava = background.Find("Lava").GetComponent<Renderer>();
+			float angle = rays.eulerAngles.z, offset = lava.material.GetTextureOffset("_MainTex").x, start = Time.time;
+			Host.Wait(1f);
+			float passed = Time.time - start;
+			Assert.Equal(Mathf.Repeat(angle - 20f * passed, 360f), rays.eulerAngles.z, 0.01);
+			Assert.Equal(offset + 0.05f * passed, lava.material.GetTextureOffset("_MainTex").x, 0.0001);
+		}
+
+		[Fact]
+		public void ThePandaWildFadesToItsFinishThenShowsItsMultiplierAndEndsTheBlizzard() {
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();
+			// As the wild's animated symbol does on its first winning line.
+			var wild = (GameObject)Object.Instantiate(ResourceManager.sharedManager.LoadPrefab("WILD_SpriteAnimation", "FruitLines"));
+			float Alpha(string name) { return wild.transform.Find(name).GetComponent<SpriteRenderer>().color.a; }
+			var blizzard = wild.transform.Find("Blizzard").GetComponent<ParticleSystem>();
+			Host.Wait(1.2f);
+			Assert.True(wild.transform.Find("PandaWildFinish").gameObject.activeSelf);
+			Assert.Equal(1f, Alpha("PandaWildFinish"));
+			Assert.InRange(Alpha("PandaWild"), 0.1f, 0.3f);
+			Assert.Equal(0f, Alpha("Multiplier"));
+			Assert.True(blizzard.isPlaying);
+			Host.Wait(0.6f);
+			Assert.Equal(0f, Alpha("PandaWild"));
+			Assert.InRange(Alpha("Multiplier"), 0.2f, 0.8f);
+			Host.Wait(0.5f);
+			Assert.Equal(1f, Alpha("Multiplier"));
+			Assert.False(blizzard.isPlaying);
+		}
+
+		[Fact]
+		public void TheRhinoBannerRisesWhenTheFreeSpinsCounterShows() {
+			var gui = Machine("GemWays").GetComponentInChildren<MachineGUI>();
+			var banner = gui.transform.Find("FreeSpinsContainerBonanza(Clone)/RhinoBanner");
+			Host.Wait(2f);
+			Assert.False(banner.gameObject.activeInHierarchy);
+			gui.setFreeSpins(10);
+			Assert.Equal("10", Host.Text("FreeSpinsAmount"));
+			Assert.Equal(-60f, banner.localPosition.y);
+			Host.Wait(1f);
+			Assert.InRange(banner.localPosition.y, -20f, 30f);
+			Host.Wait(1.1f);
+			Assert.Equal(40f, banner.localPosition.y, 0.001);
+		}
+
+		[Fact]
+		public void TheDragonsFiresBurnWhileItsTrailIsShown() {
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();
+			var prefab = Resources.Load<GameObject>("BurstingBlocks/Prefab/BurstingBlocks");
+			var settings = prefab.GetComponent<MachineSettings>();
+			settings.Awake();
+			var background = (GameObject)Object.Instantiate(prefab.transform.Find("Background").gameObject);
+			var fire = background.transform.Find("TopFire").gameObject;
+			long shown = -1;
+			WildDragonSideExperienceDisplayer.Create(null, settings, background, null)
+				.DisplaySideExperience(new SideExperienceWin(new SideExperienceResultData(SideExperienceDataType.WILD_DRAGON)), amount => shown = amount);
+			Assert.True(fire.activeSelf);
+			Host.Wait(SideExperienceDisplayer.DISPLAY_SECONDS + 0.1f);
+			Assert.False(fire.activeSelf);
+			Assert.Equal(0, shown);
+		}
+
+		[Fact]
+		public void TheBalanceCountsToALongBalanceInWholeCoins() {
+			var label = new GameObject("BalanceLabel").AddComponent<tk2dTextMesh>();
+			var balance = GUIBalanceComponent.Create(label, label.gameObject);
+			balance.setImmediate(0);
+			balance.setBalance(8000000007L, 2f);
+			Host.Wait(1f);
+			// Quadratic ease-out: three quarters of the way at half time.
+			Assert.InRange(balance.displayedBalance, 5990000000L, 6010000000L);
+			Host.Wait(1.1f);
+			Assert.Equal(8000000007L, balance.displayedBalance);
+			Assert.Equal(Tools.getNumericFormatString(8000000007L), label.text);
+		}
 
 		class RecordingTimeline : Timeline {
 			public float lastTime, time;
-			public void Apply(Skeleton skeleton, float lastTime, float time, ExposedList<Event> events, float alpha) {
+			public void Apply(Skeleton skeleton, float lastTime, float time, ExposedList<Spine.Event> events, float alpha) {
 				this.lastTime = lastTime;
 				this.time = time;
 			}
@@ -18,7 +132,7 @@ namespace Tests {
 			var timeline = new RecordingTimeline();
 			var timelines = new ExposedList<Timeline>();
 			timelines.Add(timeline);
-			var animation = new Animation("walk", timelines, 2f);
+			var animation = new Spine.Animation("walk", timelines, 2f);
 
 			animation.Apply(new Skeleton(), 4.8f, 5.5f, true, null);
 			Assert.Equal(1.5f, timeline.time, 3);
@@ -26,6 +140,68 @@ namespace Tests {
 
 			animation.Apply(new Skeleton(), 4.8f, 5.5f, false, null);
 			Assert.Equal(5.5f, timeline.time, 3);
+		}
+
+		[Fact]
+		public void TheSpriteDeformerSampleCirclesItsCentrePointAndCyclesItsColour() {
+			var deformer = Host.Boot("Samples/SpriteDeformer").GetComponent<SpriteDeformerStatic>();
+			Host.Wait(0.7f);
+			float t = Time.time;
+			// The placeholder sprite is one unit square about the origin, so the centre point sits at the origin.
+			Assert.Equal(Mathf.Cos(t) * 0.3f, deformer.vertices[4].x, 0.0001);
+			Assert.Equal(Mathf.Sin(t) * 0.3f, deformer.vertices[4].y, 0.0001);
+			Assert.Equal(Color.Lerp(Color.blue, Color.red, Mathf.PingPong(t, 1)), deformer.colors[4]);
+		}
+
+		[Fact]
+		public void TheMonsterSampleFollowsTheMouseWithItsFeetOnTheGround() {
+			var monster = Host.Boot("Samples/SpriteDeformerMonster").transform.Find("Monster");
+			var deformer = monster.GetComponent<SpriteDeformerAnimation>();
+			// The camera shows 10 units over 640 pixels about the origin: 64 pixels a unit.
+			Host.Mouse(568 + 64, 320 + 128, "move");
+			Assert.Equal(new Vector3(1, 2, 0), monster.position);
+			Vector3[] world = deformer.vertices.Select(v => monster.TransformPoint(v)).ToArray();
+			// The feet reach down to the ground's top (-2.5), 0.1 into it; the head stays where the sprite is.
+			Assert.Equal(new Vector3(0, -2.6f, 0), world[0]);
+			Assert.Equal(new Vector3(2, -2.6f, 0), world[1]);
+			Assert.Equal(new Vector3(2, 3, 0), world[2]);
+			Assert.Equal(2, deformer.notAnimatedPoints.Count);
+		}
+
+		[Fact]
+		public void TheMaterialSampleRecoloursEveryMaterialMadeFromItsReference() {
+			var sample = Host.Boot("Samples/SpriteDeformerMaterial");
+			sample.GetComponent<EXAMPLE_modify_material>().color = Color.red;
+			EngineLoop.RunFrame(Host.Frame);
+			var materials = sample.GetComponentsInChildren<SpriteDeformerStatic>().Select(d => d.material).ToList();
+			Assert.Equal(2, materials.Distinct().Count());
+			Assert.All(materials, m => Assert.Equal(Color.red, m.color));
+		}
+
+		[Fact]
+		public void TheCameraSampleKeepsTheGrabbedPointUnderTheMouse() {
+			var camera = Host.Boot("Samples/DragCamera").GetComponentInChildren<Camera>();
+			Vector3 grabbed = camera.ScreenToWorldPoint(new Vector3(600, 300, 0));
+			Host.Mouse(600, 300, "down");
+			Host.Mouse(700, 250, "move");
+			Assert.Equal(grabbed, camera.ScreenToWorldPoint(new Vector3(700, 250, 0)));
+			Host.Mouse(700, 250, "up");
+			Vector3 dropped = camera.transform.position;
+			Host.Mouse(800, 100, "move");
+			Assert.Equal(dropped, camera.transform.position);
+		}
+
+		[Fact]
+		public void TheUISampleDragsItsPanelAndKeepsItWhereDropped() {
+			var panel = (RectTransform)Host.Boot("Samples/UIDrag").transform.Find("UIWidgets");
+			Host.Mouse(100, 100, "down");
+			Host.Mouse(130, 150, "move");
+			Assert.Equal(new Vector2(50, 60), panel.anchoredPosition);
+			Host.Mouse(130, 150, "up");
+			Host.Mouse(300, 300, "move");
+			Host.Mouse(300, 300, "down");
+			Host.Mouse(290, 300, "move");
+			Assert.Equal(new Vector2(40, 60), panel.anchoredPosition);
 		}
 	}
 }

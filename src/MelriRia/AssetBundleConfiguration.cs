@@ -4,6 +4,7 @@ namespace MelriRia {
 	public class AssetBundleConfiguration {
 		public string name;
 		public int version;
+		public AssetBundleType assetBundleType;
 
 		public int getVersion() {
 			return version;

@@ -345,10 +345,12 @@ public class AssetBundleManager : MonoBehaviour
 		if (bundle == null)
 		{
 			process.reportFailure(localDownload);
+			currentDownloadProcesses.Remove(bundleName);
 			yield break;
 		}
 		RemovePreviousAsstBundleVersions(url, version);
 		loadedAssetBundles[bundleName] = bundle;
+		PlayerPreferencesWriter.SetInt(bundleName + "_version", version);
 		currentDownloadProcesses[bundleName].reportSuccess(localDownload);
 		bool removed = currentDownloadProcesses.Remove(bundleName);
 	}

@@ -79,7 +79,8 @@ namespace MelriRia
 				didEnd = true;
 				// Clearing the path tween's properties freezes the sack where it was tapped, so
 				// the coins start from that spot.
-				goTween.clearTweenProperties();
+				if(goTween != null)
+					goTween.clearTweenProperties();
 				particles.Stop();
 				Vector3 fromPosition = m_SackObject.gameObject.transform.position;
 				StartCoroutine(endSequence(fromPosition));			

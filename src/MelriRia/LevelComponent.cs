@@ -34,5 +34,21 @@ namespace MelriRia {
 			}
 			return bets;
 		}
+
+		/// <summary>The index of the smallest ladder bet of at least amount (the top bet when none is).</summary>
+		public static int getMinimumIndexbyAmount(int amount) {
+			int index = Array.FindIndex(BETS, bet => bet >= amount);
+			return index < 0 ? BETS.Length - 1 : index;
+		}
+
+		/// <summary>The index of the highest ladder bet unlocked at this level.</summary>
+		public static int getMaxBetIndexForLevel(int level) {
+			return Array.FindLastIndex(BET_UNLOCK_LEVELS, unlockLevel => unlockLevel <= level);
+		}
+
+		/// <summary>Whether reaching this level unlocks a bet.</summary>
+		public static bool hasBetUnlock(int level) {
+			return Array.IndexOf(BET_UNLOCK_LEVELS, level) >= 0;
+		}
 	}
 }

@@ -118,7 +118,7 @@ namespace MelriRia
 				var parameters = new Dictionary<string, string> {
 					{"new_level", player.getLevel().ToString()}
 				};
-				AnalyticsManager.sharedManager().reportEventWithStandardParameters(AnalyticsManager.CATEGORY_MACHINE_WIN_LEVELUP);
+				AnalyticsManager.sharedManager().reportEventWithStandardParameters(AnalyticsManager.CATEGORY_MACHINE_WIN_LEVELUP, parameters);
 			} else if(win.getWinType() == WIN_TYPE.FLYING_SACK){
 				var flyingSack = (FlyingSackWin) win;
 				machineView.Pause(tag);
@@ -517,13 +517,11 @@ namespace MelriRia
 		}
 		
 		private void spinAnimationEnded() {
-			// && binds tighter than ||, so a CLASSIC machine enables the stop label even during
-			// auto-spin. A NORMAL machine enables it only when auto-spin is off.
 			if(isSpinStopPossible){
-				if(!isAutoSpinOn && settings.MACHINE_TYPE == MachineType.NORMAL ||
-				   settings.MACHINE_TYPE == MachineType.CLASSIC){
+				if(!isAutoSpinOn && (settings.MACHINE_TYPE == MachineType.NORMAL ||
+				   settings.MACHINE_TYPE == MachineType.CLASSIC)){
 					machineGUI.EnableSpinButton();
-					machineGUI.spinButton.SetButtonText(MachineGUI.STOP_BUTTON_LABEL_TEXT);
+					machineGUI.spinButton.SetButtonText(MachineGUI.SPIN_BUTTON_LABEL_TEXT);
 				}
 			}
 			
@@ -670,7 +668,6 @@ namespace MelriRia
 			var coinsRainPrefab = ResourceManager.sharedManager.LoadPrefab("CoinsRain", settings.MACHINE_TAG);
 			coinsRainPrefab = Instantiate(coinsRainPrefab) as GameObject;
 			
-			settings = coinsRainPrefab.GetComponent<MachineSettings> ();
 			coinsRainPrefab.transform.parent = this.transform;
 			if(settings.data.shouldDisableQuickSpin){
 				machineGUI.disableQuickSpin();
@@ -693,7 +690,7 @@ namespace MelriRia
 					}
 				}
 			}
-			if (settings.data.progressiveJackpotConfiguration.hasProgressiveJackpot) {
+			if (settings.data.progressiveJackpotConfiguration.hasProgressiveJackpot && !data.hasProgressiveJackpotBeenSet()) {
 				setProgressiveJackpots ();
 			}
 			// Cascade machines need their own spin service. All other types share the standard
@@ -1439,6 +1436,7 @@ namespace MelriRia
 									symbol.setSymbol(10, wildSymbolsNames, settings.HEIGHT_CONFIGURATION);
 									SymbolAnimator.StickyWildSpinEffect(symbolObject);
 									var aura = SymbolAnimator.AddStickyWildLightEffect(symbolObject, settings.MACHINE_TAG);
+									aura.name = "StickyWildAura";
 									StickyWildSymbols.Add(new Vector2(reelIndex, symbolIndex), symbolObject);
 									SoundManager.sharedManager().playEffectFromClip(wildSound);
 								}
@@ -1453,6 +1451,7 @@ namespace MelriRia
 						// When wilds no longer stick, all overlays are destroyed and the map is
 						// emptied.
 						foreach (var symbol in StickyWildSymbols.Values) {
+							Destroy(symbol.transform.Find("StickyWildAura").gameObject);
 							machineView.getReelSystem().DestroySymbol(symbol);
 						}
 						StickyWildSymbols.Clear();
@@ -1670,7 +1669,7 @@ namespace MelriRia
 					if(settings.MACHINE_TYPE == MachineType.NORMAL || 
 						settings.MACHINE_TYPE == MachineType.CLASSIC)
 					{
-						machineGUI.spinButton.SetButtonText(MachineGUI.SPIN_BUTTON_LABEL_TEXT);
+						machineGUI.spinButton.SetButtonText(MachineGUI.STOP_BUTTON_LABEL_TEXT);
 					}
 				} 
 				// The displayed balance drops by the total bet before the result arrives.

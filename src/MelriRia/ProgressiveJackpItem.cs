@@ -118,9 +118,8 @@ namespace MelriRia
 
 						goTweenChain.appendDelay(4.0f);
 
-						// This is measured from the reset position, which the tween has not moved
-						// yet, so the target is 55 units above the start.
-						target = banner.transform.localPosition + new Vector3(0.0f, floatingTextSteep, 0.0f);
+						// Back to the reset position, where the banner still is while the chain is built.
+						target = banner.transform.localPosition;
 						var localPosition = GoKitTweenExtensions.localPositionTo(banner.transform, 0.5f, target, false);
 						localPosition.easeType = textEase;
 						goTweenChain.append(localPosition);

@@ -5,6 +5,7 @@ namespace MelriRia
 {
 		public class ProgressiveJackpotsGUI : MonoBehaviour
 		{
+				public const string PREFAB_NAME = "ProgressiveJackpotsGUI";
 				public GameObject m_BronzeDragonGameObject;
 				public GameObject m_SilverDragonGameObject;
 				public GameObject m_GoldDragonGameObject;

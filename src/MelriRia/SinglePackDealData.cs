@@ -88,7 +88,7 @@ namespace MelriRia {
 							if (jsonActive.hasFieldOfType ("id", JSONObject.Type.STRING)) {
 								productID = jsonActive.GetField ("id").str;
 								// A product unknown to BillingManager marks the data as failed,
-								// but the pack is still built below.
+								// so no pack is built below.
 								if (!BillingManager.sharedManager ().hasItem (productID)) {
 									successs = false;
 								}
@@ -121,9 +121,8 @@ namespace MelriRia {
 								successs = false;
 							}
 
-							// The pack is built even when a field was missing: the missing field
-							// keeps its default of an empty ID, 0 or 0.0.
-							this.coinPack = new CoinPackData (productID, price, bonusCoins, totalCoins);
+							// The pack is built only when every field was there and the product is known.
+							if (successs) this.coinPack = new CoinPackData (productID, price, bonusCoins, totalCoins);
 						}
 					}
 						

@@ -36,6 +36,7 @@ namespace MelriRia
 		public UnityEngine.GameObject _downloadFailedPopupPrefab;
 
 		private Dictionary<string, SlotBonanzaLobbyMachineButton> machineButtons = new Dictionary<string, SlotBonanzaLobbyMachineButton>();
+		private Dictionary<string, bool> stageLockStates = new Dictionary<string, bool>();
 
 		private SlotBonanzaLobbyPersistentData v_persistentData;
 
@@ -195,9 +196,11 @@ namespace MelriRia
 				button.init(_machineLockedPopupPrefab, GameConfig.data.getStageRequirements(machineName));
 			}
 
-			// Uses the last level passed to setLevel, which is 0 until setLevel has been called.
+			// Uses the last level passed to setLevel, which is 0 until setLevel has been called, then the
+			// lobby's own verdict when it gave one.
 			foreach(var button in machineButtons.Values){
 				button.updateLockState(currentUserLevel);
+				if(stageLockStates.ContainsKey(button.machineName)) button.setLockState(stageLockStates[button.machineName]);
 			}
 
 			// Rebuilds the downloading state for the new page's buttons from AssetBundleManager,
@@ -286,6 +289,8 @@ namespace MelriRia
 		}
 
 		public override void setStageLockState(string stageName, bool isLocked){
+			stageLockStates[stageName] = isLocked;
+			if(machineButtons.ContainsKey(stageName)) machineButtons[stageName].setLockState(isLocked);
 		}
 
 		/// <summary>

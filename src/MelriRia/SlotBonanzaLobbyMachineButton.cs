@@ -80,6 +80,13 @@ public class SlotBonanzaLobbyMachineButton : MonoBehaviour {
 		}
 	}
 
+	public void setLockState(bool isLocked){
+		_enabled = !isLocked;
+
+		enabledState.SetActive(_enabled);
+		disabledState.SetActive(!_enabled);
+	}
+
 	
 	private void ShowMachineLockedPopup(){
 		

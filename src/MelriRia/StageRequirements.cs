@@ -5,6 +5,8 @@ namespace MelriRia {
 	[System.Serializable]
 	public class StageRequirements {
 		public string stageName;
+		public int requiredLevel;
+		public long requiredBalance;
 		public List<string> requiredAssetBundles = new List<string>();
 
 		public List<string> getRequiredAssetBundles() {

@@ -46,8 +46,7 @@ public class PurchasableItem {
 }
 
 public static class Unibiller {
-	// The store's products. The game names product ids only in server data, so whoever starts
-	// the game (the host or a test) fills this before BillingManager is first used.
+	// The store's products: the plug-in's inventory file in the game's resources (one product id a line).
 	public static readonly List<PurchasableItem> catalogue = new List<PurchasableItem>();
 
 	public static event Action<UnibillState> onBillerReady;
@@ -68,6 +67,12 @@ public static class Unibiller {
 
 	// The game passes null; ready at once.
 	public static void Initialise(object unused) {
+		var inventory = UnityEngine.Resources.Load<UnityEngine.TextAsset>("UnibillInventory");
+		if (catalogue.Count == 0 && inventory != null) {
+			foreach (var id in inventory.text.Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)) {
+				catalogue.Add(new PurchasableItem(id.Trim(), id.Trim()));
+			}
+		}
 		if (onBillerReady != null) {
 			onBillerReady(UnibillState.SUCCESS);
 		}
@@ -82,6 +87,13 @@ public static class Unibiller {
 		pendingItem = item;
 		if (onPurchaseFailed != null) {
 			onPurchaseFailed(new Unibill.PurchaseFailedEvent(item, Unibill.PurchaseFailureReason.BILLING_UNAVAILABLE));
+		}
+	}
+
+	// Nothing is owned that a restore could give back (coin packs are used up): it only reports the restore done.
+	public static void restoreTransactions() {
+		if (onTransactionsRestored != null) {
+			onTransactionsRestored(true);
 		}
 	}
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input: the mouse (button 0), whose state the host sets. Written from the game's callers.
+// Stand-in for Unity's Input: the mouse (button 0), whose state the host sets, and OnMouseDown on a press. Written
+// from the game's callers.
 namespace UnityEngine {
 
 	public static class Input {
@@ -17,6 +18,10 @@ namespace UnityEngine {
 			if (isDown == down) return;
 			down = isDown;
 			if (isDown) downFrame = Time.frameCount + 1; else upFrame = Time.frameCount + 1;
+			if (!isDown || Camera.main == null) return;
+			// A press sends OnMouseDown to the scripts of the collider under the mouse.
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(position), Vector2.zero);
+			if (hit) hit.collider.SendMessage("OnMouseDown");
 		}
 
 		public static bool GetMouseButton(int button) { return button == 0 && down; }

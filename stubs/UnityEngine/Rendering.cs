@@ -154,9 +154,22 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Behaviour {
+		/// <summary>An animation event: time seconds after the trigger, the clip it starts calls function on the object's scripts.</summary>
+		[System.Serializable]
+		public class TriggerEvent { public string trigger, function; public float time; }
+
 		/// <summary>Every trigger set, in order.</summary>
 		public List<string> triggers = new List<string>();
-		public void SetTrigger(string name) { triggers.Add(name); }
+		public List<TriggerEvent> events = new List<TriggerEvent>();
+		public void SetTrigger(string name) {
+			triggers.Add(name);
+			var host = GetComponent<MonoBehaviour>();
+			foreach (var e in events) if (e.trigger == name && host != null) host.StartCoroutine(Fire(e));
+		}
+		System.Collections.IEnumerator Fire(TriggerEvent e) {
+			yield return new WaitForSeconds(e.time);
+			gameObject.SendMessage(e.function);
+		}
 	}
 
 	public class LensFlare : Behaviour {

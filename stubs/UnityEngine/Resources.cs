@@ -120,6 +120,7 @@ namespace UnityEngine {
 			if (parent != null) { tr.parent_ = parent; parent.children.Add(tr); }
 			foreach (JObject cj in (JArray)j["components"] ?? new JArray()) {
 				var type = FindType((string)cj["type"]);
+				if (type == null) { Debug.LogError("Prefab names an unknown type: " + cj["type"]); continue; }
 				var c = (Component)Activator.CreateInstance(type, true);
 				if (cj["enabled"] != null) ((Behaviour)c).enabled_ = (bool)cj["enabled"];
 				go.AttachComponent(c, false);
@@ -133,7 +134,6 @@ namespace UnityEngine {
 			Type t;
 			if (types.TryGetValue(name, out t)) return t;
 			t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
-			if (t == null) throw new InvalidOperationException("Prefab names an unknown type: " + name);
 			return types[name] = t;
 		}
 

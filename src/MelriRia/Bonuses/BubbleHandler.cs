@@ -59,6 +59,8 @@ namespace MelriRia.Bonuses
         {
             SoundManager.sharedManager().playEffect(BubbleBonusController.instance.tickTockSound);
             timePauseAction();
+            // Held still: if it rose out meanwhile, this routine would die with it and the clock never resume.
+            GetComponent<Rigidbody2D>().simulated = false;
             yield return new WaitForSeconds(5);
             timeResumeAction();
             popBubble(this,3);
@@ -96,9 +98,8 @@ namespace MelriRia.Bonuses
             SoundManager.sharedManager().playEffect(BubbleBonusController.instance.bombExplodeSound);
             thisObj.GetComponent<tk2dSprite>().SetSprite(Tags.special_bubble_6);
             thisObj.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 0);
-            // Iterating by index over a list that popBubble shrinks means the element after each
-            // removed bubble shifts into the current index and is skipped this pass.
-            for (var i = 0; i < BubbleBonusController.instance.bubbleList.Count; i++)
+            // Backwards, as popBubble takes bubbles out of the list.
+            for (var i = BubbleBonusController.instance.bubbleList.Count - 1; i >= 0; i--)
             {
                 var bubble = BubbleBonusController.instance.bubbleList[i];
                 if (bubbleDistance(thisObj,bubble)<parm1)

@@ -16,9 +16,10 @@ namespace MelriRia.Bonuses {
 		
 		List<int> possibleRooms  = new List<int>();
 		/// <summary>
-		/// Display only builds rooms when the win is a multiple of this.
+		/// Display only builds rooms when the win is a multiple of this: the machine's lowest bonus denomination,
+		/// which Maze3DScreen sets.
 		/// </summary>
-		int wonChest = 25;
+		public int wonChest = 25;
 		
 		int currentWayPointIndex;
 		List<Transform> wayPoints;

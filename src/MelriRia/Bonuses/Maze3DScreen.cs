@@ -106,6 +106,7 @@ namespace MelriRia.Bonuses
 			GameObject mazeInstance = (GameObject) Instantiate(mazeObject);
 			maze = mazeInstance.GetComponent<Maze3D>();
 			maze.transform.parent = transform;
+			maze.wonChest = bonusDenominator;
 			
 			
 			

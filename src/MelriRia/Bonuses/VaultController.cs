@@ -74,7 +74,6 @@ namespace MelriRia.Bonuses
             StartCoroutine(Timer());
             VaultCoinsAndSackSpwaner.instance.BeginSpawn();
             SoundManager.sharedManager().crossInBackgroundMusic(this.backgroundMusic);
-            SoundManager.sharedManager().playEffect(this.backgroundMusic);
         }
 
         public void onButtonDown()
@@ -89,11 +88,11 @@ namespace MelriRia.Bonuses
 
         private string formatTime(float time)
         {
-            if (time > 10f)
+            if (time >= 10f)
             {
-                return "00:0" + ((int)time).ToString();
+                return "00:" + ((int)time).ToString();
             }
-            return "00:00" + ((int)time).ToString();
+            return "00:0" + ((int)time).ToString();
         }
 
         /// <summary>

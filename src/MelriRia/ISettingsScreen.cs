@@ -1,0 +1,5 @@
+namespace MelriRia {
+	/// <summary>The open settings popup.</summary>
+	public interface ISettingsScreen {
+	}
+}

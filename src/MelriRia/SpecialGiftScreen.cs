@@ -1,0 +1,21 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+namespace MelriRia {
+	/// <summary>Announces a special gift: its image and coins, until the player collects it.</summary>
+	[RequireComponent(typeof(Screen))]
+	public class SpecialGiftScreen : MonoBehaviour {
+		public tk2dTextMesh coinsLabel;
+		public tk2dUIItem collectButton;
+		public Texture2D giftTexture;
+
+		public void Show(SpecialGift gift, Action onDone) {
+			giftTexture = gift.texture;
+			coinsLabel.text = gift.coins.ToString("N0", CultureInfo.InvariantCulture);
+			collectButton.OnClick += delegate() {
+				GetComponent<Screen>().Close(onDone);
+			};
+		}
+	}
+}

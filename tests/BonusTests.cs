@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelriRia;
+using MelriRia.Bonuses;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+
+	/// <summary>The bonus games as a player meets them: a spin wins a bonus, the machine opens its bonus game, the game's
+	/// score comes back and the machine pays it. The player enters the machine from the lobby.</summary>
+	public class BonusTests : GameTest {
+		const int SCATTER = 8, BONUS = 9, WILD = 10, JACKPOT = 11;
+		const string Bubbles = "BubbleBonus(Clone)", Vault = "VaultBonus(Clone)", Maze = "MazeBonus(Clone)";
+
+		/// <summary>Boots the game on the machine tag, its reels rigged so that every spin shows five or more BONUS
+		/// (the bonus pays score × 5 × bet 1); configure may change the machine's data first.</summary>
+		static void Open(string tag, Action<MachineSettingsData> configure = null) {
+			var data = Resources.Load<GameObject>(tag + "/Prefab/" + tag).GetComponent<MachineSettings>().data;
+			data.SymbolOdds[SCATTER] = data.SymbolOdds[WILD] = data.SymbolOdds[JACKPOT] = 0;
+			data.SymbolOdds[BONUS] = 1000;
+			if (configure != null) configure(data);
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Boot")).name = "Boot";
+			LobbyTests.Enter(tag);
+		}
+
+		static GameObject Root(string name) { return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name); }
+
+		static long Number(string label) { return long.Parse(new string(Host.Text(label).Where(char.IsDigit).ToArray())); }
+
+		static long Balance() { return AppEnvironment.instance.player.getBalance(); }
+
+		static void RunUntil(Func<bool> done, float seconds) {
+			for (float t = 0; !done() && t < seconds; t += Host.Frame) EngineLoop.RunFrame(Host.Frame);
+			Assert.True(done(), Host.Screen());
+		}
+
+		static GameObject SpinToBonus(string screen) {
+			Host.Tap("SpinButton");
+			RunUntil(() => Root(screen) != null, 15f);
+			return Root(screen);
+		}
+
+		/// <summary>Plays on until the bonus screen closes; returns the score it showed last.</summary>
+		static long PlayToEnd(string screen, float seconds = 40f) {
+			var label = Root(screen).transform.Find("WinLabel").GetComponent<TMPro.TextMeshPro>();
+			string score = null;
+			RunUntil(() => {
+				if (Root(screen) == null) return true;
+				score = label.text;
+				return false;
+			}, seconds);
+			return long.Parse(score);
+		}
+
+		/// <summary>The machine has paid score × 5 into the balance and shows it on its win screen; collects it.</summary>
+		static void AssertPaid(long score, long balanceBefore) {
+			Assert.Equal(balanceBefore + score * 5, Balance());
+			Host.Wait(0.5f);
+			Assert.Equal(score * 5, Number("WinBonusScreen(Clone)/WinLabel"));
+			Host.Tap("WinBonusScreen(Clone)/CollectButton");
+			Assert.Null(Host.Text("WinBonusScreen(Clone)/WinLabel"));
+		}
+
+		// ---- the bubble game ----
+
+		readonly HashSet<BubbleHandler> tapped = new HashSet<BubbleHandler>();
+
+		/// <summary>Waits for an untapped bubble of the type between the heights.</summary>
+		BubbleHandler Next(BUBBLE_TYPE type, float minY = -300, float maxY = 0) {
+			BubbleHandler found = null;
+			RunUntil(() => (found = BubbleBonusController.instance.bubbleList.FirstOrDefault(b => b.bubbleType == type && !tapped.Contains(b)
+				&& b.transform.position.y > minY && b.transform.position.y < maxY)) != null, 30f);
+			return found;
+		}
+
+		/// <summary>The player's tap on this very bubble (bubbles share their names, and Host.Tap goes by name).</summary>
+		void Tap(BubbleHandler bubble) {
+			tapped.Add(bubble);
+			bubble.GetComponent<tk2dUIItem>().Tap();
+			EngineLoop.RunFrame(Host.Frame);
+		}
+
+		static string BubbleScore() { return Host.Text(Bubbles + "/WinLabel"); }
+
+		static float Distance(Component a, Component b) { return Vector2.Distance(a.transform.position, b.transform.position); }
+
+		[Fact]
+		public void TheBubbleGameRunsFromGoToZeroAndTheMachinePaysItsScore() {
+			Open("FruitLines");
+			SpinToBonus(Bubbles);
+			Host.Wait(1f);
+			Assert.Equal("0:30", Host.Text("TimeLabel"));
+			Host.Tap("GoButton");
+			Assert.Equal("0:29", Host.Text("TimeLabel"));
+			Host.Wait(1f);
+			Assert.Equal("0:28", Host.Text("TimeLabel"));
+			Tap(Next(BUBBLE_TYPE.BUBBLE_S));
+			Assert.Equal("1", BubbleScore());
+			// A gem shows itself at the first tap and pops for 10 at the second.
+			var gem = Next(BUBBLE_TYPE.GEM);
+			Tap(gem);
+			Assert.Equal("1", BubbleScore());
+			Tap(gem);
+			Assert.Equal("11", BubbleScore());
+			// An hourglass holds the clock five seconds, though it would have risen out of the screen meanwhile.
+			var glass = Next(BUBBLE_TYPE.FREEZE_TIME, 0, 200);
+			Tap(glass);
+			Tap(glass);
+			string held = Host.Text("TimeLabel");
+			Host.Wait(4.8f);
+			Assert.Equal(held, Host.Text("TimeLabel"));
+			Host.Wait(1.2f);
+			Assert.NotEqual(held, Host.Text("TimeLabel"));
+			// A bomb pops what lies within 130 two seconds later, then goes; every fifth bomb is a combo worth 50.
+			var bomb = Next(BUBBLE_TYPE.BOMB, -300, -150);
+			Tap(bomb);
+			Tap(bomb);
+			long before = long.Parse(BubbleScore());
+			Host.Wait(2f);
+			Assert.True(long.Parse(BubbleScore()) > before);
+			Assert.DoesNotContain(BubbleBonusController.instance.bubbleList, b => Distance(b, bomb) < 130 && b.bubbleType > 0);
+			Host.Wait(0.4f);
+			Assert.False(bomb);
+			for (int i = 0; i < 4; i++) {
+				bomb = Next(BUBBLE_TYPE.BOMB, -300, -150);
+				Tap(bomb);
+				Tap(bomb);
+			}
+			before = long.Parse(BubbleScore());
+			RunUntil(() => !bomb, 3f);
+			Assert.Equal("GEM CRUSHER", Host.Text("ComboText"));
+			Assert.Equal("+50", Host.Text("ComboWinText"));
+			Assert.True(long.Parse(BubbleScore()) >= before + 50);
+			long balance = Balance();
+			long score = PlayToEnd(Bubbles);
+			AssertPaid(score, balance);
+		}
+
+		// ---- the vault game ----
+
+		[Fact]
+		public void TheVaultGameDropsFromGoAndTheMachinePaysWhatReachedTheCentre() {
+			Open("GemWays");
+			SpinToBonus(Vault);
+			Assert.Equal("00:30", Host.Text("TimeLabel"));
+			Host.Tap("GoButton");
+			Assert.Equal("00:29", Host.Text("TimeLabel"));
+			Host.Wait(20.5f);
+			Assert.Equal("00:09", Host.Text("TimeLabel"));
+			long balance = Balance();
+			long score = PlayToEnd(Vault);
+			Assert.True(score > 0);
+			AssertPaid(score, balance);
+		}
+
+		[Fact]
+		public void AVaultPieceScoresItsValueOnlyWhenItFallsThroughTheCentre() {
+			Open("GemWays");
+			SpinToBonus(Vault);
+			var piece = Resources.Load<GameObject>("GemWays/Prefab/VaultPiece");
+			var bag = (GameObject)UnityEngine.Object.Instantiate(piece, new Vector3(0, 200, 0), Quaternion.identity);
+			bag.GetComponent<VaultCoinController>().SetScore(25);
+			var coin = (GameObject)UnityEngine.Object.Instantiate(piece, new Vector3(300, 200, 0), Quaternion.identity);
+			coin.GetComponent<VaultCoinController>().SetScore(10);
+			Assert.Equal("VaultScene/25_Bag", bag.GetComponent<tk2dSprite>().spriteName);
+			Assert.Equal("VaultScene/10_Coin", coin.GetComponent<tk2dSprite>().spriteName);
+			Host.Wait(2.5f);
+			Assert.False(bag);
+			Assert.False(coin);
+			Assert.Equal("25", Host.Text(Vault + "/WinLabel"));
+		}
+
+		// ---- the maze ----
+
+		/// <summary>Taps the screen until each room's chest opens and takes an arrow after it, until the maze closes;
+		/// returns what the chests and the prize room showed.</summary>
+		static List<string> PlayMaze() {
+			var shown = new List<string>();
+			bool left = true;
+			RunUntil(() => {
+				if (Root(Maze) == null) return true;
+				shown = Host.Texts().Select(t => t.Value).Where(t => t.StartsWith("YOU WON ") || t.StartsWith("+")).ToList();
+				if (Host.Buttons().Any(b => b.EndsWith("ArrowLeft"))) {
+					Host.Tap(left ? "ArrowLeft" : "ArrowRight");
+					left = !left;
+				} else {
+					Host.Mouse(568, 320, "down");
+					Host.Mouse(568, 320, "up");
+				}
+				return false;
+			}, 60f);
+			return shown;
+		}
+
+		static long Value(string shown) { return long.Parse(shown.Substring(shown.StartsWith("+") ? 1 : 8)); }
+
+		[Fact]
+		public void TheMazeOpensItsChestsRoomByRoomAndTheMachinePaysTheBonusScore() {
+			Open("CardMatch");
+			bool prize = false;
+			for (int bonus = 0; !prize && bonus < 8; bonus++) {
+				SpinToBonus(Maze);
+				long balance = Balance();
+				var shown = PlayMaze();
+				prize = shown.Any(t => t.StartsWith("+"));
+				Assert.InRange(shown.Count(t => t.StartsWith("YOU WON ")), prize ? 3 : 1, 3);
+				AssertPaid(shown.Sum(Value), balance);
+				RunUntil(() => {
+					string collect = Host.Buttons().FirstOrDefault(b => b.EndsWith("Screen(Clone)/CollectButton"));
+					if (collect != null) Host.Tap(collect);
+					return Host.Buttons().Any(b => b.EndsWith("SpinButton"));
+				}, 10f);
+			}
+			Assert.True(prize, "no bonus reached the prize room");
+		}
+
+		[Fact]
+		public void TheMazeSharesTheScoreInTheMachinesBonusDenomination() {
+			Open("CardMatch", data => {
+				data.lowestBonusDenomination = 10;
+				data.bonusConfiguration.minBonusValue = data.bonusConfiguration.maxBonusValue = 30;
+			});
+			SpinToBonus(Maze);
+			long balance = Balance();
+			var shown = PlayMaze();
+			Assert.All(shown, t => Assert.Equal(0, Value(t) % 10));
+			Assert.Equal(30, shown.Sum(Value));
+			AssertPaid(30, balance);
+		}
+
+		[Fact]
+		public void TheGeneratorSplitsAScoreIntoUpToThreeSharesAndAFourthOnlyAsACompletionReward() {
+			var generator = (LimitedLengthBonusResultsGeneratorWithCompletionReward)BonusResultsGeneratorFactory.GetResultsGenerator(
+				BonusResultsGeneratorFactory.BonusResultsGeneratorType.LimitedLengthWithCompletionReward);
+			var lengths = new SortedSet<int>();
+			for (int i = 0; i < 100; i++) {
+				var split = generator.GenerateBonusResults(250, 3, 25);
+				Assert.Equal(250, split.Sum(e => e.EntryValue));
+				Assert.All(split, e => Assert.True(e.EntryValue > 0 && e.EntryValue % 25 == 0));
+				lengths.Add(split.Count);
+			}
+			Assert.Equal(new[] { 1, 2, 4 }, lengths);
+			// With only three denominations there is none to spare for a reward.
+			for (int i = 0; i < 30; i++) Assert.InRange(generator.GenerateBonusResults(75, 3, 25).Count, 1, 3);
+		}
+
+		// ---- balloons and clouds (their bonus games are not in the game: each test plays the owner's part) ----
+
+		[Fact]
+		public void ABalloonPressedIsPopped() {
+			Open("FruitLines");
+			SpinToBonus(Bubbles);
+			var balloon = Root(Bubbles).GetComponentInChildren<Balloon>();
+			balloon.onBalloonPress = b => b.Pop();
+			balloon.GetComponent<tk2dUIItem>().OnClick += balloon.PressBalloon;
+			Host.Wait(0.5f);
+			Host.Tap("Sky/Balloon");
+			Assert.Equal("BalloonPop", balloon.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Host.Wait(1f);
+			Assert.False(balloon);
+		}
+
+		[Fact]
+		public void ABalloonLeftAloneRisesIntoTheSkyAndIsGone() {
+			Open("FruitLines");
+			SpinToBonus(Bubbles);
+			var balloon = Root(Bubbles).GetComponentInChildren<Balloon>();
+			Balloon escaped = null;
+			balloon.onBalloonCollided = b => escaped = b;
+			Host.Wait(2f);
+			Assert.True(balloon);
+			Host.Wait(2f);
+			Assert.Same(balloon, escaped);
+			Assert.False(balloon);
+		}
+
+		[Fact]
+		public void ACloudPickedLocksItsRowAndShowsItsWin() {
+			Open("FruitLines");
+			SpinToBonus(Bubbles);
+			var row = Root(Bubbles).GetComponentInChildren<CloudRow>();
+			Assert.DoesNotContain(Host.Buttons(), b => b.Contains("/Cloud"));
+			row.onCloudSelect = r => r.Display(50);
+			row.Enable();
+			Host.Tap("Cloud2");
+			Assert.Equal("Cloud2", row.GetSelectedCloud().name);
+			Assert.DoesNotContain(Host.Buttons(), b => b.Contains("/Cloud"));
+			Assert.Equal("50", Host.Text("Cloud2/WinLabel"));
+			row.ShowSelected(true);
+			Assert.Same(row.GetSelectedCloud(), Assert.Single(row.getAllClouds(), c => c.selectedMark.activeSelf));
+		}
+	}
+}

@@ -38,9 +38,17 @@ namespace Start {
 			return EngineLoop.SceneObjects().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
 		}
 
+		static List<KeyValuePair<string, tk2dUIItem>> ActiveButtons() {
+			var list = Active().Select(g => g.GetComponents<tk2dUIItem>().FirstOrDefault(b => b.enabled)).Where(b => b != null)
+				.Select(b => new KeyValuePair<string, tk2dUIItem>(PathOf(b.transform), b)).ToList();
+			// Buttons that share a path are told apart by their order: "path#1", "path#2"...
+			return list.Select(b => list.Count(o => o.Key == b.Key) == 1 ? b
+				: new KeyValuePair<string, tk2dUIItem>(b.Key + "#" + (list.Where(o => o.Key == b.Key).ToList().IndexOf(b) + 1), b.Value)).ToList();
+		}
+
 		/// <summary>The active buttons, by object path.</summary>
 		public static List<string> Buttons() {
-			return Active().Where(g => g.GetComponents<tk2dUIItem>().Any(b => b.enabled)).Select(g => PathOf(g.transform)).ToList();
+			return ActiveButtons().Select(b => b.Key).ToList();
 		}
 
 		/// <summary>Every active text, by object path.</summary>
@@ -63,8 +71,7 @@ namespace Start {
 		static bool Matches(string path, string name) { return path == name || path.EndsWith("/" + name); }
 
 		public static tk2dUIItem Button(string name) {
-			var item = Active().Where(g => Matches(PathOf(g.transform), name)).Select(g => g.GetComponent<tk2dUIItem>())
-				.FirstOrDefault(b => b != null && b.enabled);
+			var item = ActiveButtons().Where(b => Matches(b.Key, name) || Matches(b.Key, name + "#1")).Select(b => b.Value).FirstOrDefault();
 			if (item == null) throw new ArgumentException("No active button " + name);
 			return item;
 		}
@@ -91,7 +98,12 @@ namespace Start {
 		public static string Screen() {
 			var sb = new StringBuilder();
 			foreach (var t in Texts()) sb.Append("text ").Append(t.Key).Append(": ").Append(t.Value.Replace("\n", "\\n")).Append('\n');
-			foreach (var b in Buttons()) sb.Append("button ").Append(b).Append('\n');
+			foreach (var b in ActiveButtons()) {
+				var sprite = b.Value.GetComponentInChildren<tk2dBaseSprite>();
+				sb.Append("button ").Append(b.Key);
+				if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" [").Append(sprite.spriteName).Append(']');
+				sb.Append('\n');
+			}
 			return sb.ToString();
 		}
 

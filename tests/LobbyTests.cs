@@ -17,11 +17,9 @@ namespace Tests {
 
 		public LobbyTests() {
 			Environment.SetEnvironmentVariable("GAME_CACHE_DIR", Path.Combine(prefsDir, "cache"));
-			NewProcess();
 		}
 
 		public override void Dispose() {
-			NewProcess();
 			Unibiller.catalogue.Clear();
 			Environment.SetEnvironmentVariable("GAME_CACHE_DIR", null);
 			if (server != null) {
@@ -29,11 +27,6 @@ namespace Tests {
 				server.Stop();
 			}
 			base.Dispose();
-		}
-
-		/// <summary>A new run of the game has no asset bundle manager yet: the one of the last run is forgotten.</summary>
-		static void NewProcess() {
-			typeof(AssetBundleManager).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		/// <summary>The game server stand-in on a data folder (its shipped one by default).</summary>
@@ -252,7 +245,6 @@ namespace Tests {
 			Player player = AppEnvironment.instance.player;
 			player.addBalance(10000 - player.getBalance());
 			EngineLoop.Quit();
-			NewProcess();
 			Boot();
 			Assert.Equal("10,000", Host.Text("BalanceLabel"));
 			Assert.True(Unlocked("GemWays"));

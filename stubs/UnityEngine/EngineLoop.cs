@@ -26,6 +26,8 @@ namespace UnityEngine {
 		/// <summary>Forgets every object, restarts time and reloads PlayerPrefs (tests start each case with this).</summary>
 		public static void Reset() {
 			if (onQuit != null) onQuit();
+			// Like a process that ends, the old objects are gone (without messages): references kept in statics read null.
+			foreach (var root in roots) foreach (var go in root.Descendants(true)) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			roots.Clear(); behaviours.Clear(); routines.Clear(); pendingDestroys.Clear();
 			Time.Reset();
 			fixedAccumulator = 0;

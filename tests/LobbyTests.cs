@@ -96,7 +96,7 @@ namespace Tests {
 			Assert.False(Unlocked("GemWays"));
 			Host.Tap("RightArrow");
 			Host.Wait(0.5f);
-			Assert.Equal(new[] { "a55595", "BurstingBlocks", "CandyCascade", "TileMatchCascade" }, Page());
+			Assert.Equal(new[] { "a55595", "BurstingBlocks", "CandyCascade", "TileMatchCascade", "Solitaire" }, Page());
 			Host.Tap("RightArrow");
 			Host.Wait(0.5f);
 			Assert.Equal("FruitLines", Page()[0]);
@@ -113,7 +113,9 @@ namespace Tests {
 			Assert.False(Unlocked("GemWays"), "GemWays also asks for 25,000 coins");
 			TapTile("GemWays");
 			Assert.Equal("VAR_M1MzY5MzM 2", Host.Text("MachineLockedPopup(Clone)/Text"));
-			Host.Wait(2f);
+			Host.Wait(2.5f);
+			Assert.Null(Host.Text("MachineLockedPopup(Clone)/Text"));
+			Assert.True(Tile("GemWays").button.enabled);
 			Assert.False(Unlocked("GemWays"));
 			Assert.Equal("Lobby", AppEnvironment.instance.getStageName());
 		}

@@ -48,6 +48,7 @@ namespace Tests {
 		public void WithNoCoinsAndNothingToSellAnAlertSaysSo() {
 			Open(false);
 			SpinWithNoCoins();
+			Assert.Equal("Purchase", Host.Text("Dialog(Clone)/Title"));
 			Assert.Equal(Machine.NO_MORE_COINS_TEXT, Host.Text("Dialog(Clone)/Message"));
 			Assert.False(Shown("CoinStore"));
 			Host.Tap("Dialog(Clone)/Button1");
@@ -82,7 +83,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheSettingsShowTheDeviceAndKeepTheSoundSwitch() {
+		public void TheSettingsShowTheDeviceAndTheSoundSwitchMutesTheGame() {
 			Open(false);
 			Host.Tap("SettingsButton");
 			Assert.Equal(AppEnvironment.instance.player.getDeviceId(), Host.Text("Settings(Clone)/DeviceId"));
@@ -93,6 +94,9 @@ namespace Tests {
 			Host.Wait(0.1f);
 			Assert.False(Shown("SoundToggle"));
 			Assert.Contains(AnalyticsManager.sharedManager().events, e => e.Key == AnalyticsManager.SETTINGS_OPENED);
+			Host.Tap("SpinButton");
+			AudioSource spinLoop = SoundManager.sharedManager().spinLoop;
+			Assert.True(spinLoop.isPlaying && spinLoop.mute);
 		}
 
 		[Fact]

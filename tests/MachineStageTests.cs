@@ -144,7 +144,8 @@ namespace Tests {
 			long jackpot = Number("JackpotLabel");
 			Assert.Equal(1000125, jackpot);
 			Host.Tap("SpinButton");
-			Host.Wait(5f);
+			// Five jackpots on a line show the five-of-a-kind screen (2 s) first.
+			Host.Wait(7f);
 			Assert.Equal(jackpot, Number("JackpotWinScreen(Clone)/WinLabel"));
 			Host.Wait(2f);
 			Assert.InRange(Number("JackpotLabel"), 1000025, 1000075);

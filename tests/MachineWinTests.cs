@@ -8,22 +8,6 @@ using Xunit;
 
 namespace Tests {
 
-	/// <summary>A stand-in bonus game for the machine (the bonus games are not in yet): Play pays back the pre-rolled score.</summary>
-	public class PlayBonus : AbstractBonus {
-		public tk2dUIItem playButton;
-		Action<int> onBonusEnd;
-		int score;
-
-		public override void StartBonus(int scoreAmount, Action<int> onBonusEnd) {
-			score = scoreAmount;
-			this.onBonusEnd = onBonusEnd;
-		}
-
-		void Awake() {
-			playButton.OnClick += () => GetComponent<MelriRia.Screen>().Close(() => onBonusEnd(score));
-		}
-	}
-
 	/// <summary>The machine's win screens as a player meets them from the start, the odds coming from the game server.</summary>
 	public class MachineWinTests : GameTest {
 		const string Plain = """{"NORMAL_1": 30, "NORMAL_2": 28, "NORMAL_3": 26, "NORMAL_4": 24, "NORMAL_5": 20, "NORMAL_6": 18}""";
@@ -59,7 +43,6 @@ namespace Tests {
 
 		public override void Dispose() {
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-			Environment.SetEnvironmentVariable("GAME_RESOURCES", null);
 			server.Stop();
 			base.Dispose();
 		}
@@ -124,23 +107,12 @@ namespace Tests {
 
 		[Fact]
 		public void ABonusWinPlaysTheMachinesBonusAndPaysItOnTheBonusWinScreen() {
-			string resources = Path.Combine(prefsDir, "Resources");
-			foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*", SearchOption.AllDirectories)) {
-				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Resources"), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
-			File.WriteAllText(Path.Combine(resources, "FruitLines", "Prefab", "Bonus.prefab"), """
-				{ "name": "Bonus", "components": [ { "type": "MelriRia.Screen" }, { "type": "Tests.PlayBonus", "playButton": "#PlayButton" } ],
-					"children": [ { "name": "PlayButton", "components": [ { "type": "tk2dUIItem" } ] } ] }
-				""");
-			Environment.SetEnvironmentVariable("GAME_RESOURCES", resources);
 			const string bonus = """{"BONUS": 1000, "NORMAL_1": 1}""";
-			Open(Odds(bonus + ", " + bonus + ", " + bonus + ", " + Plain));
+			Open(Odds(bonus + ", " + bonus + ", " + bonus + ", " + Plain), "GemWays");
 			Host.Tap("SpinButton");
-			WaitFor("Bonus(Clone)/PlayButton");
-			Host.Tap("Bonus(Clone)/PlayButton");
-			WaitFor("WinBonusScreen(Clone)/CollectButton");
+			WaitFor("VaultBonus(Clone)/StartLayer/GoButton");
+			Host.Tap("VaultBonus(Clone)/StartLayer/GoButton");
+			WaitFor("WinBonusScreen(Clone)/CollectButton", 40f);
 			long paid = Number("WinBonusScreen(Clone)/WinLabel");
 			Assert.True(paid > 0);
 			long shown = Number("WinLabel");
@@ -166,10 +138,7 @@ namespace Tests {
 
 		[Fact]
 		public void FiveOfAKindShowsItsScreenBeforeTheOtherWins() {
-			Open(Odds("""{"NORMAL_1": 1}"""), configure: data => {
-				data.hasFiveOfAKindScreen = true;
-				data.fiveOfAKindPrefabName = "FiveOfAKindScreen";
-			});
+			Open(Odds("""{"NORMAL_1": 1}"""));
 			Host.Tap("SpinButton");
 			for (float waited = 0; machine.transform.Find("FiveOfAKindScreen(Clone)") == null && waited < 10f; waited += Host.Frame) EngineLoop.RunFrame(Host.Frame);
 			Host.Wait(1.5f);
@@ -182,7 +151,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheLineWinCountsUpIntoTheWinLabel() {
-			Open(Odds("""{"NORMAL_1": 100, "NORMAL_2": 1}"""), configure: data => data.specialEffects.showLineWinAmount = true);
+			Open(Odds("""{"NORMAL_1": 100, "NORMAL_2": 1}"""));
 			Host.Tap("SpinButton");
 			for (float waited = 0; Host.Text("LineWinGain(Clone)") == null && waited < 10f; waited += Host.Frame) EngineLoop.RunFrame(Host.Frame);
 			long win = Number("LineWinGain(Clone)");
@@ -196,7 +165,7 @@ namespace Tests {
 
 		[Fact]
 		public void StarsCarryTheSpinsExperienceToTheLevelBar() {
-			Open(Odds(Plain), configure: data => data.specialEffects.hasExperienceGainAnimation = true);
+			Open(Odds(Plain));
 			string score = Host.Text("ScoreLabel");
 			Host.Tap("SpinButton");
 			Host.Wait(0.5f);
@@ -250,29 +219,34 @@ namespace Tests {
 			Assert.Equal(before + caught, Balance());
 		}
 
+		/// <summary>Each side experience in a machine that ships it; no machine ships expanded wilds, so FruitLines' data turns them on.</summary>
 		[Theory]
-		[InlineData("hasPuzzleSideExperience", "PUZZLE", "PuzzleSideExperience", "^1/9$", false)]
-		[InlineData("hasWildDragonSideExperience", "WILD_DRAGON", "WildDragonSideExperience", "^3$", false)]
-		[InlineData("hasExpandedWilds", "EXPANDED_WILD", "WildExpandedSideExperience", "^[1-9][0-9]*$", false)]
-		[InlineData("hasWildMultiplierSideExperience", "WILD_MULTIPLIER", "WildMultiplierSideExperience", "^x[2-5]$", true)]
-		[InlineData("hasMatchAnySideExperience", "MATCH_ANY", "MatchAnySideExperience", "^NORMAL_[1-8]$", false)]
-		[InlineData("hasSymbolSideBarSideExperience", "SYMBOL_SIDE_BAR", "SymbolSideBarSideExperience", "^1/1$", true)]
-		public void EachSideExperienceShowsWhatItDidOnTheSpin(string flag, string type, string panel, string state, bool rewards) {
+		[InlineData("BurstingBlocks", "PUZZLE", "PuzzleSideExperience", "^1/9$", false)]
+		[InlineData("BurstingBlocks", "WILD_DRAGON", "WildDragonSideExperience", "^3$", false)]
+		[InlineData("FruitLines", "EXPANDED_WILD", "WildExpandedSideExperience", "^[1-9][0-9]*$", false)]
+		[InlineData("CandyCascade", "WILD_MULTIPLIER", "WildMultiplierSideExperience", "^x[2-5]$", true)]
+		[InlineData("TileMatchCascade", "MATCH_ANY", "MatchAnySideExperience", "^NORMAL_[1-8]$", false)]
+		[InlineData("CandyCascade", "SYMBOL_SIDE_BAR", "SymbolSideBarSideExperience", "^1/1$", true)]
+		public void EachSideExperienceShowsWhatItDidOnTheSpin(string tag, string type, string panel, string state, bool rewards) {
 			Open(Odds("""{"WILD": 15, "NORMAL_1": 30, "NORMAL_2": 28, "NORMAL_3": 26, "NORMAL_4": 24, "NORMAL_5": 20, "NORMAL_6": 18, "NORMAL_7": 15, "NORMAL_8": 12}""",
-				sides: "{\"" + type + "\": {\"count\": 1, \"totalBetModifier\": 1}}"),
-				configure: data => typeof(SideExperiencesConfiguration).GetField(flag).SetValue(data.sideExperiencesConfiguration, true));
-			for (int spins = 0; spins < 5 && !System.Text.RegularExpressions.Regex.IsMatch(Host.Text(panel + "/State"), state); spins++) {
+				sides: "{\"" + type + "\": {\"count\": 1, \"totalBetModifier\": 1}}"), tag,
+				type == "EXPANDED_WILD" ? data => data.sideExperiencesConfiguration.hasExpandedWilds = true : null);
+			// A cascade's later steps clear the panel, so it is read on every frame.
+			string reward = null;
+			for (int spins = 0; spins < 10 && reward == null; spins++) {
 				Host.Tap("SpinButton");
-				WaitIdle();
+				WaitIdle(() => {
+					if (reward == null && System.Text.RegularExpressions.Regex.IsMatch(Host.Text(panel + "/State") ?? "", state)) reward = Host.Text(panel + "/Reward");
+				});
 			}
-			Assert.Matches(state, Host.Text(panel + "/State"));
-			Assert.Equal(rewards, Host.Text(panel + "/Reward").StartsWith("+"));
-			if (rewards) Assert.True(Number("WinLabel") >= Number(panel + "/Reward"));
+			Assert.NotNull(reward);
+			Assert.Equal(rewards, reward.StartsWith("+"));
+			if (rewards) Assert.True(Number("WinLabel") >= long.Parse(reward.Substring(1).Replace(",", "")));
 		}
 
 		[Fact]
 		public void ACoinRainShowsItsRewardWhileItRains() {
-			Open(Odds(Plain, sides: """{"COIN_RAIN": {"c57782": 1, "c57813": 4}}"""), configure: data => data.sideExperiencesConfiguration.hasCoinRain = true);
+			Open(Odds(Plain, sides: """{"COIN_RAIN": {"c57782": 1, "c57813": 4}}"""), "CandyCascade");
 			Host.Tap("SpinButton");
 			for (float waited = 0; Host.Text("CoinRain/Reward") == null && waited < 10f; waited += Host.Frame) EngineLoop.RunFrame(Host.Frame);
 			Assert.Equal("+100", Host.Text("CoinRain/Reward"));

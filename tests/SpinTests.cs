@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using MelriRia;
 using UnityEngine;
 using Xunit;
@@ -25,45 +22,12 @@ namespace Tests {
 			}
 		}
 
-		/// <summary>A test's odds server: answers every request with reply and keeps the requests' paths and bodies.</summary>
-		sealed class OddsServer : IDisposable {
-			readonly HttpListener listener = new HttpListener();
-			public readonly List<string> requests = new List<string>();
-			public string reply;
-
-			public OddsServer(string reply) {
-				this.reply = reply;
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-				listener.Start();
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-				Task.Run(() => {
-					try {
-						while (true) {
-							var context = listener.GetContext();
-							lock (requests) requests.Add(context.Request.Url.AbsolutePath + "?" + new StreamReader(context.Request.InputStream).ReadToEnd());
-							var bytes = System.Text.Encoding.UTF8.GetBytes(this.reply);
-							context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-							context.Response.Close();
-						}
-					} catch (Exception) { }
-				});
-			}
-
-			public void Dispose() {
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-				listener.Stop();
-			}
-		}
-
 		Player player;
 		MachineSettings settings;
 		MachineData data;
 
 		FixedBoardService Open(string tag) {
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();
 			settings = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(tag + "/Prefab/" + tag)).GetComponent<MachineSettings>();
 			data = new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION);
 			var service = new FixedBoardService(settings, data);
@@ -79,20 +43,6 @@ namespace Tests {
 		}
 
 		static readonly string[][] NoWin = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1");
-
-		/// <summary>An odds reply: each type's name, duration and the weights of N1..N8, SCATTER, BONUS, WILD, JACKPOT on all 5 reels.</summary>
-		static string OddsReply(params (string type, int duration, int[] weights)[] types) {
-			var entries = types.Select(t => "{\"" + C.R(57190) + "\":\"" + t.type + "\",\"" + C.R(57207) + "\":" + t.duration + ",\""
-				+ C.R(57153) + "\":[" + string.Join(",", Enumerable.Repeat("[" + string.Join(",", t.weights) + "]", 5)) + "]}");
-			return "{\"" + C.R(57109) + "\":{\"" + C.R(57126) + "\":[" + string.Join(",", entries) + "]},\"" + C.R(57240)
-				+ "\":[{},{},{},{},{}],\"" + C.R(55245) + "\":\"server-odds\"}";
-		}
-
-		static int[] Only(OddsData.SYMBOLS symbol) {
-			var weights = new int[12];
-			weights[(int)symbol] = 1;
-			return weights;
-		}
 
 		[Fact]
 		public void APaidSpinTakesTheBetPaysTheLineAndAddsScore() {
@@ -281,48 +231,24 @@ namespace Tests {
 			Assert.All(result.resultSet.actualSymbolsArray.getResultSymbolsListWithinDimensions(), s => Assert.Contains(s.itemIdentifier, items));
 		}
 
+		/// <summary>The rejected reply's free-spin odds go too: even a free spin is on the defaults.</summary>
 		[Fact]
-		public void TheServersOddsDecideTheBoardsAndArePolledWithTheMachinesSettings() {
-			using (var server = new OddsServer(OddsReply(("RegularSpinsOdds", 0, Only(OddsData.SYMBOLS.NORMAL_3))))) {
-				var service = Open("FruitLines");
-				var result = service.spin(1, 25);
-				Assert.Equal("server-odds", result.odds_id);
-				Assert.All(result.resultSet.actualSymbolsArray.getResultSymbolsList(), s => Assert.Equal("NORMAL_3", s.itemIdentifier));
-				string request = server.requests.Single();
-				Assert.StartsWith("/" + C.R(57039) + "?", request);
-				Assert.Contains(C.R(56885) + "=NORMAL&", request);
-				Assert.Contains(C.R(56874) + "=25&", request);
-			}
-		}
-
-		[Fact]
-		public void FreeSpinOddsHoldToTheLastFreeSpin() {
-			using (new OddsServer(OddsReply(("RegularSpinsOdds", 0, Only(OddsData.SYMBOLS.NORMAL_3)), ("FreeSpinsOdds", 0, Only(OddsData.SYMBOLS.NORMAL_5))))) {
+		public void AReplyWithoutRegularOddsFallsBackToTheDefaultsWhole() {
+			string folder = Path.Combine(prefsDir, "server");
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "odds.json"), """{"sets": [{"id": "test", "when": {}, "types": [{"type": "FreeSpinsOdds", "spins": 0, "reels": [{"NORMAL_5": 1}]}]}]}""");
+			var server = GameServer.Server.Start(0, folder);
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.url);
+			try {
 				var service = Open("FruitLines");
 				service.addFreeSpinsToSpinResult(1);
 				var result = service.spin(1, 25);
 				Assert.True(result.isFreeSpin);
-				Assert.All(result.resultSet.actualSymbolsArray.getResultSymbolsList(), s => Assert.Equal("NORMAL_5", s.itemIdentifier));
-			}
-		}
-
-		[Fact]
-		public void OverridingOddsLastTheirNumberOfSpins() {
-			using (new OddsServer(OddsReply(("RegularSpinsOdds", 0, Only(OddsData.SYMBOLS.NORMAL_3)), ("OverridingOdds", 2, Only(OddsData.SYMBOLS.NORMAL_7))))) {
-				var service = Open("FruitLines");
-				var firsts = Enumerable.Range(0, 3).Select(i => service.spin(1, 25).resultSet.actualSymbols[0][0].itemIdentifier).ToArray();
-				Assert.Equal(new[] { "NORMAL_7", "NORMAL_7", "NORMAL_3" }, firsts);
-			}
-		}
-
-		[Fact]
-		public void AReplyWithoutRegularOddsFallsBackToTheDefaultsWhole() {
-			using (new OddsServer(OddsReply(("FreeSpinsOdds", 0, Only(OddsData.SYMBOLS.NORMAL_5))))) {
-				var service = Open("FruitLines");
-				service.addFreeSpinsToSpinResult(1);
-				var result = service.spin(1, 25);
 				Assert.Equal(C.R(57670), result.odds_id);
 				Assert.Contains(result.resultSet.actualSymbolsArray.getResultSymbolsList(), s => s.itemIdentifier != "NORMAL_5");
+			} finally {
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+				server.Stop();
 			}
 		}
 

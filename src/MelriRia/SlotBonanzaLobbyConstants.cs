@@ -18,7 +18,8 @@ namespace MelriRia {
 				new SlotBonanzaMachineData("a55595", SlotBonanzaMachineBlockSize.BlockSizeOne),
 				new SlotBonanzaMachineData("BurstingBlocks", SlotBonanzaMachineBlockSize.BlockSizeOne),
 				new SlotBonanzaMachineData("CandyCascade", SlotBonanzaMachineBlockSize.BlockSizeOne),
-				new SlotBonanzaMachineData("TileMatchCascade", SlotBonanzaMachineBlockSize.BlockSizeOne)
+				new SlotBonanzaMachineData("TileMatchCascade", SlotBonanzaMachineBlockSize.BlockSizeOne),
+				new SlotBonanzaMachineData("Solitaire", SlotBonanzaMachineBlockSize.BlockSizeOne)
 			}
 		};
 

@@ -42,7 +42,7 @@ namespace MelriRia
 
         public static void Create(int score, Action onButtonPressed)
         {
-            GameObject prefab = ResourceManager.sharedManager.LoadPrefab("WIN_POPUP_PREFAB", "WIN_POPUP_PREFAB_NAME");
+            GameObject prefab = ResourceManager.sharedManager.LoadPrefab("WIN_POPUP_PREFAB", LoadingManager.sharedManager().getResourceRequestTag());
             GameObject popUpObject = Instantiate<GameObject>(prefab);
             SolitaireWinPopUp popUp = popUpObject.GetComponent<SolitaireWinPopUp>();
             popUp.Construct(score, onButtonPressed);

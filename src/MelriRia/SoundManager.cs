@@ -36,6 +36,12 @@ namespace MelriRia {
 			spinSource = addSource(true);
 		}
 
+		/// <summary>The settings' sound switch mutes every source; no effect starts while muted.</summary>
+		void Update() {
+			bool muted = SettingsData.isMuted;
+			foreach (AudioSource source in GetComponents<AudioSource>()) source.mute = muted;
+		}
+
 		AudioSource addSource(bool loop) {
 			AudioSource source = gameObject.AddComponent<AudioSource>();
 			source.loop = loop;
@@ -119,13 +125,13 @@ namespace MelriRia {
 			playEffectFromClip(clip);
 		}
 
-		/// <summary>A null clip plays nothing.</summary>
+		/// <summary>A null clip, or any clip while muted, plays nothing.</summary>
 		public AudioSource playEffectFromClip(AudioClip clip) {
 			return playEffectFromClip(clip, 1f);
 		}
 
 		public AudioSource playEffectFromClip(AudioClip clip, float pitch) {
-			if (clip == null) {
+			if (clip == null || SettingsData.isMuted) {
 				return null;
 			}
 			AudioSource source = freeEffectSource();

@@ -12,8 +12,9 @@ namespace Tests {
 	public class MachineShopTests : GameTest {
 		GameServer.Server server;
 
-		/// <summary>The products of the billing stand-in, as the host lists them for the store.</summary>
+		/// <summary>The products of the billing stand-in, as the host lists them for the store (only these: earlier boots filled it).</summary>
 		static void Sell(params string[] ids) {
+			Unibiller.catalogue.Clear();
 			foreach (string id in ids) Unibiller.catalogue.Add(new PurchasableItem(id, id));
 		}
 

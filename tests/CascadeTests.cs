@@ -44,7 +44,7 @@ namespace Tests {
 
 		/// <summary>The machine of that tag, with only the given side experiences when they are given.</summary>
 		public static FixedBoardCascade Open(string tag, SideExperiencesConfiguration sideExperiences = null) {
-			settings = Object.Instantiate(Resources.Load<GameObject>(tag + "/Prefab/" + tag)).GetComponent<MachineSettings>();
+			settings = Settings(tag);
 			if (sideExperiences != null) settings.data.sideExperiencesConfiguration = sideExperiences;
 			var service = new FixedBoardCascade(settings, new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION));
 			player = new Player();

@@ -18,6 +18,12 @@ namespace Tests {
 			UnityEngine.Random.InitState(7);
 		}
 
+		/// <summary>A machine's settings as its prefab gives them, beside the resource manager its objects need.</summary>
+		protected static MelriRia.MachineSettings Settings(string tag) {
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();
+			return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(tag + "/Prefab/" + tag)).GetComponent<MelriRia.MachineSettings>();
+		}
+
 		public virtual void Dispose() {
 			EngineLoop.Reset();
 			if (Directory.Exists(prefsDir)) Directory.Delete(prefsDir, true);

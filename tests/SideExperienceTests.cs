@@ -21,7 +21,7 @@ namespace Tests {
 		}
 
 		static FixedBoardService OpenSpin(string tag, SideExperiencesConfiguration sideExperiences) {
-			settings = Object.Instantiate(Resources.Load<GameObject>(tag + "/Prefab/" + tag)).GetComponent<MachineSettings>();
+			settings = Settings(tag);
 			sideExperiences.featureReels = settings.data.sideExperiencesConfiguration.featureReels;
 			settings.data.sideExperiencesConfiguration = sideExperiences;
 			var service = new FixedBoardService(settings, new MachineData(tag));

@@ -27,8 +27,7 @@ namespace Tests {
 		MachineData data;
 
 		FixedBoardService Open(string tag) {
-			new GameObject("ResourceManager").AddComponent<ResourceManager>();
-			settings = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(tag + "/Prefab/" + tag)).GetComponent<MachineSettings>();
+			settings = Settings(tag);
 			data = new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION);
 			var service = new FixedBoardService(settings, data);
 			player = new Player();

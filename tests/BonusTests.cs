@@ -1,54 +1,30 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using MelriRia;
 using MelriRia.Bonuses;
-using Start;
-using UnityEngine;
-using Xunit;
 
 namespace Tests {
 
 	/// <summary>The bonus games as a player meets them: a spin wins a bonus, the machine opens its bonus game, the game's
 	/// score comes back and the machine pays it. The player enters the machine from the lobby.</summary>
 	public class BonusTests : GameTest {
-		const int SCATTER = 8, BONUS = 9, WILD = 10, JACKPOT = 11;
 		const string Bubbles = "BubbleBonus(Clone)", Vault = "VaultBonus(Clone)", Maze = "MazeBonus(Clone)";
 
-		/// <summary>Boots the game on the machine tag, its reels rigged so that every spin shows five or more BONUS
-		/// (the bonus pays score × 5 × bet 1); configure may change the machine's data first.</summary>
+		/// <summary>Enters the tag's machine, its reels rigged so that every spin shows five or more BONUS (the bonus pays
+		/// score × 5 × bet 1); configure may change the machine's data further.</summary>
 		static void Open(string tag, Action<MachineSettingsData> configure = null) {
-			var data = Resources.Load<GameObject>(tag + "/Prefab/" + tag).GetComponent<MachineSettings>().data;
-			data.SymbolOdds[SCATTER] = data.SymbolOdds[WILD] = data.SymbolOdds[JACKPOT] = 0;
-			data.SymbolOdds[BONUS] = 1000;
-			if (configure != null) configure(data);
-			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Boot")).name = "Boot";
-			LobbyTests.Enter(tag);
-		}
-
-		static GameObject Root(string name) { return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name); }
-
-		static long Number(string label) { return long.Parse(new string(Host.Text(label).Where(char.IsDigit).ToArray())); }
-
-		static long Balance() { return AppEnvironment.instance.player.getBalance(); }
-
-		static void RunUntil(Func<bool> done, float seconds) {
-			for (float t = 0; !done() && t < seconds; t += Host.Frame) EngineLoop.RunFrame(Host.Frame);
-			Assert.True(done(), Host.Screen());
+			Play(tag, Weights(SCATTER, 0, WILD, 0, JACKPOT, 0, BONUS, 1000) + configure);
 		}
 
 		static GameObject SpinToBonus(string screen) {
 			Host.Tap("SpinButton");
-			RunUntil(() => Root(screen) != null, 15f);
-			return Root(screen);
+			RunUntil(() => Stage(screen) != null);
+			return Stage(screen);
 		}
 
 		/// <summary>Plays on until the bonus screen closes; returns the score it showed last.</summary>
 		static long PlayToEnd(string screen, float seconds = 40f) {
-			var label = Root(screen).transform.Find("WinLabel").GetComponent<TMPro.TextMeshPro>();
+			var label = Stage(screen).transform.Find("WinLabel").GetComponent<TMPro.TextMeshPro>();
 			string score = null;
 			RunUntil(() => {
-				if (Root(screen) == null) return true;
+				if (Stage(screen) == null) return true;
 				score = label.text;
 				return false;
 			}, seconds);
@@ -151,9 +127,11 @@ namespace Tests {
 			Host.Wait(20.5f);
 			Assert.Equal("00:09", Host.Text("TimeLabel"));
 			long balance = Balance();
-			long score = PlayToEnd(Vault);
+			long score = PlayToEnd(Vault), lineWins = Number("WinLabel");
 			Assert.True(score > 0);
 			AssertPaid(score, balance);
+			WaitIdle();
+			Assert.Equal(lineWins + score * 5, Number("WinLabel"));
 		}
 
 		[Fact]
@@ -181,9 +159,9 @@ namespace Tests {
 			var shown = new List<string>();
 			bool left = true;
 			RunUntil(() => {
-				if (Root(Maze) == null) return true;
+				if (Stage(Maze) == null) return true;
 				shown = Host.Texts().Select(t => t.Value).Where(t => t.StartsWith("YOU WON ") || t.StartsWith("+")).ToList();
-				if (Host.Buttons().Any(b => b.EndsWith("ArrowLeft"))) {
+				if (Has("ArrowLeft")) {
 					Host.Tap(left ? "ArrowLeft" : "ArrowRight");
 					left = !left;
 				} else {
@@ -208,11 +186,7 @@ namespace Tests {
 				prize = shown.Any(t => t.StartsWith("+"));
 				Assert.InRange(shown.Count(t => t.StartsWith("YOU WON ")), prize ? 3 : 1, 3);
 				AssertPaid(shown.Sum(Value), balance);
-				RunUntil(() => {
-					string collect = Host.Buttons().FirstOrDefault(b => b.EndsWith("Screen(Clone)/CollectButton"));
-					if (collect != null) Host.Tap(collect);
-					return Host.Buttons().Any(b => b.EndsWith("SpinButton"));
-				}, 10f);
+				WaitIdle();
 			}
 			Assert.True(prize, "no bonus reached the prize room");
 		}
@@ -253,7 +227,7 @@ namespace Tests {
 		public void ABalloonPressedIsPopped() {
 			Open("FruitLines");
 			SpinToBonus(Bubbles);
-			var balloon = Root(Bubbles).GetComponentInChildren<Balloon>();
+			var balloon = Stage(Bubbles).GetComponentInChildren<Balloon>();
 			balloon.onBalloonPress = b => b.Pop();
 			balloon.GetComponent<tk2dUIItem>().OnClick += balloon.PressBalloon;
 			Host.Wait(0.5f);
@@ -267,7 +241,7 @@ namespace Tests {
 		public void ABalloonLeftAloneRisesIntoTheSkyAndIsGone() {
 			Open("FruitLines");
 			SpinToBonus(Bubbles);
-			var balloon = Root(Bubbles).GetComponentInChildren<Balloon>();
+			var balloon = Stage(Bubbles).GetComponentInChildren<Balloon>();
 			Balloon escaped = null;
 			balloon.onBalloonCollided = b => escaped = b;
 			Host.Wait(2f);
@@ -281,13 +255,13 @@ namespace Tests {
 		public void ACloudPickedLocksItsRowAndShowsItsWin() {
 			Open("FruitLines");
 			SpinToBonus(Bubbles);
-			var row = Root(Bubbles).GetComponentInChildren<CloudRow>();
-			Assert.DoesNotContain(Host.Buttons(), b => b.Contains("/Cloud"));
+			var row = Stage(Bubbles).GetComponentInChildren<CloudRow>();
+			Assert.False(Shown("/Cloud"));
 			row.onCloudSelect = r => r.Display(50);
 			row.Enable();
 			Host.Tap("Cloud2");
 			Assert.Equal("Cloud2", row.GetSelectedCloud().name);
-			Assert.DoesNotContain(Host.Buttons(), b => b.Contains("/Cloud"));
+			Assert.False(Shown("/Cloud"));
 			Assert.Equal("50", Host.Text("Cloud2/WinLabel"));
 			row.ShowSelected(true);
 			Assert.Same(row.GetSelectedCloud(), Assert.Single(row.getAllClouds(), c => c.selectedMark.activeSelf));

@@ -1,32 +1,27 @@
-using System.Linq;
-using MelriRia;
 using MelriRia.GUI;
 using Spine;
-using Start;
 using Telbevex.SpriteDeformerTools;
-using UnityEngine;
-using Xunit;
 
 namespace Tests {
 
 	/// <summary>The effects, tween helpers and plug-in samples, each started by its owner: a machine, its GUI or a sample prefab.</summary>
 	public class EffectsTests : GameTest {
-
-		/// <summary>Boots the game, enters the tag's machine from the lobby and returns the machine.</summary>
-		static GameObject Machine(string tag) {
-			Object.Instantiate(Resources.Load<GameObject>("Boot")).name = "Boot";
-			LobbyTests.Enter(tag);
-			return EngineLoop.SceneObjects().First(g => g.name == tag);
-		}
-
+		/// <summary>The volcano machine's background: its sun rays turn and its lava scrolls, and the volcano shakes it back
+		/// to rest and starts and stops its eruption.</summary>
 		[Fact]
-		public void TheVolcanoShakesItsBackgroundBackToRestAndStartsAndStopsItsParticles() {
-			var background = Machine("a55595").transform.Find("Background");
+		public void TheVolcanoBackgroundTurnsScrollsShakesAndErupts() {
+			var background = Play("a55595").transform.Find("Background");
+			var rays = background.Find("SunRays");
+			var lava = background.Find("Lava").GetComponent<Renderer>();
+			float angle = rays.eulerAngles.z, offset = lava.material.GetTextureOffset("_MainTex").x, start = Time.time;
 			var volcano = background.GetComponent<VolcanoAnimationController>();
 			var eruption = background.Find("Eruption").GetComponent<ParticleSystem>();
 			Vector3 rest = background.position;
 			volcano.play(VolcanoAnimationController.AnimationType.SHAKE_BIG);
 			Host.Wait(1f);
+			float passed = Time.time - start;
+			Assert.Equal(Mathf.Repeat(angle - 20f * passed, 360f), rays.eulerAngles.z, 0.01);
+			Assert.Equal(offset + 0.05f * passed, lava.material.GetTextureOffset("_MainTex").x, 0.0001);
 			Assert.NotEqual(rest, background.position);
 			volcano.play(VolcanoAnimationController.AnimationType.SHAKE_SMALL);
 			Assert.Equal(rest, background.position);
@@ -41,22 +36,10 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheVolcanoBackgroundTurnsItsSunRaysAndScrollsItsLava() {
-			var background = Machine("a55595").transform.Find("Background");
-			var rays = background.Find("SunRays");
-			var lava = background.Find("Lava").GetComponent<Renderer>();
-			float angle = rays.eulerAngles.z, offset = lava.material.GetTextureOffset("_MainTex").x, start = Time.time;
-			Host.Wait(1f);
-			float passed = Time.time - start;
-			Assert.Equal(Mathf.Repeat(angle - 20f * passed, 360f), rays.eulerAngles.z, 0.01);
-			Assert.Equal(offset + 0.05f * passed, lava.material.GetTextureOffset("_MainTex").x, 0.0001);
-		}
-
-		[Fact]
 		public void ThePandaWildFadesToItsFinishThenShowsItsMultiplierAndEndsTheBlizzard() {
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();
 			// As the wild's animated symbol does on its first winning line.
-			var wild = (GameObject)Object.Instantiate(ResourceManager.sharedManager.LoadPrefab("WILD_SpriteAnimation", "FruitLines"));
+			var wild = (GameObject)UnityEngine.Object.Instantiate(ResourceManager.sharedManager.LoadPrefab("WILD_SpriteAnimation", "FruitLines"));
 			float Alpha(string name) { return wild.transform.Find(name).GetComponent<SpriteRenderer>().color.a; }
 			var blizzard = wild.transform.Find("Blizzard").GetComponent<ParticleSystem>();
 			Host.Wait(1.2f);
@@ -75,7 +58,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheRhinoBannerRisesWhenTheFreeSpinsCounterShows() {
-			var gui = Machine("GemWays").GetComponentInChildren<MachineGUI>();
+			var gui = Play("GemWays").GetComponentInChildren<MachineGUI>();
 			var banner = gui.transform.Find("FreeSpinsContainerBonanza(Clone)/RhinoBanner");
 			Host.Wait(2f);
 			Assert.False(banner.gameObject.activeInHierarchy);
@@ -94,7 +77,7 @@ namespace Tests {
 			var prefab = Resources.Load<GameObject>("BurstingBlocks/Prefab/BurstingBlocks");
 			var settings = prefab.GetComponent<MachineSettings>();
 			settings.Awake();
-			var background = (GameObject)Object.Instantiate(prefab.transform.Find("Background").gameObject);
+			var background = (GameObject)UnityEngine.Object.Instantiate(prefab.transform.Find("Background").gameObject);
 			var fire = background.transform.Find("TopFire").gameObject;
 			long shown = -1;
 			WildDragonSideExperienceDisplayer.Create(null, settings, background, null)

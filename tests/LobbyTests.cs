@@ -1,48 +1,15 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Reflection;
-using MelriRia;
-using Start;
-using UnityEngine;
-using Xunit;
-
 namespace Tests {
 
 	/// <summary>The lobby as a player meets it from the start: the machines' tiles, their locks and downloads, and the way
 	/// into a machine and back.</summary>
 	public class LobbyTests : GameTest {
-		const int SCATTER = 8, BONUS = 9, WILD = 10, JACKPOT = 11;
-		GameServer.Server server;
-
 		public LobbyTests() {
 			Environment.SetEnvironmentVariable("GAME_CACHE_DIR", Path.Combine(prefsDir, "cache"));
 		}
 
 		public override void Dispose() {
-			Unibiller.catalogue.Clear();
 			Environment.SetEnvironmentVariable("GAME_CACHE_DIR", null);
-			if (server != null) {
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-				server.Stop();
-			}
 			base.Dispose();
-		}
-
-		/// <summary>The game server stand-in on a data folder (its shipped one by default).</summary>
-		void Serve(string data = null) {
-			server = GameServer.Server.Start(0, data ?? Path.Combine(AppContext.BaseDirectory, "Data"));
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.url);
-		}
-
-		static void Returning(string entry, long value) {
-			PlayerPreferencesWriter.SetLong(entry, value);
-			PlayerPreferencesWriter.Save();
-		}
-
-		static void AtLevel(int level) {
-			PlayerPreferencesWriter.SetInt(GameData.LEVEL_ENTRY_TAG, level);
-			PlayerPreferencesWriter.Save();
 		}
 
 		/// <summary>Starts the game: it opens on the lobby.</summary>
@@ -50,8 +17,6 @@ namespace Tests {
 			Host.Boot("Boot");
 			Host.Wait(0.5f);
 		}
-
-		static GameObject Stage(string name) { return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name); }
 
 		/// <summary>The machine's tile on the lobby page shown.</summary>
 		static SlotBonanzaLobbyMachineButton Tile(string machine) {
@@ -69,7 +34,7 @@ namespace Tests {
 		/// From the lobby the game opens on, a player pages to the machine's tile and taps it, and the machine opens. The
 		/// machine is the game's featured one, so it is open whatever the player's level (call this before the lobby starts).
 		/// </summary>
-		public static void Enter(string machine) {
+		internal static void Enter(string machine) {
 			PlayerPreferencesWriter.SetString(Lobby.FEATURED_MACHINE_STRING, machine);
 			Host.Wait(0.5f);
 			for (int page = 0; Tile(machine) == null && page <= SlotBonanzaLobbyConstants.GetLastPage(); page++) {
@@ -121,17 +86,6 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void AnUnlockedTileOpensItsMachine() {
-			Boot();
-			TapTile("FruitLines");
-			Host.Wait(1f);
-			Assert.Null(Stage("Lobby"));
-			Assert.NotNull(Stage("FruitLines"));
-			Assert.Equal("FruitLines", AppEnvironment.instance.getStageName());
-			Assert.Equal("50,000", Host.Text("FruitLines/MachineGUI(Clone)/TopBar/BalanceGroup/BalanceLabel"));
-		}
-
-		[Fact]
 		public void AMachineNotCachedDownloadsWithProgressOnItsTileThenOpens() {
 			AtLevel(3);
 			Serve();
@@ -155,18 +109,14 @@ namespace Tests {
 		[Fact]
 		public void AFailedDownloadShowsItsPopupAndTheTileCanBeTriedAgain() {
 			AtLevel(3);
-			string data = Path.Combine(prefsDir, "server");
-			Directory.CreateDirectory(data);
-			Serve(data);
+			Serve(ServerData());
 			Boot();
 			TapTile("LuckyBells");
 			Host.Wait(7f);
 			Assert.NotNull(Host.Text("DownloadFailedPopup(Clone)/Message"));
 			Host.Tap("DownloadFailedPopup(Clone)/CloseButton");
 			Assert.False(Tile("LuckyBells").GetComponent<SlotBonanzaLobbyStageDownloadProgress>()._stageDownloadGroup.activeSelf);
-			string bundle = Path.Combine("bundles", "LuckyBells", "Prefab");
-			Directory.CreateDirectory(Path.Combine(data, bundle));
-			File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", bundle, "LuckyBells.prefab"), Path.Combine(data, bundle, "LuckyBells.prefab"));
+			ServerData(Path.Combine("bundles", "LuckyBells", "Prefab", "LuckyBells.prefab"));
 			TapTile("LuckyBells");
 			Host.Wait(7f);
 			Assert.Null(Host.Text("DownloadFailedPopup(Clone)/Message"));
@@ -175,32 +125,12 @@ namespace Tests {
 			Assert.NotNull(Stage("LuckyBells"));
 		}
 
-		/// <summary>Only the plain symbols land in FruitLines (its prefab's odds, before it starts).</summary>
-		static void PlainFruitLines() {
-			var data = Resources.Load<GameObject>("FruitLines/Prefab/FruitLines").GetComponent<MachineSettings>().data;
-			foreach (int symbol in new[] { SCATTER, BONUS, WILD, JACKPOT }) data.SymbolOdds[symbol] = 0;
-		}
-
-		/// <summary>A returning player one point short of level 2 spins in FruitLines and collects the level-up.</summary>
-		static void LevelUpInFruitLines() {
-			Returning(GameData.SCORE_ENTRY_TAG, 499);
-			Boot();
-			PlainFruitLines();
-			Enter("FruitLines");
-			Host.Tap("SpinButton");
-			Host.Wait(5f);
-			Host.Tap("LevelUpScreen(Clone)/CollectButton");
-			Host.Wait(5f);
-		}
-
 		[Fact]
 		public void LeavingAMachineReturnsToTheLobby() {
-			Boot();
-			PlainFruitLines();
-			Enter("FruitLines");
+			Play("FruitLines", Plain);
 			Host.Tap("SpinButton");
 			Host.Wait(5f);
-			long balance = AppEnvironment.instance.player.getBalance();
+			long balance = Balance();
 			Host.Tap("MoreGamesButton");
 			Host.Wait(1f);
 			Assert.Null(Stage("FruitLines"));
@@ -210,11 +140,14 @@ namespace Tests {
 
 		[Fact]
 		public void AMachineUnlockedInAnotherIsAnnouncedThereAndOpensFromItsPopup() {
-			LevelUpInFruitLines();
+			LevelUp();
 			Assert.Equal("GemWays", Host.Text("StageUnlockPopup(Clone)/StageName"));
 			Host.Tap("StageUnlockPopup(Clone)/PlayButton");
 			Host.Wait(2f);
+			Assert.Null(Stage("FruitLines"));
 			Assert.NotNull(Stage("GemWays"));
+			Assert.Equal("FruitLines", AppEnvironment.instance.PreviousStageName);
+			Assert.Equal("2", Host.Text("GemWays/MachineGUI(Clone)/TopBar/LevelGroup/LevelLabel"));
 			Host.Tap("MoreGamesButton");
 			Host.Wait(1f);
 			Assert.True(Unlocked("GemWays"));
@@ -223,7 +156,6 @@ namespace Tests {
 
 		[Fact]
 		public void CollectStoreAndSettingsWorkFromTheLobby() {
-			Unibiller.catalogue.Add(new PurchasableItem("coins_pack_1", "coins_pack_1"));
 			Boot();
 			Host.Tap("CollectButton");
 			Host.Wait(2.5f);
@@ -240,12 +172,19 @@ namespace Tests {
 			Assert.Equal(AppEnvironment.instance.player.getDeviceId(), Host.Text("Settings(Clone)/DeviceId"));
 		}
 
+		/// <summary>The unlock is announced once, recorded, and still there after a restart.</summary>
 		[Fact]
 		public void TheUnlockIsRecordedAndStaysAfterARestart() {
-			LevelUpInFruitLines();
+			LevelUp();
+			Assert.True(LobbyPersistentData.instance.IsStageOpen("GemWays"));
 			Host.Tap("StageUnlockPopup(Clone)/CloseButton");
-			Player player = AppEnvironment.instance.player;
-			player.addBalance(10000 - player.getBalance());
+			Host.Wait(1f);
+			Assert.Null(Host.Text("StageUnlockPopup(Clone)/StageName"));
+			Host.Tap("SpinButton");
+			WaitIdle();
+			Host.Wait(2f);
+			Assert.Null(Host.Text("StageUnlockPopup(Clone)/StageName"));
+			AppEnvironment.instance.player.addBalance(10000 - Balance());
 			EngineLoop.Quit();
 			Boot();
 			Assert.Equal("10,000", Host.Text("BalanceLabel"));

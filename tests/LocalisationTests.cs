@@ -1,10 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
-using MelriRia;
-using Start;
 using TMPro;
-using UnityEngine;
-using Xunit;
 
 namespace Tests {
 
@@ -50,8 +44,7 @@ namespace Tests {
 		[Fact]
 		public void TextsFollowTheDeviceLanguageWhileTheGameRuns() {
 			Application.systemLanguage = SystemLanguage.French;
-			Host.Boot("Boot");
-			LobbyTests.Enter("FruitLines");
+			Play("FruitLines");
 			Assert.Equal("TOURNER", Host.Text("SpinLabel"));
 
 			Language(SystemLanguage.Japanese);
@@ -104,24 +97,23 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void BetLabelTurnsItsDisabledColourWhenTheBetExceedsTheBalanceAndBack() {
-			PlayerPreferencesWriter.SetLong(GameData.BALANCE_ENTRY_TAG, 30);
-			PlayerPrefs.Save();
-			Host.Boot("Boot");
-			LobbyTests.Enter("FruitLines");
-			var label = EngineLoop.SceneObjects().SelectMany(g => g.GetComponentsInChildren<TextMeshPro>()).First(t => t.name == "TotalBetLabel");
-			var enabledColours = label.colorGradient;
-			Assert.NotEqual(Color.red, enabledColours.topLeft);
+		public void BetLabelsTurnTheirDisabledColourWhenTheBetExceedsTheBalanceAndBack() {
+			Returning(GameData.BALANCE_ENTRY_TAG, 30);
+			Play("FruitLines");
+			var labels = new[] { "BetLabel", "TotalBetLabel" }.Select(name =>
+				EngineLoop.SceneObjects().SelectMany(g => g.GetComponentsInChildren<TextMeshPro>()).First(t => t.name == name)).ToArray();
+			var enabledColours = labels.Select(label => label.colorGradient).ToArray();
+			Assert.All(labels, label => Assert.NotEqual(Color.red, label.colorGradient.topLeft));
 			Assert.Equal("25", Host.Text("TotalBetLabel"));
 
 			Host.Tap("BetUpButton");
 			Assert.Equal("50", Host.Text("TotalBetLabel"));
-			Assert.Equal(Color.red, label.colorGradient.topLeft);
-			Assert.Equal((Color32)Color.red, label.outlineColor);
+			Assert.All(labels, label => Assert.Equal(Color.red, label.colorGradient.topLeft));
+			Assert.All(labels, label => Assert.Equal((Color32)Color.red, label.outlineColor));
 
 			Host.Tap("BetDownButton");
-			Assert.Equal(enabledColours, label.colorGradient);
-			Assert.Equal((Color32)Color.white, label.outlineColor);
+			Assert.Equal(enabledColours, labels.Select(label => label.colorGradient));
+			Assert.All(labels, label => Assert.Equal((Color32)Color.white, label.outlineColor));
 		}
 
 		[Fact]

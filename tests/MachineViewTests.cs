@@ -1,39 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using MelriRia;
-using UnityEngine;
-using Xunit;
-
 namespace Tests {
 
 	/// <summary>The machine's view of the reels, driven as the machine drives it, with the spin service's results.</summary>
 	public class MachineViewTests : GameTest {
-		/// <summary>A SpinService whose next boards (and flying sack) the test gives; the rest of the spin is the game's.</summary>
-		class FixedBoardService : SpinService {
-			public readonly Queue<string[][]> boards = new Queue<string[][]>();
-			public FlyingSackGenerator.SackWin sack;
-			public FixedBoardService(MachineSettings settings, IMachineData data) : base(settings, data) { }
-			public override ResultSet getResultSet(int columns, int rows) {
-				ResultSet result = base.getResultSet(columns, rows);
-				if (boards.Count > 0) result.setActualAndVisibleSymbols(boards.Dequeue());
-				result.SackWin = sack;
-				return result;
-			}
-		}
-
-		class FixedBoardCascadingService : CascadingSpinService {
-			public string[][] board;
-			public FixedBoardCascadingService(MachineSettings settings, IMachineData data) : base(settings, data) { }
-			public override ResultSet getResultSet(int columns, int rows) {
-				ResultSet result = base.getResultSet(columns, rows);
-				result.setActualAndVisibleSymbols(board);
-				return result;
-			}
-		}
-
 		MachineView view;
-		Player player;
 		readonly List<string> events = new List<string>();
 		readonly List<ISpinResult> started = new List<ISpinResult>();
 		/// <summary>What the machine answers onNextSpinRequest with.</summary>
@@ -42,16 +11,10 @@ namespace Tests {
 		static readonly string[][] NoWin = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1");
 		static readonly string[][] LineWin = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5");
 
-		/// <summary>One string per reel, its rows top to bottom: 1..8 for NORMAL_n, W, S, B, J for the specials.</summary>
-		static string[][] Board(params string[] reels) {
-			var names = new Dictionary<string, string> { { "W", "WILD" }, { "S", "SCATTER" }, { "B", "BONUS" }, { "J", "JACKPOT" } };
-			return reels.Select(r => r.Split(' ').Select(c => names.ContainsKey(c) ? names[c] : "NORMAL_" + c).ToArray()).ToArray();
-		}
-
-		MachineSettings Open(string tag) {
+		/// <summary>The view on the machine prefab's settings (without the machine itself) and its spin service S.</summary>
+		S OpenView<S>(string tag) where S : ISpinService {
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();
-			// The machine prefab's settings, without the machine itself.
-			var settings = Resources.Load<GameObject>(tag + "/Prefab/" + tag).GetComponent<MachineSettings>();
+			settings = Resources.Load<GameObject>(tag + "/Prefab/" + tag).GetComponent<MachineSettings>();
 			settings.Awake();
 			player = new Player();
 			view = MachineView.Create(settings, new GameObject(tag).transform);
@@ -63,28 +26,23 @@ namespace Tests {
 			view.onPauseSpot += () => events.Add("pauseSpot");
 			view.onNextSpinRequest += () => { events.Add("next"); return nextSpin(); };
 			view.onSpinEnd += () => events.Add("end");
-			return settings;
-		}
-
-		FixedBoardService OpenSpin(string tag) {
-			var settings = Open(tag);
-			var service = new FixedBoardService(settings, new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION));
+			var service = (S)Activator.CreateInstance(typeof(S), settings, new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION));
 			service.setPlayer(player);
 			return service;
 		}
 
-		ISpinResult Spin(FixedBoardService service, string[][] board) {
-			service.boards.Enqueue(board);
+		static ISpinResult Spin(FixedSpin service, string[][] board) {
+			service.board = board;
 			return service.spin(1, 25);
 		}
 
-		int[][] Shown() {
+		int[][] Symbols() {
 			return view.getReelSystem().reelsList.Select(reel => reel.symbolList.Select(symbol => symbol.symbolIndex).ToArray()).ToArray();
 		}
 
 		[Fact]
 		public void ASpinStopsItsReelsLeftToRightAndRaisesTheEventsInTheMachinesOrder() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			var result = Spin(service, LineWin);
 			view.show(result, SPIN_SPEED_SETTINGS.DEFAULT);
 			Assert.True(view.IsSpinAnimationInProgress());
@@ -95,14 +53,14 @@ namespace Tests {
 			Assert.Equal(new[] { "start" }, events);
 			EngineLoop.Run(3f);
 			Assert.Equal(new[] { "start", "stopped", "result", "pauseSpot", "next", "end" }, events);
-			Assert.Equal(result.resultSet.getResultSymbolsIntRepresntation(), Shown());
+			Assert.Equal(result.resultSet.getResultSymbolsIntRepresntation(), Symbols());
 			Assert.True(view.IsDisplayingLineResults());
 			Assert.Same(result.lineWinsList[0], view.lineSystem.shownWin);
 		}
 
 		[Fact]
 		public void TheViewHoldsAtAWinAndAtThePauseSpotUntilEveryPauseIsReleased() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			view.onWin += win => { view.Pause(); view.Pause(); view.Pause("MACHINE"); };
 			view.onPauseSpot += () => view.Pause();
 			view.show(Spin(service, Board("S 1 2", "3 4 5", "6 S 7", "8 1 2", "3 4 S")), SPIN_SPEED_SETTINGS.QUICK);
@@ -121,20 +79,20 @@ namespace Tests {
 
 		[Fact]
 		public void StoppingTheReelsLandsThemAtOnceAndReportsTheStopBeforeTheAnimationEnd() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			var result = Spin(service, NoWin);
 			view.show(result, SPIN_SPEED_SETTINGS.DEFAULT);
 			EngineLoop.Run(0.2f);
 			for (int i = 0; i < 5; i++) view.StopReelMovement(i);
 			Assert.False(view.IsSpinAnimationInProgress());
-			Assert.Equal(result.resultSet.getResultSymbolsIntRepresntation(), Shown());
+			Assert.Equal(result.resultSet.getResultSymbolsIntRepresntation(), Symbols());
 			EngineLoop.RunFrame(1f / 30);
 			Assert.Equal(new[] { "start", "stopAvailable", "stopped", "result", "pauseSpot", "next", "end" }, events);
 		}
 
 		[Fact]
 		public void ASpinShownWhileTheLastOnesLineWinsAreOnDropsItWithoutItsEnd() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			view.show(Spin(service, LineWin), SPIN_SPEED_SETTINGS.QUICK);
 			EngineLoop.Run(1.2f);
 			Assert.True(view.IsDisplayingLineResults());
@@ -146,7 +104,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheSpecialWinsAreBuiltFromTheResultAsItStandsWhenTheirTurnComes() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			service.sack = new FlyingSackGenerator.SackWin(2, SackWinType.SMALL);
 			player.addScore(490);
 			var wins = new List<IWin>();
@@ -173,7 +131,7 @@ namespace Tests {
 
 		[Fact]
 		public void AWinningSymbolWithASpriteAnimationPlaysItAndOnTheFirstReelItsSound() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			view.show(Spin(service, Board("1 W 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5")), SPIN_SPEED_SETTINGS.QUICK);
 			EngineLoop.Run(1.2f);
 			var wild = view.getReelSystem().reelsList[0].symbolList[1];
@@ -184,7 +142,7 @@ namespace Tests {
 
 		[Fact]
 		public void ALandingScatterPlaysItsStoppedEffectForASecondAndTheNthScatterItsNthSound() {
-			var service = OpenSpin("FruitLines");
+			var service = OpenView<FixedSpin>("FruitLines");
 			view.show(Spin(service, Board("S 1 2", "3 4 5", "6 S 7", "8 1 2", "3 4 5")), SPIN_SPEED_SETTINGS.DEFAULT);
 			EngineLoop.Run(1.6f);
 			var reels = view.getReelSystem().reelsList;
@@ -197,9 +155,7 @@ namespace Tests {
 
 		[Fact]
 		public void EachSideExperienceOfTheSpinBecomesAWinButCascadeDataDoesNot() {
-			var settings = Open("CandyCascade");
-			var service = new FixedBoardCascadingService(settings, new MachineData("CandyCascade", settings.PROGRESSIVE_JACKPOT_CONFIGURATION));
-			service.setPlayer(player);
+			var service = OpenView<FixedCascade>("CandyCascade");
 			service.board = Board("8 8 8", "1 2 3", "4 5 6", "7 1 2", "3 4 5");
 			var wins = new List<SideExperienceWin>();
 			view.onWin += win => wins.Add(win as SideExperienceWin);
@@ -212,9 +168,7 @@ namespace Tests {
 
 		[Fact]
 		public void FollowUpSpinsAreShownUntilTheMachineEndsTheChain() {
-			var settings = Open("CandyCascade");
-			var service = new FixedBoardCascadingService(settings, new MachineData("CandyCascade", settings.PROGRESSIVE_JACKPOT_CONFIGURATION));
-			service.setPlayer(player);
+			var service = OpenView<FixedCascade>("CandyCascade");
 			service.board = Board("1 1 1", "1 2 3", "1 4 5", "6 7 2", "3 4 5");
 			nextSpin = () => service.hasFollowUpSpin() ? service.spin(1, 25) : null;
 			view.show(service.spin(1, 25), SPIN_SPEED_SETTINGS.QUICK);
@@ -223,7 +177,7 @@ namespace Tests {
 			Assert.Equal(started.Count, events.Count(e => e == "next"));
 			Assert.Equal("end", events.Last());
 			Assert.True(((CascadingSpinResult)started.Last()).isLastInSequence);
-			Assert.Equal(started.Last().resultSet.getResultSymbolsIntRepresntation(), Shown());
+			Assert.Equal(started.Last().resultSet.getResultSymbolsIntRepresntation(), Symbols());
 		}
 	}
 }

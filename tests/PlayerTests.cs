@@ -1,7 +1,3 @@
-using MelriRia;
-using UnityEngine;
-using Xunit;
-
 namespace Tests {
 
 	public class PlayerTests : GameTest {
@@ -33,16 +29,6 @@ namespace Tests {
 			Assert.Equal(1234, new Player().getBalance());
 			Assert.False(PlayerPrefs.HasKey(GameData.BALANCE_ENTRY_TAG));
 			Assert.True(PlayerPrefs.HasKey(GameData.BALANCE_ENTRY_TAG + GameConfig.data.APP_ID));
-		}
-
-		[Fact]
-		public void ALevelUpKeepsTheWholeSurplusScore() {
-			var player = new Player();
-			long surplus = 3L * int.MaxValue;
-			player.addScore((long)LevelComponent.getLevelUpNeededScore(1) + surplus);
-			player.levelUp();
-			Assert.Equal(2, player.getLevel());
-			Assert.Equal(surplus, player.getScore());
 		}
 	}
 }

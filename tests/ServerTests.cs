@@ -1,47 +1,16 @@
-using System;
-using System.IO;
-using System.Linq;
-using MelriRia;
 using MelriRia.Analytics;
-using UnityEngine;
-using Xunit;
 
 namespace Tests {
 
 	/// <summary>The jobs that talk to the game server, through real HTTP to the server stand-in on a free loopback port.</summary>
 	public class ServerTests : GameTest {
-		GameServer.Server server;
-
-		/// <summary>Starts the server on its shipped data, or on a data folder holding only the given odds file.</summary>
-		void Serve(string odds = null) {
-			string data = Path.Combine(AppContext.BaseDirectory, "Data");
-			if (odds != null) {
-				data = Path.Combine(prefsDir, "server");
-				WriteOdds(odds);
-			}
-			server = GameServer.Server.Start(0, data);
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.url);
+		/// <summary>Starts the server on a data folder of the test's own, holding only these odds.</summary>
+		void ServeOdds(string odds) {
+			WriteOdds(odds);
+			Serve(ServerData());
 		}
 
-		void WriteOdds(string odds) {
-			Directory.CreateDirectory(Path.Combine(prefsDir, "server"));
-			File.WriteAllText(Path.Combine(prefsDir, "server", "odds.json"), odds);
-		}
-
-		public override void Dispose() {
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-			server.Stop();
-			base.Dispose();
-		}
-
-		/// <summary>The spin service of the machine's prefab settings (the prefab is not started: its Machine is not needed).</summary>
-		static SpinService Open(string tag, Player player, SideExperiencesConfiguration sideExperiences = null) {
-			var settings = Resources.Load<GameObject>(tag + "/Prefab/" + tag).GetComponent<MachineSettings>();
-			if (sideExperiences != null) settings.data.sideExperiencesConfiguration = sideExperiences;
-			var service = new SpinService(settings, new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION));
-			service.setPlayer(player);
-			return service;
-		}
+		void WriteOdds(string odds) { File.WriteAllText(Path.Combine(ServerData(), "odds.json"), odds); }
 
 		static string Symbols(ISpinResult result) {
 			return string.Join(",", result.resultSet.actualSymbolsArray.getResultSymbolsList().Select(s => s.itemIdentifier).Distinct());
@@ -49,7 +18,7 @@ namespace Tests {
 
 		[Fact]
 		public void AMachinesNextSpinsUseTheOddsItPolls() {
-			Serve("""
+			ServeOdds("""
 				{"sets": [{"id": "test", "when": {"c56885": "NORMAL"}, "types": [
 					{"type": "RegularSpinsOdds", "spins": 0, "reels": [{"NORMAL_3": 1}],
 						"sack": {"c57351": 100, "c57360": 0, "c57377": 4, "c57390": 4, "c57403": 0, "c57428": 0, "c57461": 0, "c57490": 0}},
@@ -57,23 +26,24 @@ namespace Tests {
 					{"type": "OverridingOdds", "spins": 1, "reels": [{"NORMAL_7": 1}]}]}],
 				"sideExperiences": {"COIN_RAIN": {"c57782": 1, "c57813": 4}}}
 				""");
-			var service = Open("FruitLines", new Player(), new SideExperiencesConfiguration { hasCoinRain = true });
+			var service = Open<SpinService>("FruitLines", new SideExperiencesConfiguration { hasCoinRain = true });
 			var overriding = service.spin(1, 25);
 			var regular = service.spin(1, 25);
 			service.addFreeSpinsToSpinResult(1);
 			var free = service.spin(1, 25);
 			Assert.Equal(new[] { "NORMAL_7", "NORMAL_3", "NORMAL_5" }, new[] { overriding, regular, free }.Select(Symbols));
 			Assert.Equal("test-TABLE_3X5", regular.odds_id);
-			Assert.Equal((SackWinType.SMALL, 4 * 25L), (regular.sackWinType, (long)regular.flyingSackWinAmount));
+			Assert.Equal((SackWinType.SMALL, 4 * 25L), (regular.sackWinType, regular.flyingSackWinAmount));
 			Assert.Equal(4 * 25, regular.sideExperincesWins);
 			var poll = server.requests.Single(r => r.endpoint == C.R(57039));
 			Assert.Equal(new[] { "NORMAL", "TABLE_3X5", "True", "COIN_RAIN" }, new[] { 56885, 56908, 56964, 57008 }.Select(n => poll.Field(C.R(n))));
 		}
 
+		/// <summary>A reply without regular odds is dropped whole: its free-spin odds go too.</summary>
 		[Fact]
 		public void AnOddsReplyThatCannotBeReadPutsTheMachineBackOnTheDefaultOdds() {
-			Serve("""{"sets": [{"id": "test", "when": {}, "types": [{"type": "RegularSpinsOdds", "spins": 0, "reels": [{"NORMAL_3": 1}]}]}]}""");
-			var service = Open("FruitLines", new Player());
+			ServeOdds("""{"sets": [{"id": "test", "when": {}, "types": [{"type": "RegularSpinsOdds", "spins": 0, "reels": [{"NORMAL_3": 1}]}]}]}""");
+			var service = Open<SpinService>("FruitLines");
 			Assert.Equal("test-TABLE_3X5", service.spin(1, 25).odds_id);
 			WriteOdds("""{"sets": [{"id": "test", "when": {}, "types": [{"type": "FreeSpinsOdds", "spins": 0, "reels": [{"NORMAL_5": 1}]}]}]}""");
 			for (int spin = 2; spin < 8; spin++) service.spin(1, 25);
@@ -82,12 +52,16 @@ namespace Tests {
 			Assert.Equal(C.R(57670), result.odds_id);
 			Assert.NotEqual("NORMAL_3", Symbols(result));
 			Assert.Equal(2, server.requests.Count(r => r.endpoint == C.R(57039)));
+			service.addFreeSpinsToSpinResult(1);
+			result = service.spin(1, 25);
+			Assert.True(result.isFreeSpin);
+			Assert.NotEqual("NORMAL_5", Symbols(result));
 		}
 
 		[Fact]
 		public void PreferencesBackedUpAreRestoredOnAFreshInstallWhereLargerThanItsOwn() {
 			Serve();
-			var player = new Player();
+			player = new Player();
 			player.addBalance(-20000);
 			player.addScore(300);
 			player.addLevel(2);
@@ -109,9 +83,8 @@ namespace Tests {
 		[Fact]
 		public void TheOddsPollCarriesTheStandardReportAndEachSpinIsReportedWithTheServersOddsId() {
 			Serve();
-			var player = new Player();
-			player.addBalance(-1000);
-			var service = Open("GemWays", player);
+			Returning(GameData.BALANCE_ENTRY_TAG, 49000);
+			var service = Open<SpinService>("GemWays");
 			var result = service.spin(2, 25);
 			var poll = server.requests.Single(r => r.endpoint == C.R(57039));
 			Assert.Equal(new[] { "49000", "1", player.getDeviceId(), GameConfig.data.APP_ID, SystemInfo.operatingSystem },
@@ -125,18 +98,12 @@ namespace Tests {
 		public void TheNoCoinsOfferTakesItsPacksAndImageFromThePromotionStatus() {
 			Serve();
 			new GameObject("CachingManager").AddComponent<CachingManager>();
-			var items = new[] { new PurchasableItem("coins_pack_1", "pack 1"), new PurchasableItem("coins_pack_2", "pack 2") };
-			Unibiller.catalogue.AddRange(items);
-			try {
-				var offer = new DynamicNoMoreCoins();
-				offer.pollServer(new Player());
-				EngineLoop.Run(0.1f);
-				Assert.True(offer.isReadyToDisplay);
-				Assert.Equal(new[] { "coins_pack_1:1.99:20000:", "coins_pack_2:4.99:60000:" }, offer.getCoinPacks().Select(p => p.ToString()));
-				Assert.Equal(new[] { "get-promo-status", "files" }, server.requests.Select(r => r.endpoint));
-			} finally {
-				Unibiller.catalogue.RemoveAll(items.Contains);
-			}
+			var offer = new DynamicNoMoreCoins();
+			offer.pollServer(new Player());
+			EngineLoop.Run(0.1f);
+			Assert.True(offer.isReadyToDisplay);
+			Assert.Equal(new[] { "coins_pack_1:1.99:20000:", "coins_pack_2:4.99:60000:" }, offer.getCoinPacks().Select(p => p.ToString()));
+			Assert.Equal(new[] { "get-promo-status", "files" }, server.requests.Select(r => r.endpoint));
 		}
 	}
 }

@@ -1,35 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
-using MelriRia;
-using UnityEngine;
-using Xunit;
-using static Tests.CascadeTests;
-
 namespace Tests {
 
 	/// <summary>Each side experience on a machine of its own, alone, through the machine's spin service.</summary>
 	public class SideExperienceTests : GameTest {
-		class FixedBoardService : SpinService {
-			public string[][] board;
-			public FixedBoardService(MachineSettings settings, IMachineData data) : base(settings, data) { }
-			public override ResultSet getResultSet(int columns, int rows) {
-				if (board == null) return base.getResultSet(columns, rows);
-				var result = new ResultSet(machineSettings.HEIGHT_CONFIGURATION, machineSettings.GetMachineTableDimensions());
-				result.setActualAndVisibleSymbols(board);
-				return result;
-			}
-		}
-
-		static FixedBoardService OpenSpin(string tag, SideExperiencesConfiguration sideExperiences) {
-			settings = Settings(tag);
-			sideExperiences.featureReels = settings.data.sideExperiencesConfiguration.featureReels;
-			settings.data.sideExperiencesConfiguration = sideExperiences;
-			var service = new FixedBoardService(settings, new MachineData(tag));
-			player = new Player();
-			service.setPlayer(player);
-			return service;
-		}
-
 		static T Get<T>(List<ISideExperience> sideExperiences) {
 			return sideExperiences.OfType<T>().Single();
 		}
@@ -47,7 +19,7 @@ namespace Tests {
 
 		[Fact]
 		public void CoinRainPaysTheTotalBetTimesItsModifier() {
-			var service = Open("CandyCascade", new SideExperiencesConfiguration { hasCoinRain = true });
+			var service = Open<FixedCascade>("CandyCascade", new SideExperiencesConfiguration { hasCoinRain = true });
 			Get<CoinRainSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(
 				new JSONObject("{\"" + C.R(33422) + "\":\"COIN_RAIN\",\"" + C.R(57782) + "\":1,\"" + C.R(57813) + "\":3.1}"));
 			service.board = NoWin3;
@@ -61,7 +33,7 @@ namespace Tests {
 
 		[Fact]
 		public void ThePuzzlePaysItsPiecesWhenTheLastIsIn() {
-			var service = Open("BurstingBlocks", new SideExperiencesConfiguration { hasPuzzleSideExperience = true });
+			var service = Open<FixedCascade>("BurstingBlocks", new SideExperiencesConfiguration { hasPuzzleSideExperience = true });
 			Get<PuzzleSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(Odds(SideExperienceDataType.PUZZLE, 1, 2));
 			service.board = NoWin4;
 			for (int piece = 1; piece <= PuzzleSideExperience.PIECES; piece++) {
@@ -75,16 +47,14 @@ namespace Tests {
 
 		[Fact]
 		public void TheSideBarKeepsItsSymbolsBetweenVisitsAndPaysWhenFull() {
-			var full = new SideExperiencesConfiguration { hasSymbolSideBarSideExperience = true, sideBarSymbolToCollect = OddsData.SYMBOLS.NORMAL_8 };
-			var service = Open("CandyCascade", full);
-			Get<SymbolSideBarSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(Odds(SideExperienceDataType.SYMBOL_SIDE_BAR, 6, 1));
-			service.board = Board("8 8 8", "1 2 3", "4 5 6", "7 1 2", "3 4 5");
-			Assert.Equal(0, service.spin(2, 25).sideExperincesWins);
-			service = Open("CandyCascade", full);
-			Get<SymbolSideBarSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(Odds(SideExperienceDataType.SYMBOL_SIDE_BAR, 6, 1));
-			service.board = Board("8 8 8", "1 2 3", "4 5 6", "7 1 2", "3 4 5");
-			var result = service.spin(2, 25);
-			Assert.Equal(300, result.sideExperincesWins);
+			ISpinResult result = null;
+			for (int visit = 0; visit < 2; visit++) {
+				var service = Open<FixedCascade>("CandyCascade", new SideExperiencesConfiguration { hasSymbolSideBarSideExperience = true, sideBarSymbolToCollect = OddsData.SYMBOLS.NORMAL_8 });
+				Get<SymbolSideBarSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(Odds(SideExperienceDataType.SYMBOL_SIDE_BAR, 6, 1));
+				service.board = Board("8 8 8", "1 2 3", "4 5 6", "7 1 2", "3 4 5");
+				result = service.spin(2, 25);
+				Assert.Equal(visit * 300, result.sideExperincesWins);
+			}
 			var data = Assert.Single(Data(result, SideExperienceDataType.SYMBOL_SIDE_BAR));
 			Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(0, 2) }, data.cells);
 			Assert.Equal(6, data.progress);
@@ -92,7 +62,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheSideBarCollectsASymbolThatFallsInACascadeOnlyOnce() {
-			var service = Open("CandyCascade", new SideExperiencesConfiguration { hasSymbolSideBarSideExperience = true, sideBarSymbolToCollect = OddsData.SYMBOLS.NORMAL_8 });
+			var service = Open<FixedCascade>("CandyCascade", new SideExperiencesConfiguration { hasSymbolSideBarSideExperience = true, sideBarSymbolToCollect = OddsData.SYMBOLS.NORMAL_8 });
 			service.board = Board("8 1 2", "3 1 4", "5 1 6", "7 2 3", "2 4 5");
 			var steps = Sequence(service, 1, 25);
 			int eights = steps.SelectMany(step => step.resultSet.actualSymbols.SelectMany(reel => reel))
@@ -102,7 +72,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheWildMultiplierMultipliesAWinWithWildsOnTheBoard() {
-			var service = Open("CandyCascade", new SideExperiencesConfiguration { hasWildMultiplierSideExperience = true });
+			var service = Open<FixedCascade>("CandyCascade", new SideExperiencesConfiguration { hasWildMultiplierSideExperience = true });
 			service.board = Board("1 8 2", "3 W 4", "5 8 6", "7 1 3", "2 4 5");
 			var result = service.spin(2, 25);
 			Assert.Equal(100, result.sideExperincesWins);
@@ -112,7 +82,7 @@ namespace Tests {
 
 		[Fact]
 		public void TheWildDragonLeavesATrailOfWilds() {
-			var service = Open("BurstingBlocks", new SideExperiencesConfiguration { hasWildDragonSideExperience = true });
+			var service = Open<FixedCascade>("BurstingBlocks", new SideExperiencesConfiguration { hasWildDragonSideExperience = true });
 			Get<WildDragonSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(Odds(SideExperienceDataType.WILD_DRAGON, 1, 0));
 			service.board = NoWin4;
 			var result = service.spin(1, 25);
@@ -123,7 +93,7 @@ namespace Tests {
 
 		[Fact]
 		public void MatchAnyTurnsADrawnSymbolWildWhenThatPaysMore() {
-			var service = Open("TileMatchCascade", new SideExperiencesConfiguration { hasMatchAnySideExperience = true });
+			var service = Open<FixedCascade>("TileMatchCascade", new SideExperiencesConfiguration { hasMatchAnySideExperience = true });
 			service.board = Board("1 1 2 3 4 5", "2 3 4 5 1 2", "3 4 5 1 2 3", "4 5 1 2 3 4", "5 1 2 3 4 5", "2 3 4 5 1 2");
 			List<CascadingSpinResult> steps;
 			do {
@@ -137,7 +107,7 @@ namespace Tests {
 
 		[Fact]
 		public void ExpandedWildsCoverTheirReelBeforeTheBoardIsPaid() {
-			var service = OpenSpin("FruitLines", new SideExperiencesConfiguration { hasExpandedWilds = true });
+			var service = Open<FixedSpin>("FruitLines", new SideExperiencesConfiguration { hasExpandedWilds = true });
 			service.board = Board("1 3 5", "2 W 6", "1 4 6", "4 6 8", "5 7 1");
 			var result = service.spin(1, 25);
 			Assert.Equal(new[] { new Vector2(1, 0), new Vector2(1, 2) }, Assert.Single(Data(result, SideExperienceDataType.EXPANDED_WILD)).cells);
@@ -146,12 +116,14 @@ namespace Tests {
 
 		[Fact]
 		public void FreeSpinsRunOnTheFeatureReels() {
-			var service = OpenSpin("a55595", new SideExperiencesConfiguration { hasFreeSpinsConstReelChangeSideExprerience = true });
+			var service = Open<FixedSpin>("a55595");
 			string[][] strips = ConstantReelsDefinitions.getConstantReelsDefinitions(settings.data.sideExperiencesConfiguration.featureReels);
 			string wild = settings.HEIGHT_CONFIGURATION.getDefaultIdentifierForType(OddsData.SYMBOLS.WILD);
 			service.addFreeSpinsToSpinResult(2);
 			var first = service.spin(1, 25);
-			Assert.NotEmpty(Assert.Single(Data(first, SideExperienceDataType.SCATTER_CHANGE_REEL_EXPERIENCE)).cells);
+			var changed = Assert.Single(Data(first, SideExperienceDataType.SCATTER_CHANGE_REEL_EXPERIENCE)).cells;
+			Assert.NotEmpty(changed);
+			Assert.All(changed, cell => Assert.IsType<ConstReelsChangedDuringFreeSpinsSymbolData>(Assert.Single(SideExperienceBoard.at(first.resultSet, cell).GetSideExperienceData())));
 			for (int reel = 0; reel < strips.Length; reel++) {
 				string[] items = first.resultSet.actualSymbols[reel].Select(symbol => symbol.itemIdentifier).ToArray();
 				Assert.Contains(Enumerable.Range(0, strips[reel].Length), stop =>

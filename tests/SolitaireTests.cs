@@ -1,18 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using MelriRia;
-using Start;
-using UnityEngine;
-using Xunit;
-
 namespace Tests {
 
 	/// <summary>The solitaire stage as a player meets it from the start: opened from its lobby tile, played by tapping.</summary>
 	public class SolitaireTests : GameTest {
-
-		static GameObject Stage(string name) { return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name); }
-
 		static Solitaire Game() { return Stage("Solitaire").GetComponent<Solitaire>(); }
 
 		static StockGUI Stock() { return Stage("Solitaire").GetComponentInChildren<StockGUI>(); }
@@ -28,10 +17,7 @@ namespace Tests {
 
 		static void Tap(string card) { Host.Tap("Card_" + card); }
 
-		static void Open() {
-			Host.Boot("Boot");
-			LobbyTests.Enter("Solitaire");
-		}
+		static void Open() { Play("Solitaire"); }
 
 		/// <summary>A new game dealt from a deck in suit and rank order with the given cards moved to the given places.</summary>
 		static void Deal(params (int index, string card)[] placed) {
@@ -57,19 +43,26 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheSolitaireTileOpensTheStage() {
+		public void TheSolitaireTileOpensTheStageAndItsBackButtonReturnsToTheLobby() {
 			Open();
 			Assert.Null(Stage("Lobby"));
 			Assert.Equal("Solitaire", AppEnvironment.instance.getStageName());
 			Assert.Equal("SCORE_INITIAL_TEXT", Host.Text("Solitaire/Footer/ScoreLabel"));
-			foreach (string button in new[] { "StockButton", "NewGameButton", "HintButton", "UndoButton", "BackButton" }) Host.Button(button);
+			foreach (string button in new[] { "StockButton", "NewGameButton", "HintButton", "UndoButton" }) Host.Button(button);
+			Host.Tap("BackButton");
+			Host.Wait(1f);
+			Assert.Null(Stage("Solitaire"));
+			Assert.NotNull(Stage("Lobby"));
+			Assert.Equal("Lobby", AppEnvironment.instance.getStageName());
 		}
 
 		[Fact]
-		public void ADealLaysSevenPilesWithTheirTopCardUpAndTheRestInTheStock() {
+		public void ANewGameDealsSevenPilesWithTheirTopCardUpAndTheRestInTheStockAndStartsTheScoreAgain() {
 			Open();
 			string[] first = Playable().Select(c => c.name).ToArray();
+			Host.Tap("StockButton");
 			Host.Tap("NewGameButton");
+			Assert.Equal("SCORE_INITIAL_TEXT", Host.Text("ScoreLabel"));
 			Assert.Equal(52, Cards().Select(c => c.name).Distinct().Count());
 			var piles = Stage("Solitaire").GetComponentsInChildren<SolitaireCardPileGUI>();
 			for (int i = 0; i < 7; i++) {
@@ -97,15 +90,23 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheStockDealsToTheWasteAndTurnsItOverWhenEmpty() {
+		public void TheStockDealsToTheWasteAndTurnsItOverWhenEmptyWhichUndoTakesBack() {
 			Open();
 			Host.Tap("StockButton");
 			string firstDrawn = Stock().GetTopCard().Name;
 			for (int i = 1; i < 24; i++) Host.Tap("StockButton");
+			string top = Stock().GetTopCard().Name;
 			Assert.Equal(24, Playable().Count(c => c.SolitaireCard.CardPile == Stock()));
 			Host.Tap("StockButton");
 			Assert.Null(Stock().GetTopCard());
 			Assert.DoesNotContain(Playable(), c => c.SolitaireCard.CardPile == Stock());
+			Assert.Equal("25", Host.Text("ScoreLabel"));
+			Host.Tap("UndoButton");
+			Assert.Equal(top, Stock().GetTopCard().Name);
+			Assert.Equal(24, Playable().Count(c => c.SolitaireCard.CardPile == Stock()));
+			Assert.Equal("24", Host.Text("ScoreLabel"));
+			Host.Tap("StockButton");
+			Assert.Null(Stock().GetTopCard());
 			Host.Tap("StockButton");
 			Assert.Equal(firstDrawn, Stock().GetTopCard().Name);
 			Assert.Equal("26", Host.Text("ScoreLabel"));
@@ -149,20 +150,6 @@ namespace Tests {
 			Assert.False(hint.gameObject.activeSelf);
 		}
 
-		[Fact]
-		public void TheScoreCountsTheMovesAndANewGameStartsItAgain() {
-			Open();
-			Assert.Equal("SCORE_INITIAL_TEXT", Host.Text("ScoreLabel"));
-			Host.Tap("StockButton");
-			Assert.Equal("1", Host.Text("ScoreLabel"));
-			Host.Tap("StockButton");
-			Assert.Equal("2", Host.Text("ScoreLabel"));
-			Host.Tap("UndoButton");
-			Assert.Equal("1", Host.Text("ScoreLabel"));
-			Host.Tap("NewGameButton");
-			Assert.Equal("SCORE_INITIAL_TEXT", Host.Text("ScoreLabel"));
-		}
-
 		/// <summary>
 		/// Dealt by rank from the kings down, every pile holds its lowest card on top and the stock the sixes to the aces:
 		/// a player who plays to the foundations and otherwise draws wins in 24 draws and 52 foundation moves.
@@ -189,16 +176,6 @@ namespace Tests {
 			Assert.Equal(7, Playable().Count);
 			Assert.Equal("SCORE_INITIAL_TEXT", Host.Text("ScoreLabel"));
 			Assert.Equal(Vector3.zero, Stage("Solitaire").transform.Find("Table").position);
-		}
-
-		[Fact]
-		public void TheBackButtonReturnsToTheLobby() {
-			Open();
-			Host.Tap("BackButton");
-			Host.Wait(1f);
-			Assert.Null(Stage("Solitaire"));
-			Assert.NotNull(Stage("Lobby"));
-			Assert.Equal("Lobby", AppEnvironment.instance.getStageName());
 		}
 
 		/// <summary>Pile tops (deck places): 0 S8, 7 H7, 13 D9, 18 HK, 25 DQ; H7's pile has CK under it.</summary>
@@ -244,21 +221,6 @@ namespace Tests {
 			Assert.IsType<SolitaireCardPileGUI>(Pile("S2"));
 			Tap("H2");
 			Assert.Same(Pile("C3"), Pile("H2"));
-		}
-
-		[Fact]
-		public void UndoingTheWasteTurnedOverDrawsItAllAgain() {
-			Open();
-			for (int i = 0; i < 24; i++) Host.Tap("StockButton");
-			string top = Stock().GetTopCard().Name;
-			Host.Tap("StockButton");
-			Assert.Equal("25", Host.Text("ScoreLabel"));
-			Host.Tap("UndoButton");
-			Assert.Equal(top, Stock().GetTopCard().Name);
-			Assert.Equal(24, Playable().Count(c => c.SolitaireCard.CardPile == Stock()));
-			Assert.Equal("24", Host.Text("ScoreLabel"));
-			Host.Tap("StockButton");
-			Assert.Null(Stock().GetTopCard());
 		}
 	}
 }

@@ -1,51 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using MelriRia;
-using UnityEngine;
-using Xunit;
-
 namespace Tests {
 
 	/// <summary>Spins as the machine runs them: its prefab's settings, its MachineData, a SpinService and the player.</summary>
 	public class SpinTests : GameTest {
-		/// <summary>A SpinService whose next boards are given by the test; the rest of the spin is the game's.</summary>
-		class FixedBoardService : SpinService {
-			public string[][] board;
-			public FixedBoardService(MachineSettings settings, IMachineData data) : base(settings, data) { }
-			public override ResultSet getResultSet(int columns, int rows) {
-				if (board == null) return base.getResultSet(columns, rows);
-				var result = new ResultSet(machineSettings.HEIGHT_CONFIGURATION, machineSettings.GetMachineTableDimensions());
-				result.setActualAndVisibleSymbols(board);
-				return result;
-			}
-		}
-
-		Player player;
-		MachineSettings settings;
-		MachineData data;
-
-		FixedBoardService Open(string tag) {
-			settings = Settings(tag);
-			data = new MachineData(tag, settings.PROGRESSIVE_JACKPOT_CONFIGURATION);
-			var service = new FixedBoardService(settings, data);
-			player = new Player();
-			service.setPlayer(player);
-			return service;
-		}
-
-		/// <summary>One string per reel, its rows top to bottom: 1..8 for NORMAL_n, W, S, B, J for the specials.</summary>
-		static string[][] Board(params string[] reels) {
-			var names = new Dictionary<string, string> { { "W", "WILD" }, { "S", "SCATTER" }, { "B", "BONUS" }, { "J", "JACKPOT" } };
-			return reels.Select(r => r.Split(' ').Select(c => names.ContainsKey(c) ? names[c] : "NORMAL_" + c).ToArray()).ToArray();
-		}
-
 		static readonly string[][] NoWin = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1");
 
 		[Fact]
 		public void APaidSpinTakesTheBetPaysTheLineAndAddsScore() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.board = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5");
 			var result = service.spin(2, 25);
 			var win = Assert.Single(result.lineWinsList);
@@ -64,7 +25,7 @@ namespace Tests {
 
 		[Fact]
 		public void WaysPayEveryWayOfTheSymbolAcrossAdjacentReels() {
-			var service = Open("GemWays");
+			var service = Open<FixedSpin>("GemWays");
 			service.board = Board("1 2 3", "1 1 4", "W 5 6", "1 3 4", "5 6 2");
 			var result = service.spin(3, 25);
 			var win = Assert.Single(result.lineWinsList);
@@ -76,7 +37,7 @@ namespace Tests {
 
 		[Fact]
 		public void MatchAnyPaysEachCellOfRunsAlongReelsAndRowsOnce() {
-			var service = Open("CardMatch");
+			var service = Open<FixedSpin>("CardMatch");
 			service.board = Board("1 1 1", "1 4 2", "1 4 5", "3 4 2", "5 2 3");
 			var result = service.spin(2, 25);
 			Assert.Equal(3, result.lineWinsList.Count);
@@ -86,7 +47,7 @@ namespace Tests {
 
 		[Fact]
 		public void ScattersAwardFreeSpinsAndAFreeSpinUsesTheFreeSpinTable() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.board = Board("S 1 2", "3 4 5", "6 S 7", "8 1 2", "3 4 S");
 			var result = service.spin(1, 25);
 			Assert.True(result.hasScatter);
@@ -102,7 +63,7 @@ namespace Tests {
 
 		[Fact]
 		public void ABonusIsPaidAsScoreTimesMultiplierTimesBetOnceItsGameEnds() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.board = Board("B 1 2", "3 4 5", "6 B 7", "8 1 2", "3 4 B");
 			var result = service.spin(4, 25);
 			Assert.True(result.hasBonus);
@@ -122,7 +83,7 @@ namespace Tests {
 
 		[Fact]
 		public void BigMegaAndUltraWinsAreEightSixteenAndTwentyFourTotalBets() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.board = Board("B 1 2", "3 4 5", "6 B 7", "8 1 2", "3 4 B");
 			var tiers = new[] { 100, 200, 300 }.Select(score => {
 				service.spin(1, 25);
@@ -133,7 +94,7 @@ namespace Tests {
 
 		[Fact]
 		public void JackpotSymbolsPayHalvesOfTheMachineJackpot() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.board = Board("J 1 2", "3 J 5", "6 J 7", "8 1 J", "3 4 5");
 			var result = service.spin(1, 25);
 			Assert.True(result.hasJackpot);
@@ -144,10 +105,10 @@ namespace Tests {
 
 		[Fact]
 		public void ProgressiveJackpotsPayTheHighestTierTheBetAndTheSymbolsReach() {
-			var service = Open("GemWays");
-			data.BronzeJackpot = 50000;
-			data.SilverJackpot = 250000;
-			data.GoldJackpot = 1000000;
+			var service = Open<FixedSpin>("GemWays");
+			machineData.BronzeJackpot = 50000;
+			machineData.SilverJackpot = 250000;
+			machineData.GoldJackpot = 1000000;
 			service.board = Board("J 2 3", "4 J 5", "6 2 J", "J 3 4", "5 6 2");
 			var result = service.spin(5, 25);
 			Assert.Equal(eJackpotType.SILVER, result.jackpotType);
@@ -158,7 +119,7 @@ namespace Tests {
 
 		[Fact]
 		public void AFlyingSackIsDrawnAndPaidOnlyWhenCaught() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			ISpinResult result = null;
 			for (int i = 0; i < 500 && (result == null || result.sackWinType == SackWinType.NONE); i++) {
 				if (result != null && result.hasBonus) service.addBonusToSpinResult(25);
@@ -176,7 +137,7 @@ namespace Tests {
 
 		[Fact]
 		public void ASpinReachingTheLevelsScoreReportsTheLevelUpAndItsBonus() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.board = NoWin;
 			player.addScore(490);
 			var result = service.spin(1, 25);
@@ -186,11 +147,15 @@ namespace Tests {
 			Assert.Equal(2, player.getLevel());
 			Assert.Equal(15, player.getScore());
 			Assert.False(service.spin(1, 25).hasLevelUp);
+			// A level-up keeps the whole surplus, past an int's range too.
+			player.addScore(3L * int.MaxValue);
+			player.levelUp();
+			Assert.Equal(15 + 25 + 3L * int.MaxValue - (long)LevelComponent.getLevelUpNeededScore(2), player.getScore());
 		}
 
 		[Fact]
 		public void WildsStayInPlaceDuringFreeSpins() {
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			service.spin(1, 25);
 			service.addFreeSpinsToSpinResult(6);
 			var boards = Enumerable.Range(0, 6).Select(i => service.spin(1, 25).resultSet.getResultSymbolsIntRepresntation()).ToList();
@@ -207,7 +172,7 @@ namespace Tests {
 
 		[Fact]
 		public void ConstantReelsShowConsecutiveItemsOfTheMachinesStrips() {
-			var service = Open("a55595");
+			var service = Open<FixedSpin>("a55595");
 			var strips = ConstantReelsDefinitions.getConstantReelsDefinitions("a55595");
 			for (int spin = 0; spin < 20; spin++) {
 				var board = service.spin(1, 25).resultSet.actualSymbols;
@@ -221,34 +186,13 @@ namespace Tests {
 
 		[Fact]
 		public void DefaultOddsAreUsedBeforeAnyServerReply() {
-			var service = Open("ClassicSevens");
+			var service = Open<FixedSpin>("ClassicSevens");
 			service.lineNumberScoreFactor = 25;
 			var result = service.spin(1, 5);
 			Assert.Equal(C.R(57670), result.odds_id);
 			Assert.Equal(125, player.getScore());
 			var items = new[] { "NORMAL_1", "NORMAL_2", "NORMAL_3", "NORMAL_4", "WILD" };
 			Assert.All(result.resultSet.actualSymbolsArray.getResultSymbolsListWithinDimensions(), s => Assert.Contains(s.itemIdentifier, items));
-		}
-
-		/// <summary>The rejected reply's free-spin odds go too: even a free spin is on the defaults.</summary>
-		[Fact]
-		public void AReplyWithoutRegularOddsFallsBackToTheDefaultsWhole() {
-			string folder = Path.Combine(prefsDir, "server");
-			Directory.CreateDirectory(folder);
-			File.WriteAllText(Path.Combine(folder, "odds.json"), """{"sets": [{"id": "test", "when": {}, "types": [{"type": "FreeSpinsOdds", "spins": 0, "reels": [{"NORMAL_5": 1}]}]}]}""");
-			var server = GameServer.Server.Start(0, folder);
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.url);
-			try {
-				var service = Open("FruitLines");
-				service.addFreeSpinsToSpinResult(1);
-				var result = service.spin(1, 25);
-				Assert.True(result.isFreeSpin);
-				Assert.Equal(C.R(57670), result.odds_id);
-				Assert.Contains(result.resultSet.actualSymbolsArray.getResultSymbolsList(), s => s.itemIdentifier != "NORMAL_5");
-			} finally {
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-				server.Stop();
-			}
 		}
 
 		[Fact]
@@ -259,13 +203,13 @@ namespace Tests {
 			var bonus = symbols.getSymbolDimensionByItemId("BONUS");
 			bonus.isLimitedToSpecificReels = true;
 			bonus.specificReelsList = new List<int> { 2, 3 };
-			var service = Open("FruitLines");
+			var service = Open<FixedSpin>("FruitLines");
 			for (int spin = 0; spin < 200; spin++) {
 				var board = service.getResultSet(5, 3).getResultSymbolsIntRepresntation();
 				for (int reel = 0; reel < 5; reel++) {
 					string column = string.Concat(board[reel].Select(s => s == (int)OddsData.SYMBOLS.WILD ? "W" : "."));
 					Assert.Contains(column, new[] { "...", "WW.", ".WW" });
-					Assert.True(board[reel].Count(s => s == 8 || s == 9 || s == 11) <= 1);
+					Assert.True(board[reel].Count(s => s == SCATTER || s == BONUS || s == JACKPOT) <= 1);
 					if (reel != 1 && reel != 2) Assert.DoesNotContain((int)OddsData.SYMBOLS.BONUS, board[reel]);
 				}
 			}
@@ -273,9 +217,9 @@ namespace Tests {
 
 		[Fact]
 		public void AMachinesJackpotsAreSavedAndLoadedAgain() {
-			Open("GemWays");
-			data.Jackpot = 1234567;
-			data.GoldJackpot = 2000000;
+			Open<FixedSpin>("GemWays");
+			machineData.Jackpot = 1234567;
+			machineData.GoldJackpot = 2000000;
 			EngineLoop.Reset();
 			var loaded = new MachineData("GemWays", settings.PROGRESSIVE_JACKPOT_CONFIGURATION);
 			Assert.Equal(1234567, loaded.Jackpot);

@@ -4,11 +4,11 @@ using UnityEngine;
 namespace MelriRia {
 	/// <summary>
 	/// On a constant-reel machine, free spins run on the feature reels (another strip set, by its tag). The first free
-	/// spin switches the generator to them and redraws its board from them, keeping its wilds, and lists the cells whose
-	/// item changed (SCATTER_CHANGE_REEL_EXPERIENCE result data); the first paid spin after switches back and redraws
-	/// quietly. Other generators are left alone.
+	/// spin switches the generator to them and redraws its board from them, keeping its wilds; it tags each cell whose
+	/// item changed (ConstReelsChangedDuringFreeSpinsSymbolData) and lists them (SCATTER_CHANGE_REEL_EXPERIENCE result
+	/// data). The first paid spin after switches back and redraws quietly. Other generators are left alone.
 	/// </summary>
-	public class ConstReelsChangedDuringFreeSpinsSideExperience : ISideExperience {
+	public class ConstReelsChangedDuringFreeSpinsSideExperience : AbstractSideExperience {
 		SymbolsGeneratorConstReel generator;
 		string regularReels;
 		string featureReels;
@@ -19,10 +19,7 @@ namespace MelriRia {
 			this.featureReels = featureReels;
 		}
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
+		public override void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
 			string reels = inFreeSpins ? featureReels : regularReels;
 			if (generator == null || string.IsNullOrEmpty(featureReels) || generator.ReelsTag == reels) {
 				return;
@@ -40,36 +37,14 @@ namespace MelriRia {
 			resultSet.setActualSymbols(drawn);
 			List<Vector2> changed = SideExperienceBoard.visibleCells(resultSet).FindAll(cell =>
 				SideExperienceBoard.at(resultSet, cell).itemIdentifier != board[(int)cell.x][(int)cell.y].itemIdentifier);
-			if (inFreeSpins && changed.Count > 0) {
-				resultSet.AddSideExperienceResultData(new SideExperienceResultData(SideExperienceDataType.SCATTER_CHANGE_REEL_EXPERIENCE) { cells = changed });
+			if (!inFreeSpins || changed.Count == 0) {
+				return;
 			}
-		}
-
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
-		}
-
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
-		}
-
-		public bool canCompleteExperience() {
-			return false;
-		}
-
-		public long getReward() {
-			return 0;
-		}
-
-		public void Reset() {
-		}
-
-		public void addSideExperienceInitialData(ResultSet resultSet) {
-		}
-
-		public ISideExperienceOdds getSideExperinceOddsParser() {
-			return null;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
+			foreach (Vector2 cell in changed) {
+				ResultSymbolData symbol = SideExperienceBoard.at(resultSet, cell);
+				symbol.AddSideExperienceData(new ConstReelsChangedDuringFreeSpinsSymbolData(symbol));
+			}
+			resultSet.AddSideExperienceResultData(new SideExperienceResultData(SideExperienceDataType.SCATTER_CHANGE_REEL_EXPERIENCE) { cells = changed });
 		}
 	}
 }

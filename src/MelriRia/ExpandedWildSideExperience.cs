@@ -6,15 +6,12 @@ namespace MelriRia {
 	/// Before a board is paid, every wild expands over its reel: the reel's other visible cells become wilds, except
 	/// special symbols. It pays nothing itself; the wins of the wider wilds are paid with the spin.
 	/// </summary>
-	public class ExpandedWildSideExperience : ISideExperience {
+	public class ExpandedWildSideExperience : AbstractSideExperience {
 		/// <summary>The generator is not needed: wilds expand over whatever was drawn.</summary>
 		public ExpandedWildSideExperience(ISymbolsGenerator symbolsGenerator) {
 		}
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
+		public override void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
 			List<Vector2> cells = SideExperienceBoard.visibleCells(resultSet);
 			List<Vector2> expanded = cells.FindAll(cell =>
 				cells.Exists(wild => wild.x == cell.x && SideExperienceBoard.isSymbol(resultSet, wild, OddsData.SYMBOLS.WILD))
@@ -23,33 +20,6 @@ namespace MelriRia {
 				SideExperienceBoard.makeWild(resultSet, expanded);
 				resultSet.AddSideExperienceResultData(new SideExperienceResultData(SideExperienceDataType.EXPANDED_WILD) { cells = expanded });
 			}
-		}
-
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
-		}
-
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
-		}
-
-		public bool canCompleteExperience() {
-			return false;
-		}
-
-		public long getReward() {
-			return 0;
-		}
-
-		public void Reset() {
-		}
-
-		public void addSideExperienceInitialData(ResultSet resultSet) {
-		}
-
-		public ISideExperienceOdds getSideExperinceOddsParser() {
-			return null;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace MelriRia {
 	/// cells become wilds, if the calculator finds that the board then pays more (per unit of bet, on one line; on
 	/// match-any and ways machines the line count does not matter). The added win is paid with the spin.
 	/// </summary>
-	public class MatchAnySideExperience : ISideExperience {
+	public class MatchAnySideExperience : AbstractSideExperience {
 		SpinResultsCalcualtor calculator;
 		List<SymbolDimensions> regularSymbols;
 
@@ -16,10 +16,7 @@ namespace MelriRia {
 			this.regularSymbols = regularSymbols;
 		}
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
+		public override void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
 			if (regularSymbols.Count == 0) {
 				return;
 			}
@@ -39,33 +36,6 @@ namespace MelriRia {
 
 		long unitWin(ResultSet resultSet) {
 			return calculator.calculate(resultSet, 1, 1, null, null, false).winAmount;
-		}
-
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
-		}
-
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
-		}
-
-		public bool canCompleteExperience() {
-			return false;
-		}
-
-		public long getReward() {
-			return 0;
-		}
-
-		public void Reset() {
-		}
-
-		public void addSideExperienceInitialData(ResultSet resultSet) {
-		}
-
-		public ISideExperienceOdds getSideExperinceOddsParser() {
-			return null;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
 		}
 	}
 }

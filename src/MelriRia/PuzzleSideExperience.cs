@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace MelriRia {
@@ -6,20 +5,14 @@ namespace MelriRia {
 	/// A paid spin wins a puzzle piece about once every odds.count spins; each piece is worth its spin's total bet
 	/// times odds.totalBetModifier, and the sum is paid when the last piece is in. Progress is not kept between visits.
 	/// </summary>
-	public class PuzzleSideExperience : ISideExperience {
+	public class PuzzleSideExperience : AbstractSideExperience {
 		public const int PIECES = 9;
 
 		SideExperienceOdds odds = new SideExperienceOdds(SideExperienceDataType.PUZZLE, 20, 2f);
 		int pieces;
 		long reward;
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
-		}
-
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
+		public override void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
 			// Free spins (total bet 0) win no pieces.
 			if (totalBet <= 0 || Random.Range(0, odds.count) != 0) {
 				return;
@@ -29,23 +22,20 @@ namespace MelriRia {
 			resultSet.AddSideExperienceResultData(progress());
 		}
 
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
-		}
-
-		public bool canCompleteExperience() {
+		public override bool canCompleteExperience() {
 			return pieces >= PIECES;
 		}
 
-		public long getReward() {
+		public override long getReward() {
 			return reward;
 		}
 
-		public void Reset() {
+		public override void Reset() {
 			pieces = 0;
 			reward = 0;
 		}
 
-		public void addSideExperienceInitialData(ResultSet resultSet) {
+		public override void addSideExperienceInitialData(ResultSet resultSet) {
 			resultSet.AddSideExperienceResultData(progress());
 		}
 
@@ -55,11 +45,8 @@ namespace MelriRia {
 			};
 		}
 
-		public ISideExperienceOdds getSideExperinceOddsParser() {
+		public override ISideExperienceOdds getSideExperinceOddsParser() {
 			return odds;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
 		}
 	}
 }

@@ -76,7 +76,7 @@ namespace MelriRia {
 			}));
 		}
 
-		public void DisplaySideExperienceOnSpinStart(ISpinResult spinResult) {
+		public virtual void DisplaySideExperienceOnSpinStart(ISpinResult spinResult) {
 			if (panel != null) {
 				show(keepsState ? label("State").text : "", 0);
 			}

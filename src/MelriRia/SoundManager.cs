@@ -48,8 +48,6 @@ namespace MelriRia {
 			return source;
 		}
 
-		public AudioSource music { get { return musicSource; } }
-		public AudioSource secondaryMusic { get { return secondaryMusicSource; } }
 		public AudioSource spinLoop { get { return spinSource; } }
 
 		public void LoadSpinSound(string tag) {

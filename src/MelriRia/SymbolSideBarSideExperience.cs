@@ -7,7 +7,7 @@ namespace MelriRia {
 	/// odds.count places; each is worth the total bet of its spin times odds.totalBetModifier, and the sum is paid
 	/// when the bar is full. The bar is kept per machine in the player's preferences.
 	/// </summary>
-	public class SymbolSideBarSideExperience : ISideExperience {
+	public class SymbolSideBarSideExperience : AbstractSideExperience {
 		SideExperienceOdds odds = new SideExperienceOdds(SideExperienceDataType.SYMBOL_SIDE_BAR, 40, 0.25f);
 		OddsData.SYMBOLS symbolToCollect;
 		string progressKey;
@@ -27,19 +27,13 @@ namespace MelriRia {
 			}
 		}
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
-		}
-
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
+		public override void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
 			this.totalBet = totalBet;
 			seen.Clear();
 			collect(resultSet);
 		}
 
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
+		public override void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
 			collect(resultSet);
 		}
 
@@ -56,15 +50,15 @@ namespace MelriRia {
 			resultSet.AddSideExperienceResultData(progress(cells));
 		}
 
-		public bool canCompleteExperience() {
+		public override bool canCompleteExperience() {
 			return collected >= odds.count;
 		}
 
-		public long getReward() {
+		public override long getReward() {
 			return reward;
 		}
 
-		public void Reset() {
+		public override void Reset() {
 			collected = 0;
 			reward = 0;
 			save();
@@ -74,7 +68,7 @@ namespace MelriRia {
 			PlayerPreferencesWriter.SetString(progressKey, collected + ":" + reward);
 		}
 
-		public void addSideExperienceInitialData(ResultSet resultSet) {
+		public override void addSideExperienceInitialData(ResultSet resultSet) {
 			resultSet.AddSideExperienceResultData(progress(new List<Vector2>()));
 		}
 
@@ -85,11 +79,8 @@ namespace MelriRia {
 			};
 		}
 
-		public ISideExperienceOdds getSideExperinceOddsParser() {
+		public override ISideExperienceOdds getSideExperinceOddsParser() {
 			return odds;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
 		}
 	}
 }

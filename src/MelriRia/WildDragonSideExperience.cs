@@ -6,15 +6,12 @@ namespace MelriRia {
 	/// About once every odds.count spins a dragon flies over the board before it is paid and leaves a trail of
 	/// TRAIL_LENGTH wilds on cells that hold no special symbol and no wild yet. It pays nothing itself.
 	/// </summary>
-	public class WildDragonSideExperience : ISideExperience {
+	public class WildDragonSideExperience : AbstractSideExperience {
 		public const int TRAIL_LENGTH = 3;
 
 		SideExperienceOdds odds = new SideExperienceOdds(SideExperienceDataType.WILD_DRAGON, 25, 0f);
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
+		public override void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
 			if (Random.Range(0, odds.count) != 0) {
 				return;
 			}
@@ -33,31 +30,8 @@ namespace MelriRia {
 			resultSet.AddSideExperienceResultData(new SideExperienceResultData(SideExperienceDataType.WILD_DRAGON) { cells = trail });
 		}
 
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
-		}
-
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
-		}
-
-		public bool canCompleteExperience() {
-			return false;
-		}
-
-		public long getReward() {
-			return 0;
-		}
-
-		public void Reset() {
-		}
-
-		public void addSideExperienceInitialData(ResultSet resultSet) {
-		}
-
-		public ISideExperienceOdds getSideExperinceOddsParser() {
+		public override ISideExperienceOdds getSideExperinceOddsParser() {
 			return odds;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
 		}
 	}
 }

@@ -6,18 +6,12 @@ namespace MelriRia {
 	/// A winning spin with wilds on the board is multiplied by one more than the number of wilds, at most
 	/// MAX_MULTIPLIER; the reward is the win added by the multiplier. Cascade steps are not multiplied.
 	/// </summary>
-	public class WildMultiplierSideExperience : ISideExperience {
+	public class WildMultiplierSideExperience : AbstractSideExperience {
 		public const int MAX_MULTIPLIER = 5;
 
 		long reward;
 
-		public void SetOddsData(List<OddsData> oddsData) {
-		}
-
-		public void ModifyResultSetBeforeCalculation(ResultSet resultSet, long spinCount, bool stickyWilds, bool inFreeSpins) {
-		}
-
-		public void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
+		public override void ModifyResultSetAfterCalculation(ResultSet resultSet, long totalBet, bool stickyWilds, long winAmount) {
 			List<Vector2> wilds = SideExperienceBoard.visibleCells(resultSet).FindAll(cell => SideExperienceBoard.isSymbol(resultSet, cell, OddsData.SYMBOLS.WILD));
 			if (winAmount <= 0 || wilds.Count == 0) {
 				return;
@@ -29,29 +23,16 @@ namespace MelriRia {
 			});
 		}
 
-		public void ModifyResultSetAfterCascade(ResultSet resultSet, List<ResultSymbolData> cascadedSymbols) {
-		}
-
-		public bool canCompleteExperience() {
+		public override bool canCompleteExperience() {
 			return reward > 0;
 		}
 
-		public long getReward() {
+		public override long getReward() {
 			return reward;
 		}
 
-		public void Reset() {
+		public override void Reset() {
 			reward = 0;
-		}
-
-		public void addSideExperienceInitialData(ResultSet resultSet) {
-		}
-
-		public ISideExperienceOdds getSideExperinceOddsParser() {
-			return null;
-		}
-
-		public void OnAddedFreeSpins(int freeSpins) {
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine {
 
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string persistentDataPath { get { return Environment.GetEnvironmentVariable("GAME_PREFS_DIR") ?? System.IO.Path.GetTempPath(); } }
 
 		public static SystemLanguage systemLanguage {
 			get {
@@ -34,7 +33,6 @@ namespace UnityEngine {
 		}
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void Quit() { EngineLoop.Quit(); }
 	}
 
 	public static class SystemInfo {

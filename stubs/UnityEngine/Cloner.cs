@@ -36,7 +36,7 @@ namespace UnityEngine {
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map) {
 			var go = new GameObject(src.name, true);
-			go.tag = src.tag; go.layer = src.layer; go.activeSelf_ = src.activeSelf_;
+			go.tag = src.tag; go.activeSelf_ = src.activeSelf_;
 			var st = src.transform;
 			if (st is RectTransform) go.ReplaceTransform(new RectTransform());
 			var tr = go.transform;

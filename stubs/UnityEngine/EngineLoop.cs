@@ -47,15 +47,13 @@ namespace UnityEngine {
 			fixedAccumulator += dt;
 			while (fixedAccumulator >= FixedStep) {
 				fixedAccumulator -= FixedStep;
-				Time.fixedDeltaTime = FixedStep;
 				ForEachRunning("FixedUpdate");
 				if (onFixedStep != null) onFixedStep(FixedStep);
 			}
 			RunStarts();
 			ForEachRunning("Update");
-			ResumeRoutines(false);
+			ResumeRoutines();
 			ForEachRunning("LateUpdate");
-			ResumeRoutines(true);
 			ProcessDestroys();
 		}
 
@@ -244,7 +242,6 @@ namespace UnityEngine {
 			public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			public object waitingFor;
 			public float resumeAt;
-			public bool endOfFrame;
 			public Coroutine handle;
 		}
 
@@ -264,7 +261,7 @@ namespace UnityEngine {
 
 		/// <summary>Runs a coroutine until its next yield that has to wait.</summary>
 		static void Step(Routine r) {
-			r.waitingFor = null; r.endOfFrame = false;
+			r.waitingFor = null;
 			while (true) {
 				if (r.handle.isDone) return;
 				if (r.owner.destroyed) { Finish(r); return; }
@@ -288,7 +285,6 @@ namespace UnityEngine {
 				if (y is CustomYieldInstruction cy) { if (!cy.keepWaiting) continue; r.waitingFor = cy; return; }
 				if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
 				if (y is WaitForSeconds w) { r.resumeAt = Time.time + w.seconds - 0.00001f; r.waitingFor = w; return; }
-				if (y is WaitForEndOfFrame) { r.endOfFrame = true; r.waitingFor = y; return; }
 				if (y is Coroutine c) { if (c.isDone) continue; r.waitingFor = c; return; }
 				if (y is AsyncOperation op) { if (op.isDone) continue; r.waitingFor = op; return; }
 				r.waitingFor = FrameWait;
@@ -298,8 +294,7 @@ namespace UnityEngine {
 		}
 		static readonly object FrameWait = new object();
 
-		static bool Ready(Routine r, bool endOfFrame) {
-			if (r.endOfFrame) return endOfFrame;
+		static bool Ready(Routine r) {
 			var w = r.waitingFor;
 			if (w == FrameWait) return Time.frameCount > r.resumeAt;
 			if (w is WaitForSeconds) return Time.time >= r.resumeAt;
@@ -309,12 +304,12 @@ namespace UnityEngine {
 			return true;
 		}
 
-		static void ResumeRoutines(bool endOfFrame) {
+		static void ResumeRoutines() {
 			foreach (var r in routines.ToArray()) {
 				if (r.handle.isDone || !routines.Contains(r)) continue;
 				if (r.owner.destroyed) { Finish(r); continue; }
 				if (!r.owner.gameObject.activeInHierarchy) continue;
-				if (Ready(r, endOfFrame)) Step(r);
+				if (Ready(r)) Step(r);
 			}
 		}
 
@@ -325,9 +320,6 @@ namespace UnityEngine {
 		internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle) {
 			if (handle == null) return;
 			foreach (var r in routines.Where(x => x.owner == owner && x.handle == handle).ToList()) Finish(r);
-		}
-		internal static void StopCoroutine(MonoBehaviour owner, string methodName) {
-			foreach (var r in routines.Where(x => x.owner == owner && x.root.GetType().Name.Contains("<" + methodName + ">")).ToList()) Finish(r);
 		}
 		internal static void StopAllCoroutines(MonoBehaviour owner) {
 			foreach (var r in routines.Where(x => x.owner == owner).ToList()) Finish(r);
@@ -340,7 +332,6 @@ namespace UnityEngine {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator {
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
@@ -350,17 +341,12 @@ namespace UnityEngine {
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; } = true;
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public static class Time {
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = EngineLoop.FixedStep;
 		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
 		internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; }

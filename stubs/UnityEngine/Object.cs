@@ -48,7 +48,6 @@ namespace UnityEngine {
 			if (IsNull(obj)) return;
 			EngineLoop.DestroyNow(obj);
 		}
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) {
@@ -88,7 +87,6 @@ namespace UnityEngine {
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return _tag; } set { _tag = value; } }
-		public int layer { get; set; }
 		public bool activeSelf { get { return activeSelf_; } }
 		public bool activeInHierarchy {
 			get {
@@ -96,7 +94,6 @@ namespace UnityEngine {
 				return true;
 			}
 		}
-		public bool CompareTag(string t) { return _tag == t; }
 
 		public void SetActive(bool value) {
 			if (activeSelf_ == value) return;
@@ -136,10 +133,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) {
 			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string typeName) {
-			foreach (var c in components) if (!c.destroyed && c.GetType().Name == typeName) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
@@ -197,8 +190,6 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
 			return EngineLoop.SceneObjects().SelectMany(r => r.Descendants(false)).Where(g => g.tag == tag).ToArray();
 		}
@@ -210,11 +201,9 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string typeName) { return gameObject.GetComponent(typeName); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
@@ -245,24 +234,8 @@ namespace UnityEngine {
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object arg) {
-			var m = EngineLoop.FindMethod(GetType(), methodName);
-			var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
-			return StartCoroutine(routine);
-		}
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine); }
-		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutine(this, methodName); }
 		public void StopAllCoroutines() { EngineLoop.StopAllCoroutines(this); }
-
-		public void Invoke(string methodName, float time) {
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-		IEnumerator InvokeLater(string methodName, float time) {
-			yield return new WaitForSeconds(time);
-			EngineLoop.FindMethod(GetType(), methodName).Invoke(this, null);
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -55,13 +55,11 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Texture {
-		byte[] data;
-
 		/// <summary>A placeholder has no pixels.</summary>
 		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-		/// <summary>Keeps a PNG or JPEG file's bytes and takes its size; false (and no change) for other data.</summary>
+		/// <summary>Takes a PNG or JPEG file's size; false (and no change) for other data.</summary>
 		public bool LoadImage(byte[] bytes) {
 			if (bytes == null || bytes.Length < 24) return false;
 			if (bytes[0] == 0x89 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G') {
@@ -72,11 +70,8 @@ namespace UnityEngine {
 				if (i + 9 >= bytes.Length || bytes[i] != 0xFF) return false;
 				height = BigEndian(bytes, i + 5, 2); width = BigEndian(bytes, i + 7, 2);
 			} else return false;
-			data = bytes;
 			return true;
 		}
-		/// <summary>The bytes the texture was loaded from.</summary>
-		public byte[] EncodeToPNG() { return data; }
 
 		static int BigEndian(byte[] b, int at, int count) {
 			int v = 0;
@@ -99,7 +94,6 @@ namespace UnityEngine {
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
 		/// <summary>Colours not set yet are white.</summary>
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
@@ -131,11 +125,6 @@ namespace UnityEngine {
 			float u = UnitsPerPixel;
 			var local = new Vector3((p.x - Screen.width / 2f) * u, (p.y - Screen.height / 2f) * u, p.z);
 			return transform.position + transform.rotation * local;
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p) {
-			float u = UnitsPerPixel;
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			return new Vector3(local.x / u + Screen.width / 2f, local.y / u + Screen.height / 2f, local.z);
 		}
 	}
 

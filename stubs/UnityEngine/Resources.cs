@@ -110,7 +110,6 @@ namespace UnityEngine {
 		static GameObject Build(JObject j, Transform parent, string defaultName, List<KeyValuePair<object, JObject>> pending) {
 			var go = new GameObject((string)j["name"] ?? defaultName, true);
 			if (j["tag"] != null) go.tag = (string)j["tag"];
-			if (j["layer"] != null) go.layer = (int)j["layer"];
 			if (j["active"] != null) go.activeSelf_ = (bool)j["active"];
 			if ((bool?)j["rect"] == true) go.ReplaceTransform(new RectTransform());
 			var tr = go.transform;

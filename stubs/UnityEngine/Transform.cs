@@ -17,11 +17,7 @@ namespace UnityEngine {
 		}
 		public Transform root { get { var t = this; while (t.parent_ != null) t = t.parent_; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-		public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children.IndexOf(this); }
-		public void SetAsLastSibling() { if (parent_ != null) { parent_.children.Remove(this); parent_.children.Add(this); } }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parent_) if (t == p) return true; return false; }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays) {
@@ -66,7 +62,6 @@ namespace UnityEngine {
 			Vector3 s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 v) { localPosition += localRotation * v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }

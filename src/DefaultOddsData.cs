@@ -7,28 +7,28 @@ using MelriRia;
 /// </summary>
 public static class DefaultOddsData {
 	public static OddsTypeData getDefaultOdds(MachineSettings settings) {
-		HeightConfiguration symbols = settings.HEIGHT_CONFIGURATION;
 		List<int> typeOdds = settings.SYMBOL_ODDS_LIST;
 		bool hasJackpot = settings.JACKPOT_CONFIGURATION.hasJackpot || settings.PROGRESSIVE_JACKPOT_CONFIGURATION.hasProgressiveJackpot;
+		OddsData odds = new OddsData();
+		Dictionary<OddsData.SYMBOLS, int> itemSums = new Dictionary<OddsData.SYMBOLS, int>();
+		foreach (SymbolDimensions symbol in settings.HEIGHT_CONFIGURATION.symbols) {
+			int sum;
+			itemSums.TryGetValue(symbol.symbolIdentifier, out sum);
+			itemSums[symbol.symbolIdentifier] = sum + symbol.odds;
+			odds.setOddsForSymbol(symbol.symbolIdentifier, symbol.itemId, symbol.odds);
+		}
+		foreach (KeyValuePair<OddsData.SYMBOLS, int> type in itemSums) {
+			int index = (int)type.Key;
+			bool listed = typeOdds != null && index < typeOdds.Count;
+			odds.setOddForSymbol(type.Key, listed ? typeOdds[index] : type.Value);
+		}
+		if (!hasJackpot) {
+			odds.setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
+		}
+		// Every reel has the same odds, each in its own copy.
 		List<OddsData> reels = new List<OddsData>();
 		for (int reel = 0; reel < settings.GetMachineTableDimensions().numOfColumns; reel++) {
-			OddsData odds = new OddsData();
-			Dictionary<OddsData.SYMBOLS, int> itemSums = new Dictionary<OddsData.SYMBOLS, int>();
-			foreach (SymbolDimensions symbol in symbols.symbols) {
-				int sum;
-				itemSums.TryGetValue(symbol.symbolIdentifier, out sum);
-				itemSums[symbol.symbolIdentifier] = sum + symbol.odds;
-				odds.setOddsForSymbol(symbol.symbolIdentifier, symbol.itemId, symbol.odds);
-			}
-			foreach (KeyValuePair<OddsData.SYMBOLS, int> type in itemSums) {
-				int index = (int)type.Key;
-				bool listed = typeOdds != null && index < typeOdds.Count;
-				odds.setOddForSymbol(type.Key, listed ? typeOdds[index] : type.Value);
-			}
-			if (!hasJackpot) {
-				odds.setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
-			}
-			reels.Add(odds);
+			reels.Add(new OddsData(odds));
 		}
 		FlyingSackData sackOdds = new FlyingSackData();
 		sackOdds.LoadDefaults();

@@ -61,7 +61,7 @@ public class SymbolsGenerator : ISymbolsGenerator {
 				}
 				board[reel][target--] = symbol;
 			}
-			bool specialOnReel = board[reel].Any(x => x != null && isSpecial((OddsData.SYMBOLS)x.symbolIdentifier));
+			bool specialOnReel = board[reel].Any(x => x != null && ((OddsData.SYMBOLS)x.symbolIdentifier).isSpecial());
 			for (int row = target; row >= 0; row--) {
 				SymbolDimensions drawn = draw(reel, 1, oddsPerReel[reel], specialsOnBoard, specialOnReel);
 				specialOnReel |= countSpecial(drawn.symbolIdentifier, specialsOnBoard);
@@ -76,7 +76,7 @@ public class SymbolsGenerator : ISymbolsGenerator {
 		List<SymbolDimensions> items = settings.HEIGHT_CONFIGURATION.getFullSymbolDimensionList().Values.Where(x =>
 			(x.height <= space || x.isStack) &&
 			(!x.isLimitedToSpecificReels || x.specificReelsList.Contains(reel + 1)) &&
-			(!isSpecial(x.symbolIdentifier) || specialAllowed(x.symbolIdentifier, specialsOnBoard, specialOnReel))).ToList();
+			(!x.symbolIdentifier.isSpecial() || specialAllowed(x.symbolIdentifier, specialsOnBoard, specialOnReel))).ToList();
 		List<OddsData.SYMBOLS> types = items.Select(x => x.symbolIdentifier).Distinct().ToList();
 		OddsData.SYMBOLS type = types[pick(types.Select(x => odds.getOddForSymbol(x.getName()).probability).ToList(), "symbol types on reel " + reel)];
 		List<SymbolDimensions> ofType = items.FindAll(x => x.symbolIdentifier == type);
@@ -104,10 +104,6 @@ public class SymbolsGenerator : ISymbolsGenerator {
 		return weights.Count - 1;
 	}
 
-	static bool isSpecial(OddsData.SYMBOLS symbol) {
-		return symbol == OddsData.SYMBOLS.SCATTER || symbol == OddsData.SYMBOLS.BONUS || symbol == OddsData.SYMBOLS.JACKPOT;
-	}
-
 	bool specialAllowed(OddsData.SYMBOLS symbol, Dictionary<OddsData.SYMBOLS, int> specialsOnBoard, bool specialOnReel) {
 		int count;
 		specialsOnBoard.TryGetValue(symbol, out count);
@@ -116,7 +112,7 @@ public class SymbolsGenerator : ISymbolsGenerator {
 
 	/// <summary>Counts a special symbol on the board; false for other symbols.</summary>
 	static bool countSpecial(OddsData.SYMBOLS symbol, Dictionary<OddsData.SYMBOLS, int> specialsOnBoard) {
-		if (!isSpecial(symbol)) {
+		if (!symbol.isSpecial()) {
 			return false;
 		}
 		int count;

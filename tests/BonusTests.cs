@@ -226,8 +226,7 @@ namespace Tests {
 		[Fact]
 		public void ABalloonPressedIsPopped() {
 			Open("FruitLines");
-			SpinToBonus(Bubbles);
-			var balloon = Stage(Bubbles).GetComponentInChildren<Balloon>();
+			var balloon = SpinToBonus(Bubbles).GetComponentInChildren<Balloon>();
 			balloon.onBalloonPress = b => b.Pop();
 			balloon.GetComponent<tk2dUIItem>().OnClick += balloon.PressBalloon;
 			Host.Wait(0.5f);
@@ -240,8 +239,7 @@ namespace Tests {
 		[Fact]
 		public void ABalloonLeftAloneRisesIntoTheSkyAndIsGone() {
 			Open("FruitLines");
-			SpinToBonus(Bubbles);
-			var balloon = Stage(Bubbles).GetComponentInChildren<Balloon>();
+			var balloon = SpinToBonus(Bubbles).GetComponentInChildren<Balloon>();
 			Balloon escaped = null;
 			balloon.onBalloonCollided = b => escaped = b;
 			Host.Wait(2f);
@@ -254,8 +252,7 @@ namespace Tests {
 		[Fact]
 		public void ACloudPickedLocksItsRowAndShowsItsWin() {
 			Open("FruitLines");
-			SpinToBonus(Bubbles);
-			var row = Stage(Bubbles).GetComponentInChildren<CloudRow>();
+			var row = SpinToBonus(Bubbles).GetComponentInChildren<CloudRow>();
 			Assert.False(Shown("/Cloud"));
 			row.onCloudSelect = r => r.Display(50);
 			row.Enable();

@@ -22,7 +22,7 @@ namespace Tests {
 		[Fact]
 		public void ARegularCascadeRemovesTheWinsUntilNoWinIsLeftAndThenSettlesItsSack() {
 			var service = Open<FixedCascade>("CandyCascade", new SideExperiencesConfiguration());
-			service.board = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5");
+			service.board = LineWin;
 			service.sack = new FlyingSackGenerator.SackWin(3, SackWinType.SMALL);
 			var steps = Sequence(service, 2, 25);
 			Assert.True(steps.Count > 1);

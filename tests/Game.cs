@@ -83,6 +83,10 @@ namespace Tests {
 			return reels.Select(r => r.Split(' ').Select(c => names.ContainsKey(c) ? names[c] : "NORMAL_" + c).ToArray()).ToArray();
 		}
 
+		/// <summary>Five reels of three: a board without a win, and one winning with three NORMAL_8 across the middle row.</summary>
+		protected static readonly string[][] NoWin = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1"),
+			LineWin = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5");
+
 		static ResultSet Fixed(MachineSettings settings, string[][] board, FlyingSackGenerator.SackWin sack) {
 			if (board == null) return null;
 			var result = new ResultSet(settings.HEIGHT_CONFIGURATION, settings.GetMachineTableDimensions());

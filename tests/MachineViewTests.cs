@@ -8,9 +8,6 @@ namespace Tests {
 		/// <summary>What the machine answers onNextSpinRequest with.</summary>
 		Func<ISpinResult> nextSpin = () => null;
 
-		static readonly string[][] NoWin = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1");
-		static readonly string[][] LineWin = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5");
-
 		/// <summary>The view on the machine prefab's settings (without the machine itself) and its spin service S.</summary>
 		S OpenView<S>(string tag) where S : ISpinService {
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();

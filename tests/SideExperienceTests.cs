@@ -14,7 +14,6 @@ namespace Tests {
 			return result.resultSet.GetSideExperiencesResultData().OfType<SideExperienceResultData>().Where(data => data.type == type).ToList();
 		}
 
-		static readonly string[][] NoWin3 = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1");
 		static readonly string[][] NoWin4 = Board("1 3 5 7", "2 4 6 8", "3 5 7 1", "4 6 8 2", "5 7 1 3");
 
 		[Fact]
@@ -22,7 +21,7 @@ namespace Tests {
 			var service = Open<FixedCascade>("CandyCascade", new SideExperiencesConfiguration { hasCoinRain = true });
 			Get<CoinRainSideExperience>(service.sideExperiences).getSideExperinceOddsParser().Parse(
 				new JSONObject("{\"" + C.R(33422) + "\":\"COIN_RAIN\",\"" + C.R(57782) + "\":1,\"" + C.R(57813) + "\":3.1}"));
-			service.board = NoWin3;
+			service.board = NoWin;
 			var result = service.spin(2, 25);
 			Assert.Equal(150, result.sideExperincesWins);
 			Assert.Equal(150, result.winAmount);

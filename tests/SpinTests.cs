@@ -2,12 +2,10 @@ namespace Tests {
 
 	/// <summary>Spins as the machine runs them: its prefab's settings, its MachineData, a SpinService and the player.</summary>
 	public class SpinTests : GameTest {
-		static readonly string[][] NoWin = Board("1 3 5", "2 4 6", "3 5 7", "4 6 8", "5 7 1");
-
 		[Fact]
 		public void APaidSpinTakesTheBetPaysTheLineAndAddsScore() {
 			var service = Open<FixedSpin>("FruitLines");
-			service.board = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5");
+			service.board = LineWin;
 			var result = service.spin(2, 25);
 			var win = Assert.Single(result.lineWinsList);
 			Assert.Equal(0, win.lineIndex);

@@ -23,7 +23,7 @@ namespace MelriRia {
 		protected void show(Texture2D texture, CoinPackData pack, GameObject shown) {
 			promoTexture = texture;
 			this.pack = pack;
-			coinsLabel.text = pack.totalCoins.ToString("N0", CultureInfo.InvariantCulture);
+			coinsLabel.text = Tools.getNumericFormatString(pack.totalCoins);
 			priceLabel.text = "$" + pack.dollars.ToString("0.00", CultureInfo.InvariantCulture);
 			shown.SetActive(true);
 		}

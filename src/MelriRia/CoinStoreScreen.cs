@@ -62,7 +62,7 @@ namespace MelriRia {
 				item.name = "Pack" + (i + 1);
 				item.transform.localPosition = template.transform.localPosition + new Vector3(0f, -PACK_ROW_HEIGHT * i, 0f);
 				item.GetComponent<CoinPackID>().setCoinPackID(pack.coinPackTag);
-				item.transform.Find("CoinsLabel").GetComponent<tk2dTextMesh>().text = pack.totalCoins.ToString("N0", CultureInfo.InvariantCulture);
+				item.transform.Find("CoinsLabel").GetComponent<tk2dTextMesh>().text = Tools.getNumericFormatString(pack.totalCoins);
 				item.transform.Find("PriceLabel").GetComponent<tk2dTextMesh>().text = "$" + pack.dollars.ToString("0.00", CultureInfo.InvariantCulture);
 				item.transform.Find("BuyButton").GetComponent<tk2dUIItem>().OnClick += delegate() { onBuy(pack, item); };
 				item.SetActive(true);

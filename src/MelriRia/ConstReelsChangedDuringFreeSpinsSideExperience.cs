@@ -35,9 +35,12 @@ namespace MelriRia {
 				}
 			}
 			resultSet.setActualSymbols(drawn);
+			if (!inFreeSpins) {
+				return;
+			}
 			List<Vector2> changed = SideExperienceBoard.visibleCells(resultSet).FindAll(cell =>
 				SideExperienceBoard.at(resultSet, cell).itemIdentifier != board[(int)cell.x][(int)cell.y].itemIdentifier);
-			if (!inFreeSpins || changed.Count == 0) {
+			if (changed.Count == 0) {
 				return;
 			}
 			foreach (Vector2 cell in changed) {

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace MelriRia {
 	/// <summary>
 	/// Opens the game's message popups. Titles, messages and button texts are localisation keys (a text that is no
@@ -35,8 +33,7 @@ namespace MelriRia {
 		}
 
 		Dialog open(string tag) {
-			GameObject prefab = ResourceManager.sharedManager.LoadPrefab(DIALOG_PREFAB_NAME, tag);
-			return ((GameObject)Object.Instantiate(prefab)).GetComponent<Dialog>();
+			return Screen.Open<Dialog>(DIALOG_PREFAB_NAME, tag, null);
 		}
 	}
 }

@@ -8,7 +8,6 @@ namespace MelriRia {
 		public List<SymbolDimensions> symbols = new List<SymbolDimensions>();
 
 		private bool hasJackpot = true;
-		private MachineType machineType;
 
 		public SymbolDimensions getSymbolDimensionByItemId(string itemId) {
 			return symbols.Find(x => x.itemId == itemId);
@@ -49,8 +48,8 @@ namespace MelriRia {
 			this.hasJackpot = hasJackpot;
 		}
 
+		/// <summary>The symbol set does not depend on the machine type.</summary>
 		public void setMachineType(MachineType machineType) {
-			this.machineType = machineType;
 		}
 
 		/// <summary>The items the reels can show, by item id.</summary>

@@ -32,9 +32,6 @@ namespace MelriRia {
 			lobbyGUI.setBalanceImmediate(player.getBalance());
 			lobbyGUI.setCollectState(AppEnvironment.instance.canCollect(), string.Empty);
 			refreshPlayer();
-			foreach (StageRequirements requirements in GameConfig.data.STAGES_REQUIREMENTS) {
-				lobbyGUI.setStageDownloadStatus(requirements.stageName, AssetBundleManager.instance.isStageCurrentlyLoading(requirements));
-			}
 			stageOpener = new StageOpener(lobbyGUI.onStageDownloadCompleted, lobbyGUI.onStageDownloadStarted,
 				lobbyGUI.setStageDownloadProgress, launchStage, shouldOpenStageAfterDownload);
 			lobbyGUI.onMachinePress += machinePressed;

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace MelriRia {
 	/// <summary>
@@ -21,8 +20,7 @@ namespace MelriRia {
 
 		public void Launch(Action onFinished) {
 			wasLaunched = true;
-			var prefab = ResourceManager.sharedManager.LoadPrefab(prefabName, resourceTag);
-			var screen = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<Screen>();
+			var screen = Screen.Open<Screen>(prefabName, resourceTag, null);
 			screen.onClose += (Screen s) => {
 				if (onFinished != null) {
 					onFinished();

@@ -24,10 +24,8 @@ namespace MelriRia {
 			return at(resultSet, cell).symbolIdentifier == (int)symbol;
 		}
 
-		/// <summary>Scatter, bonus and jackpot, which no side experience overwrites.</summary>
 		public static bool isSpecial(ResultSet resultSet, Vector2 cell) {
-			return isSymbol(resultSet, cell, OddsData.SYMBOLS.SCATTER) || isSymbol(resultSet, cell, OddsData.SYMBOLS.BONUS)
-				|| isSymbol(resultSet, cell, OddsData.SYMBOLS.JACKPOT);
+			return ((OddsData.SYMBOLS)at(resultSet, cell).symbolIdentifier).isSpecial();
 		}
 
 		/// <summary>Turns the cells into the machine's wild item.</summary>

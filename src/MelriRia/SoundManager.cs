@@ -16,6 +16,7 @@ namespace MelriRia {
 		AudioSource secondaryMusicSource;
 		AudioSource spinSource;
 		AudioClip spinClip;
+		bool muted;
 		readonly List<AudioSource> effectSources = new List<AudioSource>();
 		readonly List<BlockingSoundForIntervalEntry> blockingSounds = new List<BlockingSoundForIntervalEntry>();
 
@@ -36,9 +37,11 @@ namespace MelriRia {
 			spinSource = addSource(true);
 		}
 
-		/// <summary>The settings' sound switch mutes every source; no effect starts while muted.</summary>
+		/// <summary>The settings' sound switch mutes every source when it changes; no effect starts while muted, so a
+		/// source added meanwhile needs no muting.</summary>
 		void Update() {
-			bool muted = SettingsData.isMuted;
+			if (SettingsData.isMuted == muted) return;
+			muted = !muted;
 			foreach (AudioSource source in GetComponents<AudioSource>()) source.mute = muted;
 		}
 

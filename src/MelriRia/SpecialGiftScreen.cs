@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 
 namespace MelriRia {
@@ -12,7 +11,7 @@ namespace MelriRia {
 
 		public void Show(SpecialGift gift, Action onDone) {
 			giftTexture = gift.texture;
-			coinsLabel.text = gift.coins.ToString("N0", CultureInfo.InvariantCulture);
+			coinsLabel.text = Tools.getNumericFormatString(gift.coins);
 			collectButton.OnClick += delegate() {
 				GetComponent<Screen>().Close(onDone);
 			};

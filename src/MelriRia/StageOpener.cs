@@ -52,18 +52,13 @@ namespace MelriRia {
 			}
 		}
 
-		/// <summary>Leaves the current stage for this one, through the stage loader when the game has one.</summary>
+		/// <summary>Leaves the current stage for this one; the old stage's bundles go unless the new one needs them.</summary>
 		public void openStage(string stageName) {
-			string currentStage = AppEnvironment.instance.getStageName();
-			StageRequirements current = GameConfig.data.getStageRequirements(currentStage);
+			StageRequirements current = GameConfig.data.getStageRequirements(AppEnvironment.instance.getStageName());
 			if (current != null) {
 				AssetBundleManager.instance.unloadOldStageAndKeepNewStage(current, GameConfig.data.getStageRequirements(stageName));
 			}
-			if (GameConfig.data.HAS_STAGE_LOADER) {
-				LoadingManager.instance.LoadStage(currentStage, stageName, StageOpenTriggerType.OpenedFromAnotherStage);
-			} else {
-				AppEnvironment.instance.ReplaceStage(stageName, StageOpenTriggerType.OpenedFromAnotherStage);
-			}
+			AppEnvironment.instance.ReplaceStage(stageName, StageOpenTriggerType.OpenedFromAnotherStage);
 		}
 
 		public void Unsubscribe() {

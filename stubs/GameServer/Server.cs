@@ -174,7 +174,7 @@ namespace GameServer {
 		object PromoStatus(Request request) {
 			JObject promo = Data("promo.json");
 			JArray packs = (JArray)promo["packs"];
-			return new JObject { ["success"] = packs.Count > 0, ["active"] = packs, ["promo_img"] = url + "/files/" + promo["image"] };
+			return new JObject { ["success"] = packs.Count > 0, ["active"] = packs, ["promo_img"] = FileUrl(promo["image"]) };
 		}
 
 		/// <summary>With a "depot": keeps those entries for the device; without: gives back the device's entries ([] if none).
@@ -198,7 +198,7 @@ namespace GameServer {
 		object Promotion(Request request) {
 			JObject offer = Promotions("promotions", request.Field("placement"));
 			if (offer == null) return new JObject { ["success"] = false };
-			var reply = new JObject { ["success"] = true, ["type"] = offer["type"], ["promo_img"] = url + "/files/" + offer["image"] };
+			var reply = new JObject { ["success"] = true, ["type"] = offer["type"], ["promo_img"] = FileUrl(offer["image"]) };
 			if (offer["pack"] != null) reply["data"] = offer["pack"];
 			return reply;
 		}
@@ -207,7 +207,7 @@ namespace GameServer {
 		object Interstitial(Request request) {
 			JObject ad = Promotions("interstitials", request.Field("placement"));
 			if (ad == null) return new JObject { ["success"] = false };
-			return new JObject { ["success"] = true, ["image_url"] = url + "/files/" + ad["image"], ["ad_url"] = ad["url"], ["duration"] = ad["duration"] };
+			return new JObject { ["success"] = true, ["image_url"] = FileUrl(ad["image"]), ["ad_url"] = ad["url"], ["duration"] = ad["duration"] };
 		}
 
 		/// <summary>The more-games wall in promotions.json: its games with their images, and the app of its in-play ad with
@@ -217,8 +217,8 @@ namespace GameServer {
 			if (wall == null) return new JObject { ["success"] = false };
 			var reply = new JObject {
 				["success"] = true,
-				["background"] = url + "/files/" + wall["background"],
-				["games"] = new JArray(wall["games"].Select(g => new JObject { ["name"] = g["name"], ["image"] = url + "/files/" + g["image"], ["url"] = g["url"] }))
+				["background"] = FileUrl(wall["background"]),
+				["games"] = new JArray(wall["games"].Select(g => new JObject { ["name"] = g["name"], ["image"] = FileUrl(g["image"]), ["url"] = g["url"] }))
 			};
 			JToken inPlay = wall["inPlay"];
 			if (inPlay != null) {
@@ -251,6 +251,11 @@ namespace GameServer {
 				ZipFile.CreateFromDirectory(folder, zip, CompressionLevel.Fastest, true);
 				return zip.ToArray();
 			}
+		}
+
+		/// <summary>Where DataFile serves a file of the data folder's files/.</summary>
+		string FileUrl(JToken name) {
+			return url + "/files/" + name;
 		}
 
 		/// <summary>A file of the data folder's files/ (the promotion image).</summary>

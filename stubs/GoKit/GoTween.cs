@@ -97,7 +97,7 @@ public class GoTween : AbstractGoTween {
 			prepared = true;
 			foreach (var p in properties) p.prepareForUse();
 		}
-		foreach (var p in properties.ToArray()) p.tick(time);
+		foreach (var p in properties) p.tick(time);
 	}
 
 	internal override void reset() { base.reset(); prepared = false; }

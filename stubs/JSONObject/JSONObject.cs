@@ -117,21 +117,13 @@ public class JSONObject {
 	}
 
 	// The first field turns an empty object into an OBJECT.
-	public void AddField(string name, JSONObject value) {
+	public void AddField(string name, string value) {
 		if (keys == null) {
 			type = Type.OBJECT;
 			keys = new List<string>();
 		}
 		keys.Add(name);
-		list.Add(value);
-	}
-
-	public void AddField(string name, string value) {
-		AddField(name, new JSONObject { type = Type.STRING, str = value });
-	}
-
-	public void AddField(string name, int value) {
-		AddField(name, new JSONObject { type = Type.NUMBER, n = value });
+		list.Add(new JSONObject { type = Type.STRING, str = value });
 	}
 
 	// The first item turns an empty object into an ARRAY.

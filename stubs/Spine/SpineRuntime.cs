@@ -4,14 +4,11 @@ using System;
 namespace Spine {
 	/// <summary>A growable list whose backing array is open: Items[0..Count) are the elements.</summary>
 	public class ExposedList<T> {
-		public T[] Items;
+		public T[] Items = new T[4];
 		public int Count;
 
-		public ExposedList() : this(4) { }
-		public ExposedList(int capacity) { Items = new T[capacity]; }
-
 		public void Add(T item) {
-			if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));
+			if (Count == Items.Length) Array.Resize(ref Items, Count * 2);
 			Items[Count++] = item;
 		}
 	}

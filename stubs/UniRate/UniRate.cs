@@ -26,10 +26,6 @@ public class UniRate {
 	// Never raised here.
 	public event Action OnPromptedForRating;
 
-	// How many times LogEvent was called.
-	public int eventCount;
-
 	public void LogEvent(bool canPrompt) {
-		eventCount++;
 	}
 }

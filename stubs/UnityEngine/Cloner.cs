@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -23,7 +22,7 @@ namespace UnityEngine {
 			}
 			var map = new Dictionary<Object, Object>();
 			var clone = CloneTree(source, map);
-			foreach (var pair in map.ToList())
+			foreach (var pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map, pair.Key.GetType().Assembly == engine);
 			clone.name = source.name + "(Clone)";
 			if (parent != null) clone.transform.SetParent(parent, false);

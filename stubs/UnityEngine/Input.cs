@@ -18,9 +18,11 @@ namespace UnityEngine {
 			if (isDown == down) return;
 			down = isDown;
 			if (isDown) downFrame = Time.frameCount + 1; else upFrame = Time.frameCount + 1;
-			if (!isDown || Camera.main == null) return;
+			if (!isDown) return;
+			var camera = Camera.main;
+			if (camera == null) return;
 			// A press sends OnMouseDown to the scripts of the collider under the mouse.
-			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(position), Vector2.zero);
+			RaycastHit2D hit = Physics2D.Raycast(camera.ScreenToWorldPoint(position), Vector2.zero);
 			if (hit) hit.collider.SendMessage("OnMouseDown");
 		}
 

@@ -51,8 +51,7 @@ namespace UnityEngine {
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) {
-			foreach (var go in EngineLoop.SceneObjects()) {
-				if (!go.activeInHierarchy) continue;
+			foreach (var go in EngineLoop.SceneObjects().SelectMany(r => r.Descendants(false))) {
 				if (type == typeof(GameObject)) return go;
 				var c = go.GetComponent(type);
 				if (c != null) return c;

@@ -78,9 +78,9 @@ namespace UnityEngine {
 		internal static void Register(Rigidbody2D b) { bodies.Add(b); }
 		internal static void Register(Collider2D c) { colliders.Add(c); }
 
-		/// <summary>Keeps the bodies and colliders that belong to the scene; true for those running this step.</summary>
-		static List<T> Live<T>(List<T> all, HashSet<GameObject> roots, Func<T, bool> running) where T : Component {
-			all.RemoveAll(c => c.destroyed || c.gameObject == null || !roots.Contains(c.transform.root.gameObject));
+		/// <summary>Keeps the bodies and colliders that belong to the scene (not prefab assets); true for those running this step.</summary>
+		static List<T> Live<T>(List<T> all, Func<T, bool> running) where T : Component {
+			all.RemoveAll(c => c.destroyed || c.gameObject == null || c.transform.root.gameObject.isAsset);
 			return all.Where(c => c.gameObject.activeInHierarchy && running(c)).ToList();
 		}
 
@@ -101,15 +101,14 @@ namespace UnityEngine {
 
 		static void Step(float dt) {
 			if (bodies.Count == 0 && colliders.Count == 0) return;
-			var roots = new HashSet<GameObject>(EngineLoop.SceneObjects());
-			foreach (var b in Live(bodies, roots, x => x.simulated)) {
+			foreach (var b in Live(bodies, x => x.simulated)) {
 				if (b.dynamic) b.velocity += (gravity * b.gravityScale + b.force / b.mass) * dt;
 				b.force = Vector2.zero;
 				Vector2 move = b.velocity * dt;
 				b.transform.position += new Vector3(move.x, move.y, 0);
 			}
 			// Sweep along x: shapes sorted by their left edge, each checked against those starting before its right edge.
-			var live = Live(colliders, roots, x => x.enabled).Select(c => new Shape(c)).OrderBy(x => x.center.x - x.half.x).ToList();
+			var live = Live(colliders, x => x.enabled).Select(c => new Shape(c)).OrderBy(x => x.center.x - x.half.x).ToList();
 			float widest = live.Count > 0 ? live.Max(x => Mathf.Max(x.half.x, x.half.y)) : 0;
 			var now = new HashSet<(int, int)>();
 			for (int i = 0; i < live.Count; i++) {
@@ -205,8 +204,7 @@ namespace UnityEngine {
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) {
 			var best = new RaycastHit2D();
 			Vector2 dir = direction.normalized;
-			var roots = new HashSet<GameObject>(EngineLoop.SceneObjects());
-			foreach (var c in Live(colliders, roots, x => x.enabled)) {
+			foreach (var c in Live(colliders, x => x.enabled)) {
 				float t;
 				if (!RayHits(c, origin, dir, out t) || t > distance) continue;
 				if (best.collider == null || t < best.distance) best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };

@@ -115,6 +115,8 @@ namespace UnityEngine {
 	public class AssetBundle : Object {
 		string folder;
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		/// <summary>The bundle's files, relative and without extension, listed once: an unpacked bundle does not change.</summary>
+		List<string> files;
 
 		AssetBundle() { }
 		internal AssetBundle(string folder) {
@@ -137,10 +139,11 @@ namespace UnityEngine {
 		}
 
 		string Find(string path) {
-			string dir = Path.GetDirectoryName(Path.Combine(folder, path)), file = Path.GetFileName(path);
-			if (Directory.Exists(dir) && Directory.EnumerateFiles(dir, file + ".*").Any(f => Path.GetFileNameWithoutExtension(f) == file)) return path;
-			string hit = Directory.EnumerateFiles(folder, file + ".*", SearchOption.AllDirectories).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == file);
-			return hit == null ? path : Path.ChangeExtension(Path.GetRelativePath(folder, hit), null).Replace('\\', '/');
+			if (files == null) files = Directory.EnumerateFiles(folder, "*", SearchOption.AllDirectories)
+				.Select(f => Path.ChangeExtension(Path.GetRelativePath(folder, f), null).Replace('\\', '/')).ToList();
+			if (files.Contains(path)) return path;
+			string file = Path.GetFileName(path);
+			return files.FirstOrDefault(f => Path.GetFileName(f) == file) ?? path;
 		}
 	}
 

@@ -41,8 +41,6 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 		IsPlaying = true;
 	}
 
-	public void Stop() { IsPlaying = false; }
-
 	void Update() {
 		if (!IsPlaying) return;
 		clipTime += Time.deltaTime;

@@ -21,13 +21,12 @@ public class tk2dSpriteCollectionData : Object {
 
 public class tk2dBaseSprite : MonoBehaviour {
 	public string spriteName;
-	// Sprites without a collection share one, so ids agree between them.
-	public tk2dSpriteCollectionData collection;
 	// Sprite size in its own space; bounds are centred on the sprite's origin.
 	public Vector2 size = Vector2.one;
 
 	public Color color { get; set; } = Color.white;
-	public tk2dSpriteCollectionData Collection { get { return collection != null ? collection : tk2dSpriteCollectionData.shared; } }
+	// All sprites share one collection, so ids agree between them.
+	public tk2dSpriteCollectionData Collection { get { return tk2dSpriteCollectionData.shared; } }
 
 	public bool SetSprite(string name) {
 		spriteName = name;

@@ -70,7 +70,7 @@ public class OddService : IOddsService
 		_settings = settings;
 		machineTag = settings.MACHINE_TAG;
 		isBonusMachine = settings.BONUS_CONFIGURATION.hasBonus;
-		isJackpotMachine = settings.JACKPOT_CONFIGURATION.hasJackpot;
+		isJackpotMachine = settings.JACKPOT_CONFIGURATION.hasJackpot || settings.PROGRESSIVE_JACKPOT_CONFIGURATION.hasProgressiveJackpot;
 		_machineTableType = settings.MACHINE_TABLE_TYPE;
 		_machineType = settings.MACHINE_TYPE;
 

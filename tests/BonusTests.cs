@@ -90,13 +90,15 @@ namespace Tests {
 			Assert.Equal(held, Host.Text("TimeLabel"));
 			Host.Wait(1.2f);
 			Assert.NotEqual(held, Host.Text("TimeLabel"));
-			// A bomb pops what lies within 130 two seconds later, then goes; every fifth bomb is a combo worth 50.
-			var bomb = Next(BUBBLE_TYPE.BOMB, -300, -150);
+			// A bomb pops what lies within 130 two seconds later, then goes; every fifth bomb is a combo worth 50. One
+			// tapped near the top waits its fuse there, though it would have risen out of the screen meanwhile.
+			var bomb = Next(BUBBLE_TYPE.BOMB, 100, 200);
 			Tap(bomb);
 			Tap(bomb);
-			long before = long.Parse(BubbleScore());
+			float height = bomb.transform.position.y;
 			Host.Wait(2f);
-			Assert.True(long.Parse(BubbleScore()) > before);
+			Assert.True(bomb && bomb.bombBlastParticle.isPlaying);
+			Assert.Equal(height, bomb.transform.position.y);
 			Assert.DoesNotContain(BubbleBonusController.instance.bubbleList, b => Distance(b, bomb) < 130 && b.bubbleType > 0);
 			Host.Wait(0.4f);
 			Assert.False(bomb);
@@ -105,7 +107,7 @@ namespace Tests {
 				Tap(bomb);
 				Tap(bomb);
 			}
-			before = long.Parse(BubbleScore());
+			long before = long.Parse(BubbleScore());
 			RunUntil(() => !bomb, 3f);
 			Assert.Equal("GEM CRUSHER", Host.Text("ComboText"));
 			Assert.Equal("+50", Host.Text("ComboWinText"));

@@ -132,6 +132,22 @@ namespace Tests {
 			Assert.DoesNotContain(Host.Texts(), t => t.Key.Contains("Banner"));
 		}
 
+		/// <summary>The server's odds land JACKPOT symbols: bet 1 qualifies for bronze only, which is paid and starts again.</summary>
+		[Fact]
+		public void AProgressiveJackpotIsWonOnTheServersOdds() {
+			AtLevel(3);
+			Open(Odds("""{"NORMAL_1": 10, "JACKPOT": 1000}"""), "GemWays");
+			Host.Wait(10f);
+			long bronze = Number("BronzeJackpot/AmountLabel"), before = Balance();
+			Host.Tap("SpinButton");
+			RunUntil(() => Host.Text("JackpotWinScreen(Clone)/WinLabel") != null);
+			Assert.Equal(bronze, Number("JackpotWinScreen(Clone)/WinLabel"));
+			Assert.InRange(Number("BronzeJackpot/AmountLabel"), 50000, bronze - 1);
+			WaitIdle();
+			Assert.True(Number("WinLabel") >= bronze);
+			Assert.Equal(before - 25 + Number("WinLabel"), Balance());
+		}
+
 		[Fact]
 		public void ACaughtSackPaysItsCoins() {
 			Open(Odds(PlainReels, sack: Sack(false, 4)));

@@ -94,6 +94,8 @@ namespace MelriRia.Bonuses
         {
             thisObj.bombSparksParticle.Play();
             SoundManager.sharedManager().playEffect(BubbleBonusController.instance.bombFuseSound);
+            // Held still, as the hourglass is, so it does not rise out unexploded during the fuse.
+            thisObj.GetComponent<Rigidbody2D>().simulated = false;
             yield return new WaitForSeconds(2);
             SoundManager.sharedManager().playEffect(BubbleBonusController.instance.bombExplodeSound);
             thisObj.GetComponent<tk2dSprite>().SetSprite(Tags.special_bubble_6);

@@ -166,15 +166,17 @@ namespace Tests {
 
 		[Fact]
 		public void CollectingTheGiftCountsItIntoTheBalanceAndShowsTheWait() {
-			GameConfig.data.HAS_LOBBY = false; // a game without a lobby opens on the machine, which runs the collect itself
-			GameConfig.data.FIRST_STAGE = "FruitLines";
-			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Boot")).name = "Boot";
-			Host.Wait(1f);
+			Play("FruitLines", Plain);
 			Assert.Equal("COLLECT", Host.Text("CollectCaption"));
+			Host.Tap("SpinButton");
+			WaitIdle();
+			// Due coins stay collectable after a spin.
+			Assert.True(Has("CollectButton"));
+			long before = Balance();
 			Host.Tap("CollectButton");
 			Assert.NotNull(GameObject.Find("Coin"));
 			Host.Wait(2.5f);
-			Assert.Equal("51,000", Host.Text("BalanceLabel"));
+			Assert.Equal(before + 1000, Number("BalanceLabel"));
 			Assert.Null(GameObject.Find("Coin"));
 			Assert.StartsWith("00:59:", Host.Text("CollectTimeLabel"));
 			Host.Tap("SpinButton");

@@ -763,8 +763,8 @@ namespace MelriRia
 			shouldAutoRaiseBet = settings.SHOULD_AUTO_RAISE_BET;
 			
 			ResourceManager.sharedManager.onLanguageChange += onLanguageChange;
-			// The collect button is tracked only when there is no lobby.
-			if(!GameConfig.data.HAS_LOBBY){
+			// The collect button is tracked whenever the GUI has one.
+			if(machineGUI.collectButton != null){
 				AppEnvironment.instance.onCollectChange += collectChange;
 			}
 			// Network interstitials are not shown on classic machines.

@@ -135,9 +135,13 @@ namespace Start {
 				bool more;
 				try {
 					more = Host.Execute(line);
-				} catch (ArgumentException e) {
+				} catch (ArgumentException e) when (e.TargetSite.DeclaringType == typeof(Host)) {
 					Console.WriteLine("error: " + e.Message);
 					continue;
+				} catch (Exception e) {
+					// As in Unity's player, a script's exception is logged and the game goes on.
+					Debug.LogException(e);
+					more = true;
 				}
 				if (!more) return 0;
 				Console.WriteLine("--- " + line.Trim());

@@ -27,6 +27,9 @@ namespace Tests {
 			EngineLoop.ThrowExceptions = true;
 			EngineLoop.Reset();
 			UnityEngine.Random.InitState(7);
+			// Billing as a new run of the game finds it.
+			Unibiller.ResetForTest();
+			typeof(BillingManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		}
 
 		public virtual void Dispose() {

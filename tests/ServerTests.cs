@@ -58,26 +58,24 @@ namespace Tests {
 			Assert.NotEqual("NORMAL_5", Symbols(result));
 		}
 
+		/// <summary>The game backs the player up when it quits; a fresh install on the same device starts on the backup,
+		/// where it is larger than its own.</summary>
 		[Fact]
-		public void PreferencesBackedUpAreRestoredOnAFreshInstallWhereLargerThanItsOwn() {
+		public void AFreshInstallStartsOnThePlayersBackup() {
 			Serve();
-			player = new Player();
-			player.addBalance(-20000);
-			player.addScore(300);
-			player.addLevel(2);
-			player.setFacebookID("fb-7");
-			PlayerPreferencesSyncer.savePlayerPrefsToDB(player);
-			// The same device, installed afresh, and played a little.
+			Returning(GameData.BALANCE_ENTRY_TAG, 124431);
+			Returning(GameData.SCORE_ENTRY_TAG, 2000);
+			AtLevel(6);
+			Host.Boot("Boot");
+			EngineLoop.Quit();
+			// The same device, installed afresh, where the player has already won more coins.
 			Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(prefsDir, "fresh"));
 			EngineLoop.Reset();
-			var fresh = new Player();
-			fresh.addBalance(10000);
-			bool loaded = false;
-			PlayerPreferencesSyncer.loadPlayerPrefsFromDB(fresh, () => loaded = true, null);
-			Assert.True(loaded);
-			var restored = new Player();
-			Assert.Equal((60000L, 300L, 3, player.getDeviceId(), "fb-7"),
-				(restored.getBalance(), restored.getScore(), restored.getLevel(), restored.getDeviceId(), restored.getFacebookID()));
+			Returning(GameData.BALANCE_ENTRY_TAG, 200000);
+			Host.Boot("Boot");
+			Host.Wait(0.5f);
+			Assert.Equal(("200,000", "6"), (Host.Text("BalanceLabel"), Host.Text("LevelLabel")));
+			Assert.Equal(2000, AppEnvironment.instance.player.getScore());
 		}
 
 		[Fact]

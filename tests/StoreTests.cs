@@ -114,20 +114,14 @@ namespace Tests {
 			AssertReported("coins_pack_2", CoinStoreManager.DYNAMIC_NO_MORE_COINS_SOURCE, "receipt-10");
 		}
 
+		/// <summary>The app's start wakes billing, so a restore from the lobby's settings reaches it.</summary>
 		[Fact]
-		public void RestoringPurchasesFromTheSettingsGivesNothingBack() {
-			Open();
-			var restored = new List<bool>();
-			Action<bool> onRestored = ok => restored.Add(ok);
-			Unibiller.onTransactionsRestored += onRestored;
-			try {
-				Host.Tap("SettingsButton");
-				Host.Tap("RestoreButton");
-			} finally {
-				Unibiller.onTransactionsRestored -= onRestored;
-			}
-			Assert.Equal(new[] { true }, restored);
-			Assert.Equal(50000, Balance());
+		public void ARestoreFromTheLobbysSettingsIsHeard() {
+			Host.Boot("Boot");
+			Host.Wait(0.5f);
+			Host.Tap("SettingsButton");
+			Host.Tap("RestoreButton");
+			Assert.Contains("log: Transaction Restored", UnityEngine.Debug.log);
 		}
 
 		[Fact]

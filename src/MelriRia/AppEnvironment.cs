@@ -32,8 +32,24 @@ namespace MelriRia {
 		}
 
 		void Start() {
+			BillingManager.sharedManager().Wake();
+			// The first stage opens once the server has answered with the player's stored preferences, or failed.
+			PlayerPreferencesSyncer.loadPlayerPrefsFromDB(new Player(), OpenFirstStage, OpenFirstStage);
+		}
+
+		void OpenFirstStage() {
 			player = new Player();
 			ReplaceStage(GameConfig.data.FIRST_STAGE, StageOpenTriggerType.AppStart);
+		}
+
+		void OnApplicationPause(bool paused) {
+			if (paused && player != null) {
+				PlayerPreferencesSyncer.savePlayerPrefsToDB(player);
+			}
+		}
+
+		void OnApplicationQuit() {
+			OnApplicationPause(true);
 		}
 
 		void Update() {

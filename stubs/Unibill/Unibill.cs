@@ -56,6 +56,8 @@ public static class Unibiller {
 
 	static PurchasableItem pendingItem;
 	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
+	static bool initialised;
+
 
 	public static UnibillError[] Errors {
 		get { return new UnibillError[0]; }
@@ -73,6 +75,7 @@ public static class Unibiller {
 				catalogue.Add(new PurchasableItem(id.Trim(), id.Trim()));
 			}
 		}
+		initialised = true;
 		if (onBillerReady != null) {
 			onBillerReady(UnibillState.SUCCESS);
 		}
@@ -90,9 +93,10 @@ public static class Unibiller {
 		}
 	}
 
-	// Nothing is owned that a restore could give back (coin packs are used up): it only reports the restore done.
+	// Nothing is owned that a restore could give back (coin packs are used up): it only reports the restore done, once
+	// the plug-in is initialised.
 	public static void restoreTransactions() {
-		if (onTransactionsRestored != null) {
+		if (initialised && onTransactionsRestored != null) {
 			onTransactionsRestored(true);
 		}
 	}
@@ -105,6 +109,17 @@ public static class Unibiller {
 		if (onPurchaseCompleteEvent != null) {
 			onPurchaseCompleteEvent(new Unibill.PurchaseEvent(item, receipt));
 		}
+	}
+
+	// For tests only: the plug-in as a new run of the game finds it, initialised by nobody and with no listeners.
+	public static void ResetForTest() {
+		onBillerReady = null;
+		onTransactionsRestored = null;
+		onPurchaseFailed = null;
+		onPurchaseCompleteEvent = null;
+		initialised = false;
+		pendingItem = null;
+		purchaseCounts.Clear();
 	}
 
 	// Completed purchases only.

@@ -33,9 +33,13 @@ namespace UnityEngine {
 			fixedAccumulator = 0;
 			PlayerPrefs.Reload();
 			Resources.ClearCache();
+			Debug.log.Clear();
 		}
 
+		/// <summary>As Unity's player quits: the app goes to the background, then quits, then PlayerPrefs are saved.</summary>
 		public static void Quit() {
+			Broadcast("OnApplicationPause", true);
+			Broadcast("OnApplicationQuit");
 			PlayerPrefs.Save();
 			if (onQuit != null) onQuit();
 		}

@@ -85,6 +85,29 @@ namespace Tests {
 			Assert.Equal(50000 - 25 + shown, Balance());
 		}
 
+		/// <summary>UniRate counts each big win as an event, across a restart; the third prompts, and the machine opens its
+		/// rate window with the texts it set.</summary>
+		[Fact]
+		public void TheThirdBigWinOpensTheRateWindow() {
+			Open(Odds("""{"NORMAL_1": 1}"""));
+			void bigWin() {
+				RunUntil(Idle);
+				Host.Tap("SpinButton");
+				RunUntil(() => Has("UltraWinScreen(Clone)/CollectButton"));
+				Host.Tap("UltraWinScreen(Clone)/CollectButton");
+			}
+			bigWin();
+			bigWin();
+			Assert.False(Shown("RateWindow"));
+			EngineLoop.Quit();
+			Play("FruitLines");
+			bigWin();
+			Assert.Equal(("Rate Slots", "No, thanks"), (Host.Text("RateWindow(Clone)/Title"), Host.Text("RateWindow(Clone)/CancelButton/Label")));
+			Host.Tap("RateWindow(Clone)/CancelButton");
+			Host.Wait(0.5f);
+			Assert.False(Shown("RateWindow"));
+		}
+
 		[Fact]
 		public void TheLineWinCountsUpIntoTheWinLabel() {
 			Open(Odds("""{"NORMAL_1": 100, "NORMAL_2": 1}"""));

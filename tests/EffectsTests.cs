@@ -35,6 +35,22 @@ namespace Tests {
 			Assert.False(eruption.isPlaying);
 		}
 
+		/// <summary>The leprechaun (CardMatch) and wizard (ClassicSevens) backgrounds take their free-spin art when the
+		/// machine's scatter screen closes.</summary>
+		[Theory]
+		[InlineData("CardMatch", "Background/background")]
+		[InlineData("ClassicSevens", "Background/BG")]
+		public void TheLeprechaunAndWizardBackgroundsChangeWhenFreeSpinsStart(string tag, string art) {
+			var background = Play(tag, Weights(SCATTER, 300, BONUS, 0)).transform.Find(art).GetComponent<SpriteRenderer>();
+			RunUntil(() => {
+				if (Idle()) Host.Tap("SpinButton");
+				return Has("WinScatterScreen(Clone)/CloseButton");
+			});
+			Host.Wait(1f);
+			Host.Tap("WinScatterScreen(Clone)/CloseButton");
+			Assert.Equal("FreeSpinsBackground", background.sprite.name);
+		}
+
 		[Fact]
 		public void ThePandaWildFadesToItsFinishThenShowsItsMultiplierAndEndsTheBlizzard() {
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();

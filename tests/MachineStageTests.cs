@@ -206,7 +206,8 @@ namespace Tests {
 			Host.Wait(3f);
 			Assert.Equal(stopped, Balance());
 			Host.Tap("SpinButton");
-			Assert.Equal(stopped - 25, Balance());
+			WaitIdle();
+			Assert.Equal(stopped - 25 + Number("WinLabel"), Balance());
 		}
 
 		[Fact]

@@ -225,14 +225,40 @@ namespace Tests {
 
 		// ---- balloons and clouds (their bonus games are not in the game: each test plays the owner's part) ----
 
+		static GameObject Part(string name, Transform parent = null, bool active = true) {
+			var go = new GameObject(name);
+			go.transform.parent = parent;
+			go.SetActive(active);
+			return go;
+		}
+
+		/// <summary>A red balloon low in a sky whose top edge lets it escape.</summary>
+		static Balloon Sky() {
+			var top = Part("SkyCollider");
+			top.tag = "BalloonBonusSkyCollider";
+			top.transform.position = new Vector3(0, 380, 0);
+			top.AddComponent<BoxCollider2D>().size = new Vector2(1136, 40);
+			var go = Part("Balloon");
+			go.transform.position = new Vector3(300, -250, 0);
+			go.AddComponent<tk2dSpriteAnimator>();
+			go.AddComponent<tk2dUIItem>();
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<Rigidbody2D>();
+			var balloon = go.AddComponent<Balloon>();
+			balloon.BalloonSprite = go.AddComponent<tk2dSprite>();
+			balloon.BalloonCollider = go.AddComponent<CircleCollider2D>();
+			balloon.BalloonCollider.radius = 40;
+			balloon.SetColorType(BalloonColorType.Red);
+			return balloon;
+		}
+
 		[Fact]
 		public void ABalloonPressedIsPopped() {
-			Open("FruitLines");
-			var balloon = SpinToBonus(Bubbles).GetComponentInChildren<Balloon>();
+			var balloon = Sky();
 			balloon.onBalloonPress = b => b.Pop();
 			balloon.GetComponent<tk2dUIItem>().OnClick += balloon.PressBalloon;
 			Host.Wait(0.5f);
-			Host.Tap("Sky/Balloon");
+			Host.Tap("Balloon");
 			Assert.Equal("BalloonPop", balloon.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
 			Host.Wait(1f);
 			Assert.False(balloon);
@@ -240,8 +266,7 @@ namespace Tests {
 
 		[Fact]
 		public void ABalloonLeftAloneRisesIntoTheSkyAndIsGone() {
-			Open("FruitLines");
-			var balloon = SpinToBonus(Bubbles).GetComponentInChildren<Balloon>();
+			var balloon = Sky();
 			Balloon escaped = null;
 			balloon.onBalloonCollided = b => escaped = b;
 			Host.Wait(2f);
@@ -253,8 +278,15 @@ namespace Tests {
 
 		[Fact]
 		public void ACloudPickedLocksItsRowAndShowsItsWin() {
-			Open("FruitLines");
-			var row = SpinToBonus(Bubbles).GetComponentInChildren<CloudRow>();
+			var rowObject = Part("CloudRow");
+			for (int i = 1; i <= 3; i++) {
+				var go = Part("Cloud" + i, rowObject.transform);
+				go.AddComponent<tk2dUIItem>().enabled = false;
+				var cloud = go.AddComponent<Cloud>();
+				cloud.winText = Part("WinLabel", go.transform, false).AddComponent<tk2dTextMesh>();
+				cloud.selectedMark = Part("Selected", go.transform, false);
+			}
+			var row = rowObject.AddComponent<CloudRow>();
 			Assert.False(Shown("/Cloud"));
 			row.onCloudSelect = r => r.Display(50);
 			row.Enable();

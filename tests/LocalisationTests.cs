@@ -56,44 +56,31 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void FontSwitchesForTheLanguagesTheCodeNames() {
-			Language(SystemLanguage.English);
-			TextMeshProFont latin = new TextMeshProFont(), cjk = new TextMeshProFont(), cyrillic = new TextMeshProFont();
-			var go = Inactive("Title");
-			var text = go.AddComponent<TextMeshPro>();
-			var fonts = go.AddComponent<LocalisedTextMeshProFont>();
-			fonts.LatinFont = latin;
-			fonts.CJKFont = cjk;
-			fonts.irregularLanguages = new List<IrregularLanguageTMPFontData> { new IrregularLanguageTMPFontData("ru", cyrillic, new Material()) };
-			go.SetActive(true);
-			EngineLoop.RunFrame(Frame);
-			Assert.Same(latin, text.font);
-
-			Language(SystemLanguage.Korean);
-			Assert.Same(cjk, text.font);
-			Language(SystemLanguage.Russian);
-			Assert.Same(cyrillic, text.font);
+		public void TextMeshProLabelsTakeTheCJKFontForJapaneseAndKoreanAndTheLatinFontOtherwise() {
+			Application.systemLanguage = SystemLanguage.Japanese;
+			Play("FruitLines");
+			Func<IEnumerable<string>> fonts = () => EngineLoop.SceneObjects().SelectMany(g => g.GetComponentsInChildren<TextMeshPro>()).Select(t => t.font.name).Distinct();
+			Assert.Equal(new[] { "CJK" }, fonts());
 			Language(SystemLanguage.Italian);
-			Assert.Same(latin, text.font);
+			Assert.Equal(new[] { "Latin" }, fonts());
+			Language(SystemLanguage.Korean);
+			Assert.Equal(new[] { "CJK" }, fonts());
 		}
 
+		/// <summary>The game sets the more-games button's caption to LOBBY, which fits; a longer caption is shrunk to fit.</summary>
 		[Fact]
-		public void LongTextIsScaledToFit() {
-			Language(SystemLanguage.French);
-			var go = Inactive("BetDownLabel");
-			Label(go, "SPIN");
-			var localised = go.AddComponent<LocalisedITextComponent>();
-			var scaled = go.AddComponent<ScaledText>();
-			scaled.fitWidth = 200;
-			scaled.characterWidth = 20;
-			go.SetActive(true);
+		public void TheMoreGamesCaptionIsScaledToFit() {
+			Application.systemLanguage = SystemLanguage.French;
+			var gui = Play("FruitLines").GetComponentInChildren<MachineGUI>();
+			var label = gui.moreGamesButton.transform.Find("MoreGamesLabel");
+			Assert.Equal("SALON", Host.Text("MoreGamesLabel"));
 
-			localised.SetText(LocalisationTools.KEY_BET_DOWN_BUTTON);
-			Assert.Equal("BAISSER LA MISE", go.GetComponent<tk2dTextMesh>().text);
-			Assert.Equal(200f / 300f, go.transform.localScale.x, 3);
+			gui.setMoreGamesButtonText(LocalisationTools.KEY_MORE_GAMES_BUTTON);
+			Assert.Equal("PLUS DE JEUX", Host.Text("MoreGamesLabel"));
+			Assert.Equal(200f / 240f, label.localScale.x, 3);
 
-			localised.SetText(LocalisationTools.KEY_MAX_BET_BUTTON);
-			Assert.Equal(1f, go.transform.localScale.x, 3);
+			gui.setMoreGamesButtonText(MachineGUI.MORE_GAMES_BUTTON_TEXT_LOBBY);
+			Assert.Equal(1f, label.localScale.x, 3);
 		}
 
 		[Fact]
@@ -163,16 +150,16 @@ namespace Tests {
 			Assert.Equal(305f, marker.transform.position.x, 3);
 		}
 
+		/// <summary>The coin before the total bet keeps 30 left of the centred amount's left end (a character is half the
+		/// 36-point font wide).</summary>
 		[Fact]
-		public void SpriteStaysAnchoredToTheTextLine() {
-			var text = new GameObject("WinLabel").AddComponent<TextMeshPro>();
-			var coin = new GameObject("CoinIcon").AddComponent<TMPSpriteAnchor>();
-			coin.tmpObject = text;
-			foreach (var amount in new[] { "1,000", "1,000,000" }) {
-				text.text = amount;
-				EngineLoop.RunFrame(Frame);
-				Assert.Equal(-text.GetTextInfo(amount).lineInfo[0].lineLength / 2 - 100, coin.transform.localPosition.x, 3);
-			}
+		public void TheCoinKeepsToTheTotalBetsLeftEnd() {
+			AtLevel(5);
+			var coin = Play("FruitLines").transform.Find("MachineGUI(Clone)/BottomBar/TotalBetCoin");
+			Assert.Equal(-60f - 18f - 30f, coin.localPosition.x);
+			for (int i = 0; i < 3; i++) Host.Tap("BetUpButton");
+			Assert.Equal("125", Host.Text("TotalBetLabel"));
+			Assert.Equal(-60f - 27f - 30f, coin.localPosition.x);
 		}
 	}
 }

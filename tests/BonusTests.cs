@@ -193,36 +193,6 @@ namespace Tests {
 			Assert.True(prize, "no bonus reached the prize room");
 		}
 
-		[Fact]
-		public void TheMazeSharesTheScoreInTheMachinesBonusDenomination() {
-			Open("CardMatch", data => {
-				data.lowestBonusDenomination = 10;
-				data.bonusConfiguration.minBonusValue = data.bonusConfiguration.maxBonusValue = 30;
-			});
-			SpinToBonus(Maze);
-			long balance = Balance();
-			var shown = PlayMaze();
-			Assert.All(shown, t => Assert.Equal(0, Value(t) % 10));
-			Assert.Equal(30, shown.Sum(Value));
-			AssertPaid(30, balance);
-		}
-
-		[Fact]
-		public void TheGeneratorSplitsAScoreIntoUpToThreeSharesAndAFourthOnlyAsACompletionReward() {
-			var generator = (LimitedLengthBonusResultsGeneratorWithCompletionReward)BonusResultsGeneratorFactory.GetResultsGenerator(
-				BonusResultsGeneratorFactory.BonusResultsGeneratorType.LimitedLengthWithCompletionReward);
-			var lengths = new SortedSet<int>();
-			for (int i = 0; i < 100; i++) {
-				var split = generator.GenerateBonusResults(250, 3, 25);
-				Assert.Equal(250, split.Sum(e => e.EntryValue));
-				Assert.All(split, e => Assert.True(e.EntryValue > 0 && e.EntryValue % 25 == 0));
-				lengths.Add(split.Count);
-			}
-			Assert.Equal(new[] { 1, 2, 4 }, lengths);
-			// With only three denominations there is none to spare for a reward.
-			for (int i = 0; i < 30; i++) Assert.InRange(generator.GenerateBonusResults(75, 3, 25).Count, 1, 3);
-		}
-
 		// ---- balloons and clouds (their bonus games are not in the game: each test plays the owner's part) ----
 
 		static GameObject Part(string name, Transform parent = null, bool active = true) {

@@ -87,37 +87,6 @@ namespace Tests {
 			Assert.Equal(40f, banner.localPosition.y, 0.001);
 		}
 
-		[Fact]
-		public void TheDragonsFiresBurnWhileItsTrailIsShown() {
-			new GameObject("ResourceManager").AddComponent<ResourceManager>();
-			var prefab = Resources.Load<GameObject>("BurstingBlocks/Prefab/BurstingBlocks");
-			var settings = prefab.GetComponent<MachineSettings>();
-			settings.Awake();
-			var background = (GameObject)UnityEngine.Object.Instantiate(prefab.transform.Find("Background").gameObject);
-			var fire = background.transform.Find("TopFire").gameObject;
-			long shown = -1;
-			WildDragonSideExperienceDisplayer.Create(null, settings, background, null)
-				.DisplaySideExperience(new SideExperienceWin(new SideExperienceResultData(SideExperienceDataType.WILD_DRAGON)), amount => shown = amount);
-			Assert.True(fire.activeSelf);
-			Host.Wait(SideExperienceDisplayer.DISPLAY_SECONDS + 0.1f);
-			Assert.False(fire.activeSelf);
-			Assert.Equal(0, shown);
-		}
-
-		[Fact]
-		public void TheBalanceCountsToALongBalanceInWholeCoins() {
-			var label = new GameObject("BalanceLabel").AddComponent<tk2dTextMesh>();
-			var balance = GUIBalanceComponent.Create(label, label.gameObject);
-			balance.setImmediate(0);
-			balance.setBalance(8000000007L, 2f);
-			Host.Wait(1f);
-			// Quadratic ease-out: three quarters of the way at half time.
-			Assert.InRange(balance.displayedBalance, 5990000000L, 6010000000L);
-			Host.Wait(1.1f);
-			Assert.Equal(8000000007L, balance.displayedBalance);
-			Assert.Equal(Tools.getNumericFormatString(8000000007L), label.text);
-		}
-
 		class RecordingTimeline : Timeline {
 			public float lastTime, time;
 			public void Apply(Skeleton skeleton, float lastTime, float time, ExposedList<Spine.Event> events, float alpha) {

@@ -67,6 +67,23 @@ namespace Tests {
 			PlayerPreferencesWriter.Save();
 		}
 
+		const string ANALYTICS = "log: Analytics event ";
+
+		/// <summary>The analytics events reported, by name with their parameters, as the game's log shows them.</summary>
+		protected static List<KeyValuePair<string, Dictionary<string, string>>> Reported() {
+			return UnityEngine.Debug.log.Where(l => l.StartsWith(ANALYTICS)).Select(l => {
+				int colon = l.IndexOf(": ", ANALYTICS.Length);
+				var parameters = System.Text.RegularExpressions.Regex.Matches(l.Substring(colon), @"\[([^,\]]+), ([^\]]*)\]");
+				return new KeyValuePair<string, Dictionary<string, string>>(l.Substring(ANALYTICS.Length, colon - ANALYTICS.Length),
+					parameters.ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value));
+			}).ToList();
+		}
+
+		/// <summary>One of the sound manager's sources has played a clip of that name (the audio stand-in keeps each source's clip).</summary>
+		protected static bool Played(string clip) {
+			return SoundManager.sharedManager().GetComponents<AudioSource>().Any(s => s.clip != null && s.clip.name == clip);
+		}
+
 		protected static void AtLevel(int level) {
 			PlayerPreferencesWriter.SetInt(GameData.LEVEL_ENTRY_TAG, level);
 			PlayerPreferencesWriter.Save();
@@ -131,7 +148,8 @@ namespace Tests {
 		/// <summary>The steps of one cascade sequence, first to last.</summary>
 		protected static List<CascadingSpinResult> Sequence(ISpinService service, int bet, int lines) {
 			var steps = new List<CascadingSpinResult> { (CascadingSpinResult)service.spin(bet, lines) };
-			while (!steps.Last().isLastInSequence && steps.Last().hasCascade) steps.Add((CascadingSpinResult)service.spin(bet, lines));
+			for (int step = 0; step < 100 && !steps.Last().isLastInSequence && steps.Last().hasCascade; step++) steps.Add((CascadingSpinResult)service.spin(bet, lines));
+			Assert.True(steps.Last().isLastInSequence || !steps.Last().hasCascade, "the sequence never ended");
 			return steps;
 		}
 

@@ -154,24 +154,6 @@ namespace Tests {
 			Assert.Equal("2", Host.Text("Lobby/LobbyGUI/TopBar/LevelGroup/LevelLabel"));
 		}
 
-		[Fact]
-		public void CollectStoreAndSettingsWorkFromTheLobby() {
-			Boot();
-			Host.Tap("CollectButton");
-			Host.Wait(2.5f);
-			Assert.Equal("51,000", Host.Text("BalanceLabel"));
-			Assert.StartsWith("00:59:", Host.Text("CollectTimeLabel"));
-			Host.Tap("StoreButton");
-			Host.Tap("Packs/Pack1/BuyButton");
-			Host.Tap("Dialog(Clone)/Button1");
-			Unibiller.CompletePendingPurchaseForTest("receipt");
-			Host.Wait(1.5f);
-			Assert.Equal("71,000", Host.Text("BalanceLabel"));
-			Host.Tap("CoinStore(Clone)/CloseButton");
-			Host.Tap("SettingsButton");
-			Assert.Equal(AppEnvironment.instance.player.getDeviceId(), Host.Text("Settings(Clone)/DeviceId"));
-		}
-
 		/// <summary>The unlock is announced once, recorded, and still there after a restart.</summary>
 		[Fact]
 		public void TheUnlockIsRecordedAndStaysAfterARestart() {

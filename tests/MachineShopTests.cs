@@ -51,15 +51,14 @@ namespace Tests {
 			Host.Tap("Settings(Clone)/CloseButton");
 			Host.Wait(0.1f);
 			Assert.False(Shown("SoundToggle"));
-			Assert.Contains(AnalyticsManager.sharedManager().events, e => e.Key == AnalyticsManager.SETTINGS_OPENED);
+			Assert.Contains(Reported(), e => e.Key == AnalyticsManager.SETTINGS_OPENED);
 			Host.Tap("PayTableButton");
 			Assert.True(Shown("PayTable(Clone)/CloseButton"));
 			Host.Tap("PayTable(Clone)/CloseButton");
 			Host.Wait(0.1f);
 			Assert.False(Shown("PayTable(Clone)"));
 			Host.Tap("SpinButton");
-			AudioSource spinLoop = SoundManager.sharedManager().spinLoop;
-			Assert.True(spinLoop.isPlaying && spinLoop.mute);
+			Assert.Contains(SoundManager.sharedManager().GetComponents<AudioSource>(), s => s.isPlaying && s.mute && s.clip.name == "ReelsSpinning");
 		}
 	}
 }

@@ -134,7 +134,7 @@ namespace Tests {
 			var wild = view.getReelSystem().reelsList[0].symbolList[1];
 			Assert.True(wild.GetComponentInChildren<tk2dSpriteAnimator>().IsPlaying);
 			Assert.False(wild.sprite.gameObject.activeSelf);
-			Assert.Same(wild.GetComponentInChildren<SoundHolder>().sound, SoundManager.sharedManager().lastEffect);
+			Assert.True(Played(wild.GetComponentInChildren<SoundHolder>().sound.name));
 		}
 
 		[Fact]
@@ -145,7 +145,7 @@ namespace Tests {
 			var reels = view.getReelSystem().reelsList;
 			Assert.NotNull(reels[2].GetComponentInChildren<ParticleSystem>());
 			Assert.Null(reels[1].GetComponentInChildren<ParticleSystem>());
-			Assert.Equal("2", SoundManager.sharedManager().lastEffect.name);
+			Assert.True(Played("2"));
 			EngineLoop.Run(1f);
 			Assert.Null(reels[2].GetComponentInChildren<ParticleSystem>());
 		}

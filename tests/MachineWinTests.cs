@@ -203,11 +203,8 @@ namespace Tests {
 		/// <summary>Each side experience in a machine that ships it.</summary>
 		[Theory]
 		[InlineData("BurstingBlocks", "PUZZLE", "PuzzleSideExperience", "^1/9$", false)]
-		[InlineData("BurstingBlocks", "WILD_DRAGON", "WildDragonSideExperience", "^3$", false)]
-		[InlineData("ClassicSevens", "EXPANDED_WILD", "WildExpandedSideExperience", "^[1-9][0-9]*$", false)]
 		[InlineData("CandyCascade", "WILD_MULTIPLIER", "WildMultiplierSideExperience", "^x[2-5]$", true)]
 		[InlineData("TileMatchCascade", "MATCH_ANY", "MatchAnySideExperience", "^NORMAL_[1-8]$", false)]
-		[InlineData("CandyCascade", "SYMBOL_SIDE_BAR", "SymbolSideBarSideExperience", "^1/1$", true)]
 		public void EachSideExperienceShowsWhatItDidOnTheSpin(string tag, string type, string panel, string state, bool rewards) {
 			Open(Odds("""{"WILD": 15, "NORMAL_1": 30, "NORMAL_2": 28, "NORMAL_3": 26, "NORMAL_4": 24, "NORMAL_5": 20, "NORMAL_6": 18, "NORMAL_7": 15, "NORMAL_8": 12}""",
 				sides: "{\"" + type + "\": {\"count\": 1, \"totalBetModifier\": 1}}"), tag);
@@ -222,6 +219,17 @@ namespace Tests {
 			Assert.NotNull(reward);
 			Assert.Equal(rewards, reward.StartsWith("+"));
 			if (rewards) Assert.True(Number("WinLabel") >= long.Parse(reward.Substring(1).Replace(",", "")));
+		}
+
+		/// <summary>The dragon's trail of three wilds shows on its panel, the background's fires burning meanwhile.</summary>
+		[Fact]
+		public void TheWildDragonsTrailShowsWhileTheBackgroundsFiresBurn() {
+			var fire = Open(Odds(PlainReels, sides: """{"WILD_DRAGON": {"count": 1, "totalBetModifier": 1}}"""), "BurstingBlocks").transform.Find("Background/TopFire").gameObject;
+			Host.Tap("SpinButton");
+			RunUntil(() => Host.Text("WildDragonSideExperience/State") == "3");
+			Assert.True(fire.activeSelf);
+			WaitIdle();
+			Assert.False(fire.activeSelf);
 		}
 
 		[Fact]

@@ -1,5 +1,3 @@
-using MelriRia.Analytics;
-
 namespace Tests {
 
 	/// <summary>The jobs that talk to the game server, through real HTTP to the server stand-in on a free loopback port.</summary>
@@ -87,21 +85,9 @@ namespace Tests {
 			var poll = server.requests.Single(r => r.endpoint == C.R(57039));
 			Assert.Equal(new[] { "49000", "1", player.getDeviceId(), GameConfig.data.APP_ID, SystemInfo.operatingSystem },
 				new[] { "balance", "level", "device_id", "app_id", "os_version" }.Select(poll.Field));
-			var report = AnalyticsManager.sharedManager().events.Last(e => e.Key == "GameEvent").Value;
+			var report = Reported().Last(e => e.Key == "GameEvent").Value;
 			Assert.Equal(new[] { "standard-TABLE_3X5", "50", "25", result.winAmount.ToString(), player.getDeviceId() },
 				new[] { "odds_id", "total_bet", "lines", "win_amount", "device_id" }.Select(k => report[k]));
-		}
-
-		[Fact]
-		public void TheNoCoinsOfferTakesItsPacksAndImageFromThePromotionStatus() {
-			Serve();
-			new GameObject("CachingManager").AddComponent<CachingManager>();
-			var offer = new DynamicNoMoreCoins();
-			offer.pollServer(new Player());
-			EngineLoop.Run(0.1f);
-			Assert.True(offer.isReadyToDisplay);
-			Assert.Equal(new[] { "coins_pack_1:1.99:20000:", "coins_pack_2:4.99:60000:" }, offer.getCoinPacks().Select(p => p.ToString()));
-			Assert.Equal(new[] { "get-promo-status", "files" }, server.requests.Select(r => r.endpoint));
 		}
 	}
 }

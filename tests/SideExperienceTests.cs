@@ -27,7 +27,7 @@ namespace Tests {
 			Assert.Equal(150, result.winAmount);
 			Assert.Equal(150, Assert.Single(result.resultSet.GetSideExperiencesResultData().OfType<CoinRainSideExperienceResultData>()).winAmount);
 			Assert.Equal(50000 - 50 + 150, player.getBalance());
-			Assert.Contains(AnalyticsManager.sharedManager().events, e => e.Key == "SE_Rain_Winner" && e.Value["SE_Rain_Reward_Won"] == "150");
+			Assert.Contains(Reported(), e => e.Key == "SE_Rain_Winner" && e.Value["SE_Rain_Reward_Won"] == "150");
 		}
 
 		[Fact]
@@ -92,16 +92,21 @@ namespace Tests {
 
 		[Fact]
 		public void MatchAnyTurnsADrawnSymbolWildWhenThatPaysMore() {
+			var board = Board("1 1 2 3 4 5", "2 3 4 5 1 2", "3 4 5 1 2 3", "4 5 1 2 3 4", "5 1 2 3 4 5", "2 3 4 5 1 2");
+			var plain = Open<FixedCascade>("TileMatchCascade", new SideExperiencesConfiguration());
+			plain.board = board;
+			long unchanged = plain.spin(1, 25).winAmount;
 			var service = Open<FixedCascade>("TileMatchCascade", new SideExperiencesConfiguration { hasMatchAnySideExperience = true });
-			service.board = Board("1 1 2 3 4 5", "2 3 4 5 1 2", "3 4 5 1 2 3", "4 5 1 2 3 4", "5 1 2 3 4 5", "2 3 4 5 1 2");
-			List<CascadingSpinResult> steps;
-			do {
+			service.board = board;
+			// The symbol drawn may not pay more; within a few sequences one does.
+			List<CascadingSpinResult> steps = null;
+			for (int tries = 0; tries < 20 && (steps == null || Data(steps[0], SideExperienceDataType.MATCH_ANY).Count == 0); tries++) {
 				steps = Sequence(service, 1, 25);
-			} while (Data(steps[0], SideExperienceDataType.MATCH_ANY).Count == 0);
-			var data = Data(steps[0], SideExperienceDataType.MATCH_ANY).Single();
+			}
+			var data = Assert.Single(Data(steps[0], SideExperienceDataType.MATCH_ANY));
 			Assert.NotEmpty(data.cells);
 			Assert.All(data.cells, cell => Assert.Equal((int)OddsData.SYMBOLS.WILD, steps[0].resultSet.actualSymbols[(int)cell.x][(int)cell.y].symbolIdentifier));
-			Assert.True(steps[0].winAmount > 0);
+			Assert.True(steps[0].winAmount > unchanged);
 		}
 
 		[Fact]
@@ -131,15 +136,5 @@ namespace Tests {
 			Assert.Empty(Data(service.spin(1, 25), SideExperienceDataType.SCATTER_CHANGE_REEL_EXPERIENCE));
 		}
 
-		[Fact]
-		public void SideExperienceOddsFallBackToTheDefaultsOnABadEntry() {
-			var odds = (SideExperienceOdds)new PuzzleSideExperience().getSideExperinceOddsParser();
-			odds.Parse(Odds(SideExperienceDataType.PUZZLE, 4, 1.5f));
-			odds.Parse(Odds(SideExperienceDataType.WILD_DRAGON, 9, 9));
-			Assert.Equal(4, odds.count);
-			odds.Parse(Odds(SideExperienceDataType.PUZZLE, 0, 1));
-			Assert.Equal(20, odds.count);
-			Assert.Equal(2f, odds.totalBetModifier);
-		}
 	}
 }

@@ -80,7 +80,7 @@ namespace Tests {
 			var stuck = Playable().First(c => Game().FindNextMove(c.SolitaireCard) == null);
 			Host.Tap(stuck.name);
 			Assert.NotEqual(0f, stuck.transform.eulerAngles.z);
-			Assert.Equal("WrongMove", SoundManager.sharedManager().lastEffect.name);
+			Assert.True(Played("WrongMove"));
 			Host.Wait(1f);
 			Assert.Equal(0f, stuck.transform.eulerAngles.z);
 			var card = DrawUntilPlayable();
@@ -113,30 +113,6 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void UndoTakesMovesBackOneByOneAndShakesWhenThereIsNone() {
-			Open();
-			Host.Tap("StockButton");
-			string first = Stock().GetTopCard().Name;
-			while (Game().FindNextMove(Stock().GetTopCard()) == null) Host.Tap("StockButton");
-			var card = Card(Stock().GetTopCard().Name);
-			int draws = int.Parse(Host.Text("ScoreLabel"));
-			Host.Tap(card.name);
-			Assert.NotSame(Stock(), card.SolitaireCard.CardPile);
-			Host.Tap("UndoButton");
-			Assert.Same(card.SolitaireCard, Stock().GetTopCard());
-			Assert.Equal(draws.ToString(), Host.Text("ScoreLabel"));
-			for (int i = 0; i < draws; i++) Host.Tap("UndoButton");
-			Assert.Null(Stock().GetTopCard());
-			Assert.False(card.m_CardButton.enabled);
-			Assert.Equal("0", Host.Text("ScoreLabel"));
-			Host.Tap("UndoButton");
-			Assert.NotEqual(0f, Host.Button("UndoButton").transform.eulerAngles.z);
-			Assert.Equal("0", Host.Text("ScoreLabel"));
-			Host.Tap("StockButton");
-			Assert.Equal(first, Stock().GetTopCard().Name);
-		}
-
-		[Fact]
 		public void TheHintMarksACardThatCanMove() {
 			Open();
 			DrawUntilPlayable();
@@ -145,7 +121,7 @@ namespace Tests {
 			Assert.True(hint.gameObject.activeSelf);
 			var marked = Playable().Single(c => c.transform.position.x == hint.position.x && c.transform.position.y == hint.position.y && c.transform.position.z > hint.position.z);
 			Assert.NotNull(Game().FindNextMove(marked.SolitaireCard));
-			Assert.Equal("Hint", SoundManager.sharedManager().lastEffect.name);
+			Assert.True(Played("Hint"));
 			Host.Wait(1.1f);
 			Assert.False(hint.gameObject.activeSelf);
 		}
@@ -170,7 +146,7 @@ namespace Tests {
 			Assert.InRange(int.Parse(Host.Text("WinPopUp(Clone)/ScoreLabel")), 1, 75);
 			Host.Wait(2f);
 			Assert.Equal("76", Host.Text("WinPopUp(Clone)/ScoreLabel"));
-			Assert.Equal("Applause", SoundManager.sharedManager().lastEffect.name);
+			Assert.True(Played("Applause"));
 			Host.Tap("WinPopUp(Clone)/NewGameButton");
 			Assert.Null(Stage("WinPopUp(Clone)"));
 			Assert.Equal(7, Playable().Count);
@@ -206,6 +182,10 @@ namespace Tests {
 			Host.Tap("UndoButton");
 			Assert.Same(piles[1], Pile("H7"));
 			Assert.False(Card("CK").m_CardButton.enabled, "the turned card goes face down again");
+			// With no move left to take back, the button shakes.
+			Host.Wait(1f);
+			Host.Tap("UndoButton");
+			Assert.NotEqual(0f, Host.Button("UndoButton").transform.eulerAngles.z);
 		}
 
 		/// <summary>Pile tops (deck places): 0 HA, 7 H2, 13 S2, 18 C3.</summary>

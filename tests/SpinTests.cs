@@ -15,7 +15,7 @@ namespace Tests {
 			Assert.Equal(50000 - 50 + 100, player.getBalance());
 			Assert.Equal(50, player.getScore());
 			Assert.Equal(BIG_WIN_TYPE.NONE, result.bigWinType);
-			var report = AnalyticsManager.sharedManager().events.Last();
+			var report = Reported().Last();
 			Assert.Equal("GameEvent", report.Key);
 			Assert.Equal("100", report.Value["win_amount"]);
 			Assert.Equal("50", report.Value["total_bet"]);
@@ -68,13 +68,13 @@ namespace Tests {
 			Assert.Equal(2, result.bonusResult.bonusMultiplier);
 			Assert.InRange(result.bonusResult.bonusScore, 25, 250);
 			Assert.Equal(0, result.bonusResult.bonusScore % 25);
-			int reported = AnalyticsManager.sharedManager().events.Count;
+			int reported = Reported().Count;
 			long balance = player.getBalance();
 			result = service.addBonusToSpinResult(50);
 			Assert.Equal(50 * 2 * 4, result.bonusResult.bonusWin);
 			Assert.Equal(balance + 400, player.getBalance());
 			Assert.False(result.hasBonus);
-			Assert.Equal(reported + 1, AnalyticsManager.sharedManager().events.Count);
+			Assert.Equal(reported + 1, Reported().Count);
 			Assert.Same(result, service.addBonusToSpinResult(50));
 			Assert.Equal(balance + 400, player.getBalance());
 		}

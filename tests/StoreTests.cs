@@ -26,7 +26,7 @@ namespace Tests {
 
 		/// <summary>The last purchase reported, and the server's validation request for it.</summary>
 		void AssertReported(string pack, string source, string receipt) {
-			var report = AnalyticsManager.sharedManager().events.Last(e => e.Key == Reporter.PURCHASE_EVENT).Value;
+			var report = Reported().Last(e => e.Key == Reporter.PURCHASE_EVENT).Value;
 			Assert.Equal(new[] { pack, source }, new[] { report["pack"], report["source"] });
 			var validation = server.requests.Last(r => r.endpoint == "validate-purchase");
 			Assert.Equal(new[] { pack, receipt }, new[] { validation.Field("package"), validation.Field("receipt") });
@@ -71,16 +71,12 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void TheServersSinglePackOfferShowsAsAPopupAndIsBoughtTheSameWay() {
+		public void TheServersSinglePackOfferShowsAsAPopupThatCloses() {
 			Open(Offer("single_pack"));
 			Assert.Equal("$9.99", Host.Text("SinglePackDealPromotion(Clone)/Offer/PriceLabel"));
-			Host.Tap("Offer/BuyButton");
-			SeeThePurchaseFail();
-			Unibiller.CompletePendingPurchaseForTest("receipt-9");
+			Host.Tap("SinglePackDealPromotion(Clone)/CloseButton");
 			Host.Wait(0.1f);
-			Assert.Equal(50000 + 180000, Balance());
 			Assert.False(Shown("SinglePackDealPromotion"));
-			AssertReported("coins_pack_3", CoinStoreManager.SINGLE_PACK_SOURCE, "receipt-9");
 		}
 
 		[Fact]

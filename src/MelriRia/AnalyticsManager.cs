@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace MelriRia {
 	/// <summary>
-	/// Game analytics. No analytics service is reached: each event is recorded, with its parameters, in events and
-	/// logged. Shared parameters go with every event reported with the standard parameters.
+	/// Game analytics. No analytics service is reached: each event is logged with its parameters. Shared parameters go
+	/// with every event reported with the standard parameters.
 	/// </summary>
 	public class AnalyticsManager {
 		public const string SPIN_PRESSED = "spin_pressed";
@@ -27,7 +27,6 @@ namespace MelriRia {
 
 		static AnalyticsManager manager;
 
-		public readonly List<KeyValuePair<string, Dictionary<string, string>>> events = new List<KeyValuePair<string, Dictionary<string, string>>>();
 		readonly Dictionary<string, string> sharedParameters = new Dictionary<string, string>();
 
 		public static AnalyticsManager sharedManager() {
@@ -50,9 +49,7 @@ namespace MelriRia {
 		}
 
 		public void reportEvent(string name, Dictionary<string, string> parameters) {
-			Dictionary<string, string> recorded = new Dictionary<string, string>(parameters ?? new Dictionary<string, string>());
-			events.Add(new KeyValuePair<string, Dictionary<string, string>>(name, recorded));
-			Debug.Log("Analytics event " + name + ": " + string.Join(", ", recorded));
+			Debug.Log("Analytics event " + name + ": " + string.Join(", ", parameters ?? new Dictionary<string, string>()));
 		}
 
 		public void reportEventWithStandardParameters(string name) {

@@ -20,9 +20,6 @@ namespace MelriRia {
 		readonly List<AudioSource> effectSources = new List<AudioSource>();
 		readonly List<BlockingSoundForIntervalEntry> blockingSounds = new List<BlockingSoundForIntervalEntry>();
 
-		/// <summary>The last effect started.</summary>
-		public AudioClip lastEffect { get; private set; }
-
 		public static SoundManager sharedManager() {
 			if (instance == null) {
 				new GameObject("SoundManager").AddComponent<SoundManager>();
@@ -50,8 +47,6 @@ namespace MelriRia {
 			source.loop = loop;
 			return source;
 		}
-
-		public AudioSource spinLoop { get { return spinSource; } }
 
 		public void LoadSpinSound(string tag) {
 			spinClip = ResourceManager.sharedManager.LoadSound(StaticConfig.SPIN_SOUND, tag);
@@ -140,7 +135,6 @@ namespace MelriRia {
 			source.clip = clip;
 			source.pitch = pitch;
 			source.Play();
-			lastEffect = clip;
 			return source;
 		}
 

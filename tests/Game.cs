@@ -148,8 +148,9 @@ namespace Tests {
 		/// <summary>The steps of one cascade sequence, first to last.</summary>
 		protected static List<CascadingSpinResult> Sequence(ISpinService service, int bet, int lines) {
 			var steps = new List<CascadingSpinResult> { (CascadingSpinResult)service.spin(bet, lines) };
-			for (int step = 0; step < 100 && !steps.Last().isLastInSequence && steps.Last().hasCascade; step++) steps.Add((CascadingSpinResult)service.spin(bet, lines));
-			Assert.True(steps.Last().isLastInSequence || !steps.Last().hasCascade, "the sequence never ended");
+			Func<bool> goesOn = () => !steps.Last().isLastInSequence && steps.Last().hasCascade;
+			for (int step = 0; step < 100 && goesOn(); step++) steps.Add((CascadingSpinResult)service.spin(bet, lines));
+			Assert.False(goesOn(), "the sequence never ended");
 			return steps;
 		}
 

@@ -58,7 +58,6 @@ public static class Unibiller {
 	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
 	static bool initialised;
 
-
 	public static UnibillError[] Errors {
 		get { return new UnibillError[0]; }
 	}

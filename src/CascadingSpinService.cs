@@ -401,8 +401,7 @@ public class CascadingSpinService : ISpinService
 
         if (!isLastSpinCascaded)
         {
-            // The int cast truncates cumulative totals above int.MaxValue.
-            spinResult.winAmount = (int)cumulativeWinAmount;     // update the winAmount to the correct liveWinAmount
+            spinResult.winAmount = cumulativeWinAmount;     // update the winAmount to the correct liveWinAmount
             // Side experience rewards were added to winAmount before this, so they count toward
             // the big win tier.
             calcAndSetBigWinType(bet, lines, spinResult);

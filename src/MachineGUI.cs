@@ -818,6 +818,18 @@ public class MachineGUI : MonoBehaviour
 		betUpButton.OnClick -= betUpPress;
 		betDownButton.OnClick -= betDownPress;
 		
+		if( linesUp != null )
+			linesUp.OnClick -= linesUpPressed;
+		if( linesDown != null )
+			linesDown.OnClick -= linesDownPressed;
+		if( btn_lines != null )
+			btn_lines.OnClick -= buttonLinesPressed;
+		
+		spinButton.onSpin -= SpinPressed;
+		spinButton.onAutoSpin -= OnAutoSpin;
+		spinButton.stopAutoSpin -= stopAutoSpin;
+		spinButton.spinSpeedChanged -= SpinSpeedChanged;
+		
 		if ( maxBetButton != null )
 		{
 			maxBetButton.OnClick -= maxBetPress;

@@ -17,6 +17,12 @@ public class ProgressBarAnchor : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy () {
+		if (progressBar) {
+			progressBar.onProgressChange -= onProgressBarChanged;
+		}
+	}
+
 	public void onProgressBarChanged() {
 		if (progressBar != null) {
 			// Bounds max times two is taken as the full size, so this assumes the sprite is

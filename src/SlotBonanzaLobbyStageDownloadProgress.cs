@@ -82,11 +82,11 @@ public class SlotBonanzaLobbyStageDownloadProgress : MonoBehaviour {
 	public void StartDownloadSequence(){
 		endOfDownloadPlayButton.SetActive(false);
 
-		// Lowers x and y by 1 instead of setting them, so a scale of (1,1,1) becomes (0,0,1).
-		// Other starting scales end somewhere else.
+		// A scale-up still running from an earlier download stops, and the button starts again from (0,0,1).
+		Go.killAllTweensWithTarget(endOfDownloadPlayButton.transform);
 		if(!endOfDownloadPlayButton.transform.localScale.Equals(new Vector3(0,0,1))){
 
-			endOfDownloadPlayButton.transform.localScale -= new Vector3(1, 1, 0);
+			endOfDownloadPlayButton.transform.localScale = new Vector3(0, 0, 1);
 
 		}
 

@@ -35,6 +35,16 @@ namespace Tests {
 			Assert.False(eruption.isPlaying);
 		}
 
+		/// <summary>An object that looks at the camera turns to the main camera about its vertical axis as the frames run.</summary>
+		[Fact]
+		public void AnObjectThatLooksAtTheCameraTurnsToIt() {
+			var camera = new GameObject("Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>().transform.position = new Vector3(5, 3, 0);
+			var sign = new GameObject("Sign").AddComponent<LookAtCameraBehaviour>();
+			Host.Wait(0.1f);
+			Assert.True(Vector3.Distance(Vector3.right, sign.transform.forward) < 0.001f);
+		}
+
 		/// <summary>The leprechaun (CardMatch) and wizard (ClassicSevens) backgrounds take their free-spin art when the
 		/// machine's scatter screen closes.</summary>
 		[Theory]

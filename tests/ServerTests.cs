@@ -53,7 +53,8 @@ namespace Tests {
 			service.addFreeSpinsToSpinResult(1);
 			result = service.spin(1, 25);
 			Assert.True(result.isFreeSpin);
-			Assert.NotEqual("NORMAL_5", Symbols(result));
+			// The free spin may add wilds of its own; the rest of the board comes from the default odds.
+			Assert.Contains(Symbols(result).Split(','), s => s != "NORMAL_5" && s != "WILD");
 		}
 
 		/// <summary>The game backs the player up when it quits; a fresh install on the same device starts on the backup,

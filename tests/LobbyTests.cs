@@ -9,6 +9,7 @@ namespace Tests {
 
 		public override void Dispose() {
 			Environment.SetEnvironmentVariable("GAME_CACHE_DIR", null);
+			Environment.SetEnvironmentVariable("GAME_BUNDLE_DOWNLOAD_SECONDS", null);
 			base.Dispose();
 		}
 
@@ -85,10 +86,12 @@ namespace Tests {
 			Assert.Equal("Lobby", AppEnvironment.instance.getStageName());
 		}
 
+		/// <summary>The download itself takes ten seconds, after the tile's six-second countdown.</summary>
 		[Fact]
 		public void AMachineNotCachedDownloadsWithProgressOnItsTileThenOpens() {
 			AtLevel(3);
 			Serve();
+			Environment.SetEnvironmentVariable("GAME_BUNDLE_DOWNLOAD_SECONDS", "10");
 			Boot();
 			Assert.Null(Resources.Load<GameObject>("LuckyBells/Prefab/LuckyBells"));
 			TapTile("LuckyBells");
@@ -96,7 +99,7 @@ namespace Tests {
 			var progress = Tile("LuckyBells").GetComponent<SlotBonanzaLobbyStageDownloadProgress>();
 			Assert.True(progress._stageDownloadGroup.activeSelf);
 			Assert.InRange(progress._downloadProgressSprite.ClipRect.width, 0.3f, 0.7f);
-			Host.Wait(4f);
+			Host.Wait(14f);
 			Assert.False(progress._stageDownloadGroup.activeSelf);
 			Assert.True(progress.endOfDownloadPlayButton.activeSelf);
 			Assert.Contains(server.requests, r => r.endpoint == "bundles");

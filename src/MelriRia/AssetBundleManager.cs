@@ -333,9 +333,9 @@ public class AssetBundleManager : MonoBehaviour
 		while (!loader.isDone)
 		{
 			process.setProgress(loader.progress);
-			// The condition on progress is always true, so the wait ends after 6 seconds however
-			// far the load has got.
-			if (startTimeLoad + 6f < Time.realtimeSinceStartup && (loader.progress > 0f || loader.progress == 0f))
+			// A load that has made no progress after 6 seconds is given up; one still progressing
+			// is waited for.
+			if (startTimeLoad + 6f < Time.realtimeSinceStartup && loader.progress == 0f)
 			{
 				break;
 			}

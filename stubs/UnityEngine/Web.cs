@@ -1,6 +1,7 @@
 // Stand-in for Unity's WWW, WWWForm, Caching and AssetBundle, written from the game's callers. Requests are real HTTP,
 // done in the constructor (so isDone at once and nothing waits on the wall clock). An asset bundle is a zip laid out
-// like src/Resources, unzipped into a disk cache (GAME_CACHE_DIR, default a temp folder) by url file name and version.
+// like src/Resources, unzipped into a disk cache (GAME_CACHE_DIR, default a temp folder) by url file name and version;
+// its download takes GAME_BUNDLE_DOWNLOAD_SECONDS of the engine's time (default 0), its progress rising evenly.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,29 +13,33 @@ using System.Text;
 
 namespace UnityEngine {
 
-	public class WWW : CustomYieldInstruction {
+	public class WWW : CustomYieldInstruction, IDisposable {
 		// Only the game server on this machine is reached: no proxy.
 		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false });
 		string bundleFolder;
 		AssetBundle bundle;
+		/// <summary>The engine times the download started and ends.</summary>
+		float startTime, doneTime;
 
 		public byte[] bytes { get; private set; } = new byte[0];
 		/// <summary>Null when the request succeeded (2xx).</summary>
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public override bool keepWaiting { get { return false; } }
+		public bool isDone { get { return Time.realtimeSinceStartup >= doneTime; } }
+		public float progress { get { return isDone ? 1f : (Time.realtimeSinceStartup - startTime) / (doneTime - startTime); } }
+		public override bool keepWaiting { get { return !isDone; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { var t = new Texture2D(); t.LoadImage(bytes); return t; } }
-		/// <summary>The bundle of LoadFromCacheOrDownload; null if it could not be had.</summary>
+		/// <summary>The bundle of LoadFromCacheOrDownload; null if it could not be had or is still downloading.</summary>
 		public AssetBundle assetBundle {
 			get {
-				if (bundle == null && bundleFolder != null) bundle = new AssetBundle(bundleFolder);
+				if (bundle == null && bundleFolder != null && isDone) bundle = new AssetBundle(bundleFolder);
 				return bundle;
 			}
 		}
 
 		WWW() { }
+		/// <summary>Frees the downloaded bytes; a bundle already had stays loaded.</summary>
+		public void Dispose() { bytes = new byte[0]; }
 		public WWW(string url) { Send(url, null, null); }
 		public WWW(string url, WWWForm form) { Send(url, form.data, form.headers); }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Send(url, postData, headers); }
@@ -70,6 +75,10 @@ namespace UnityEngine {
 			if (Directory.Exists(folder)) return new WWW { bundleFolder = folder };
 			var www = new WWW(url);
 			if (www.error != null) return www;
+			float seconds;
+			float.TryParse(Environment.GetEnvironmentVariable("GAME_BUNDLE_DOWNLOAD_SECONDS"), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+			www.startTime = Time.realtimeSinceStartup;
+			www.doneTime = www.startTime + seconds;
 			string part = folder + ".part";
 			try {
 				if (Directory.Exists(part)) Directory.Delete(part, true);

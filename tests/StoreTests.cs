@@ -84,6 +84,15 @@ namespace Tests {
 			Open(Offer("sliding_offer").Replace("coins_pack_3", "coins_pack_9"));
 			Assert.Null(Host.Text("Panel/CoinsLabel"));
 			Assert.Contains(server.requests, r => r.endpoint == "get-promotion" && r.Field("placement") == AdManager.ENTER_MACHINE_SLIDER_PLACEMENT);
+			// Nor is an offer read from an earlier reply kept for a reply without one; the caller hears each has none.
+			var offer = new SlidingOfferDealData();
+			int failures = 0;
+			string reply = "{\"success\": true, \"promo_img\": \"" + server.url + "/files/no-coins-offer.png\", " +
+				"\"data\": {\"id\": \"coins_pack_3\", \"usd\": 9.99, \"coins\": 150000, \"total_coins\": 30000}}";
+			foreach (string next in new[] { reply, "{\"success\": true}", "{\"success\": false}" })
+				offer.loadData(new JSONObject(next), AdManager.ENTER_MACHINE_SLIDER_PLACEMENT, null, () => failures++);
+			Assert.False(offer.isReadyToDisplay);
+			Assert.Equal(2, failures);
 		}
 
 		/// <summary>With no coins left, the server's offer comes first; it leads on to the store, and its packs are bought

@@ -65,12 +65,15 @@ namespace MelriRia {
 		}
 
 		/// <summary>
-		/// onSuccess fires only after the promo image has loaded. The result is reported through
-		/// the callbacks, not through the log at the end.
+		/// onSuccess fires only after the promo image has loaded; onFailure when no pack is built
+		/// or its image fails to load. The result is reported through the callbacks, not through
+		/// the log at the end.
 		/// </summary>
 		public void loadData(JSONObject data, string placement, Action<IPromotionData, string> onSuccess, Action onFailure){
 
 			bool successs = true;
+			// A pack from an earlier call is not offered for this data.
+			this.coinPack = null;
 			if (data) {
 				bool successfulRequest = false;
 				if (data.hasFieldOfType ("success", JSONObject.Type.BOOL)) {
@@ -126,18 +129,17 @@ namespace MelriRia {
 						}
 					}
 						
-					// coinPack is not cleared first, so a pack from an earlier call also reaches
-					// this branch.
+					// coinPack is cleared first, so only a pack built from this data reaches this
+					// branch.
 					if(this.coinPack != null){
 						var texURL = data.GetField ("promo_img");
 						promotionTextureUrl = texURL.str;
 
-						// Resetting the flag means that once a pack exists, the earlier
-						// missing-field failures no longer produce the error log.
+						// A pack is built only from complete data, so the flag is already true
+						// here.
 						successs = true;
-						// onSuccess and onFailure are called only from these image callbacks, and
-						// only for results tagged with this instance. When no pack is built,
-						// neither callback runs.
+						// These image callbacks answer only results tagged with this instance.
+						// When no pack is built, onFailure is called at the end instead.
 						CachingManager.instance.LoadImageFromCacheOrWeb(promotionTextureUrl, this, delegate(Texture2D texture, object sender) {
 							if (sender == this) {
 								this.singlePackTexture = texture;
@@ -158,6 +160,7 @@ namespace MelriRia {
 			} else {
 				LogManager.instance.Log ("Successfully parsed the NMC from the server");
 			}
+			if (this.coinPack == null && onFailure != null) { onFailure(); }
 		}
 	}
 }

@@ -193,6 +193,18 @@ namespace Tests {
 			Assert.All(result.resultSet.actualSymbolsArray.getResultSymbolsListWithinDimensions(), s => Assert.Contains(s.itemIdentifier, items));
 		}
 
+		/// <summary>Of a board wider than the table only the table's reels are within it; an item the machine lacks is no symbol.</summary>
+		[Fact]
+		public void ABoardKeepsToTheTableAndAnItemTheMachineLacksIsNoSymbol() {
+			var service = Open<FixedSpin>("FruitLines");
+			service.board = Board("1 8 2", "3 8 4", "5 8 6", "7 1 3", "2 4 5", "6 7 8");
+			Assert.Equal(15, service.getResultSet(5, 3).actualSymbolsArray.getResultSymbolsListWithinDimensions().Count);
+			service.board = Board("1 8 2", "3 8 4", "5 X 6", "7 1 3", "2 4 5");
+			var result = service.spin(2, 25);
+			Assert.Equal(-1, result.resultSet.getResultSymbolsIntRepresntation()[2][1]);
+			Assert.DoesNotContain(result.lineWinsList, win => win.winningSymbols.Contains(new Vector2(2, 1)));
+		}
+
 		[Fact]
 		public void BoardsHonourSymbolHeightsReelLimitsAndOneSpecialPerReel() {
 			var prefab = Resources.Load<GameObject>("FruitLines/Prefab/FruitLines");

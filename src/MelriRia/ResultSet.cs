@@ -214,13 +214,13 @@ namespace MelriRia
 				_resultSymbols[i] = new ResultSymbolData[identifiers[i].Length];
 				for (int j = 0; j < identifiers[i].Length; j++)
 				{
-					// An unknown identifier is logged, then throws on the next line's dereference.
+					// An unknown identifier is logged and becomes symbol -1, as an empty cell maps.
 					SymbolDimensions symbolForIdentifier = symbolConfiguration.getSymbolDimensionByItemId(identifiers[i][j]);
 					if (symbolForIdentifier == null)
 					{
 						LogManager.sharedManager.LogError("Error could not find symbol with identifier " + identifiers[i][j]);
 					}
-					_resultSymbols[i][j] = new ResultSymbolData(identifiers[i][j], (int)symbolForIdentifier.symbolIdentifier);
+					_resultSymbols[i][j] = new ResultSymbolData(identifiers[i][j], symbolForIdentifier == null ? -1 : (int)symbolForIdentifier.symbolIdentifier);
 				}
 			}
 		}
@@ -232,12 +232,12 @@ namespace MelriRia
 		}
 
 		/// <summary>
-		/// Takes the first reelLengths[i] rows of each of numOfColumns reels. The outer array keeps
-		/// the full length, so extra slots stay null.
+		/// Takes the first reelLengths[i] rows of each of numOfColumns reels; reels past them are
+		/// left out.
 		/// </summary>
 		public ResultSymbolData[][] getResultSymbolsWithinDimensions()
 		{
-			ResultSymbolData[][] resultData = new ResultSymbolData[resultSymbols.Length][];
+			ResultSymbolData[][] resultData = new ResultSymbolData[_machineTableDimensions.numOfColumns][];
 
 			for (int i = 0; i < _machineTableDimensions.numOfColumns; i++)
 			{

@@ -342,6 +342,7 @@ public class AssetBundleManager : MonoBehaviour
 			yield return null;
 		}
 	   AssetBundle bundle = loader.assetBundle;
+		loader.Dispose();
 		if (bundle == null)
 		{
 			process.reportFailure(localDownload);
@@ -372,6 +373,7 @@ public class AssetBundleManager : MonoBehaviour
 		if (Caching.IsVersionCached(url, version))
 		{
 	   WWW www = WWW.LoadFromCacheOrDownload(url, version, crc);
+			www.Dispose();
 		}
 	}
 

@@ -333,15 +333,16 @@ public class AssetBundleManager : MonoBehaviour
 		while (!loader.isDone)
 		{
 			process.setProgress(loader.progress);
-			// The condition on progress is always true, so the wait ends after 6 seconds however
-			// far the load has got.
-			if (startTimeLoad + 6f < Time.realtimeSinceStartup && (loader.progress > 0f || loader.progress == 0f))
+			// A load that has made no progress after 6 seconds is given up; one still progressing
+			// is waited for.
+			if (startTimeLoad + 6f < Time.realtimeSinceStartup && loader.progress == 0f)
 			{
 				break;
 			}
 			yield return null;
 		}
 	   AssetBundle bundle = loader.assetBundle;
+		loader.Dispose();
 		if (bundle == null)
 		{
 			process.reportFailure(localDownload);
@@ -372,6 +373,7 @@ public class AssetBundleManager : MonoBehaviour
 		if (Caching.IsVersionCached(url, version))
 		{
 	   WWW www = WWW.LoadFromCacheOrDownload(url, version, crc);
+			www.Dispose();
 		}
 	}
 

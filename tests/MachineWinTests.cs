@@ -171,16 +171,23 @@ namespace Tests {
 			Assert.Equal(before - 25 + Number("WinLabel"), Balance());
 		}
 
-		[Fact]
-		public void ACaughtSackPaysItsCoins() {
+		/// <summary>A sack caught in flight, or as it shows before its flight starts, stays where it was caught and pays.</summary>
+		[Theory]
+		[InlineData(0.5f)]
+		[InlineData(0f)]
+		public void ACaughtSackPaysItsCoins(float flying) {
 			Open(Odds(PlainReels, sack: Sack(false, 4)));
 			Host.Tap("SpinButton");
 			RunUntil(() => Has("FlyingSack(Clone)/Sack"));
-			Host.Wait(0.5f);
+			if (flying > 0) Host.Wait(flying);
 			long before = Balance();
+			var sack = Host.Button("FlyingSack(Clone)/Sack").transform;
 			Host.Tap("FlyingSack(Clone)/Sack");
+			Vector3 caughtAt = sack.position;
 			long caught = Number("FlyingSack(Clone)/ScoreLabel");
 			Assert.True(caught > 0);
+			Host.Wait(1f);
+			Assert.Equal(caughtAt, sack.position);
 			WaitIdle();
 			Assert.Null(Host.Text("FlyingSack(Clone)/ScoreLabel"));
 			Assert.Equal(before + caught, Balance());

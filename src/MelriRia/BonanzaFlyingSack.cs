@@ -124,6 +124,9 @@ namespace MelriRia
 		IEnumerator startMovingRoutine()
 		{
 			yield return new WaitForSeconds(0.2f);
+			// A sack caught during the delay stays where it was caught.
+			if(didEnd)
+				yield break;
 			// build cool spline path
 			var nodes = sackPath.nodes;
 			// Every node is moved onto the sack's z so the spline stays in the sack's depth plane.

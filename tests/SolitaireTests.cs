@@ -130,8 +130,7 @@ namespace Tests {
 		/// Dealt by rank from the kings down, every pile holds its lowest card on top and the stock the sixes to the aces:
 		/// a player who plays to the foundations and otherwise draws wins in 24 draws and 52 foundation moves.
 		/// </summary>
-		[Fact]
-		public void AWonGameShowsThePopupCountingTheScoreAndNewGameDealsAgain() {
+		static void Win() {
 			Open();
 			var all = Cards().Select(c => c.SolitaireCard).OrderByDescending(c => c.CardValue).ThenBy(c => c.Suit).ToList();
 			Deal(all.Select((c, i) => (i, c.Name)).ToArray());
@@ -141,6 +140,11 @@ namespace Tests {
 				Host.Tap(card != null ? card.name : "StockButton");
 			}
 			Assert.Empty(Cards());
+		}
+
+		[Fact]
+		public void AWonGameShowsThePopupCountingTheScoreAndNewGameDealsAgain() {
+			Win();
 			Assert.Throws<ArgumentException>(() => Host.Button("UndoButton"));
 			Host.Wait(0.6f);
 			Assert.InRange(int.Parse(Host.Text("WinPopUp(Clone)/ScoreLabel")), 1, 75);
@@ -152,6 +156,17 @@ namespace Tests {
 			Assert.Equal(7, Playable().Count);
 			Assert.Equal("SCORE_INITIAL_TEXT", Host.Text("ScoreLabel"));
 			Assert.Equal(Vector3.zero, Stage("Solitaire").transform.Find("Table").position);
+		}
+
+		/// <summary>New game pressed as the score's two-second count ends (its 60th frame runs with the tap): no applause after.</summary>
+		[Fact]
+		public void NewGamePressedBeforeTheCountEndsStartsNoApplause() {
+			Win();
+			RunUntil(() => Host.Text("WinPopUp(Clone)/ScoreLabel") != null);
+			for (int frame = 1; frame < 60; frame++) EngineLoop.RunFrame(Host.Frame);
+			Host.Tap("WinPopUp(Clone)/NewGameButton");
+			Assert.Null(Stage("WinPopUp(Clone)"));
+			Assert.False(Played("Applause"));
 		}
 
 		/// <summary>Pile tops (deck places): 0 S8, 7 H7, 13 D9, 18 HK, 25 DQ; H7's pile has CK under it.</summary>

@@ -71,6 +71,8 @@ namespace MelriRia
 
         private void closeWindow()
         {
+            // A count still running stops here, so its end starts no applause or fireworks after the close.
+            Go.killAllTweensWithTarget(this);
             // The applause source exists only after the count finished, so the null check covers
             // closing earlier.
             if (m_applauseSource != null)

@@ -59,6 +59,9 @@ namespace Tests {
 			Assert.Equal(new[] { "FruitLines", "GemWays", "CardMatch", "LuckyBells", "ClassicSevens" }, Page());
 			Assert.True(Unlocked("FruitLines"));
 			Assert.False(Unlocked("GemWays"));
+			// The tall FruitLines tile takes the first two slots; its download child sits on the second.
+			var lobby = Stage("Lobby").GetComponentInChildren<SlotBonanzaLobbyGUI>();
+			Assert.Equal(lobby.getMenuItemPositionAtIndex(1).y, Tile("FruitLines").transform.Find(TAG.VAR_M1000MTM3Nw.ToString()).position.y);
 			Host.Tap("RightArrow");
 			Host.Wait(0.5f);
 			Assert.Equal(new[] { "a55595", "BurstingBlocks", "CandyCascade", "TileMatchCascade", "Solitaire" }, Page());

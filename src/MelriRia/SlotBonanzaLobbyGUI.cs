@@ -260,7 +260,7 @@ namespace MelriRia
 
 					// Receives the slot after the tall button's own slot, which it shares with the
 					// button.
-					positionAfterDownloadButton(item, i);
+					positionAfterDownloadButton(item, i + 1);
 
 					i += 2; 
 				}

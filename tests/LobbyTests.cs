@@ -71,6 +71,14 @@ namespace Tests {
 			Host.Tap("LeftArrow");
 			Host.Wait(0.5f);
 			Assert.Equal("a55595", Page()[0]);
+			// Two taps within the quarter-second slide: the page still ends centred.
+			Vector3 centred = Tile("a55595").transform.position;
+			Host.Tap("RightArrow");
+			Host.Wait(0.1f);
+			Host.Tap("RightArrow");
+			Host.Wait(0.5f);
+			Assert.Equal(new[] { "a55595", "BurstingBlocks", "CandyCascade", "TileMatchCascade", "Solitaire" }, Page());
+			Assert.Equal(centred, Tile("a55595").transform.position);
 		}
 
 		[Fact]

@@ -63,6 +63,7 @@ namespace MelriRia
 
 		private int currentMenuPageIndex;
 		private int currentUserLevel;
+		private GoTween newPagePositioner;
 
 		void Awake(){
 			component = GUIBalanceComponent.Create(balanceText, gameObject);
@@ -162,6 +163,10 @@ namespace MelriRia
 				page.transform.position = new UnityEngine.Vector3(-TopRightCorner.x, 0, 0);
 			}
 
+			// A page still sliding in is first put in its place, so it leaves from there and the
+			// new page takes that place.
+			if(newPagePositioner != null) newPagePositioner.complete();
+
 			// The outgoing page is destroyed only once its slide finishes, so both pages are on
 			// screen during the transition.
 			var oldPageRemove = Go.to(currentPage.transform, 0.25f, new GoTweenConfig().position(dest));
@@ -170,7 +175,7 @@ namespace MelriRia
 				UnityEngine.Object.DestroyImmediate(target.gameObject);
 			}).play();
 
-			var newPagePositioner = Go.to(page.transform, 0.25f	, new GoTweenConfig().position(currentPage.transform.position));
+			newPagePositioner = Go.to(page.transform, 0.25f	, new GoTweenConfig().position(currentPage.transform.position));
 			newPagePositioner.play();
 
 			currentPage  = page;

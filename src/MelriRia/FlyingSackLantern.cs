@@ -29,9 +29,10 @@ namespace MelriRia
 	
 		void OnDestroy()
 		{
-			// The tweens on both the transform and this component are killed so no callback runs
-			// on a destroyed object.
+			// The tweens on the transform, the lantern's transform and this component are killed so
+			// no callback runs on a destroyed object.
 			Go.killAllTweensWithTarget(transform);
+			Go.killAllTweensWithTarget(lantern.transform);
 			Go.killAllTweensWithTarget(this);
 			onOutOfScreen = null;
 			onPressed = null;

@@ -45,11 +45,11 @@ namespace MelriRia {
 		}
 
 		/// <summary>
-		/// Free spins are added straight onto the coin amount, e.g. 500 coins plus 3 spins reports
-		/// 503.
+		/// The win amount is the free spins awarded; the additional free spins, clamped at 0 like
+		/// their property, are added to it, e.g. 10 spins plus 3 reports 13.
 		/// </summary>
 		public long getWinAmount () {
-			return this.winAmount + this.additionalFreeSpins;
+			return this.winAmount + this.AdditionalFreeSpins;
 		}
 	}
 }

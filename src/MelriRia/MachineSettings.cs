@@ -132,8 +132,11 @@ namespace MelriRia {
             XmlSerializer mySerializer = new XmlSerializer(typeof(MachineSettingsData));
             if (Application.isPlaying == false) { //Only use this on editor mode, so it doesn't break when in run time. 
                 StreamReader myReader = new StreamReader(string.Format("Assets/Resources/Machine/MachineSettingsData/{0}.xml", machineTag));
-                data = (MachineSettingsData)mySerializer.Deserialize(myReader);
-                myReader.Close();
+                try {
+                    data = (MachineSettingsData)mySerializer.Deserialize(myReader);
+                } finally {
+                    myReader.Close();
+                }
             } else {
                 // In play mode settings come from resources instead; a missing asset returns early
                 // and leaves the previous data in place.

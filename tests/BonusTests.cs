@@ -193,6 +193,21 @@ namespace Tests {
 			Assert.True(prize, "no bonus reached the prize room");
 		}
 
+		/// <summary>No maze prefab carries the bobber: the test plays the camera's part.</summary>
+		[Fact]
+		public void TheMazeCameraBobsAboutItsOwnHeightAndRestsThere() {
+			var camera = Part("Camera");
+			camera.transform.localPosition = new Vector3(0, 1.5f, 0);
+			camera.AddComponent<HeadBobber>();
+			for (int frame = 0; frame < 20; frame++) {
+				camera.transform.position += Vector3.forward;
+				EngineLoop.RunFrame(Host.Frame);
+				Assert.InRange(camera.transform.localPosition.y, 1.3f, 1.7f);
+			}
+			Host.Wait(0.5f);
+			Assert.Equal(1.5f, camera.transform.localPosition.y);
+		}
+
 		// ---- balloons and clouds (their bonus games are not in the game: each test plays the owner's part) ----
 
 		static GameObject Part(string name, Transform parent = null, bool active = true) {

@@ -20,6 +20,7 @@ namespace MelriRia.Bonuses {
 		void Start () 
 		{
 			lastPosition = transform.position;
+			originalY = transform.localPosition.y;
 		}
 		
 		// Update is called once per frame

@@ -126,7 +126,9 @@ namespace Tests {
 			Assert.Equal("00:30", Host.Text("TimeLabel"));
 			Host.Tap("GoButton");
 			Assert.Equal("00:29", Host.Text("TimeLabel"));
-			Host.Wait(20.5f);
+			Host.Wait(19.5f);
+			Assert.Equal("00:10", Host.Text("TimeLabel"));
+			Host.Wait(1f);
 			Assert.Equal("00:09", Host.Text("TimeLabel"));
 			long balance = Balance();
 			long score = PlayToEnd(Vault), lineWins = Number("WinLabel");

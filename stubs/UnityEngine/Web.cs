@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW, WWWForm, Caching and AssetBundle, written from the game's callers. Requests are real HTTP,
-// done in the constructor (so isDone at once and nothing waits on the wall clock). An asset bundle is a zip laid out
+// done in the constructor (nothing waits on the wall clock). An asset bundle is a zip laid out
 // like src/Resources, unzipped into a disk cache (GAME_CACHE_DIR, default a temp folder) by url file name and version;
 // its download takes GAME_BUNDLE_DOWNLOAD_SECONDS of the engine's time (default 0), its progress rising evenly.
 using System;

@@ -196,9 +196,7 @@ public class CascadingSpinService : ISpinService
 
     public ISpinResult spin(int bet, int lines)
     {
-        ISpinResult spinResult = handleSpinResponse(bet, lines, true);
-
-        return spinResult;
+        return handleSpinResponse(bet, lines, true);
     }
 
     public bool hasFollowUpSpin()
@@ -347,8 +345,6 @@ public class CascadingSpinService : ISpinService
         spinResult.isFreeSpin = IsFreeSpin;
         spinResult.odds_id = oddService.getOddsId();
 
-        this.spinResult = spinResult;
-
         if (cascadeLogic.shouldCollapse(spinResult))
         {
             isLastSpinCascaded = true;
@@ -368,8 +364,6 @@ public class CascadingSpinService : ISpinService
             spinResult.bet = bet;
             spinResult.isFreeSpin = IsFreeSpin;
             spinResult.odds_id = oddService.getOddsId();
-
-            this.spinResult = spinResult;
         }
 
         foreach (MelriRia.ISideExperience sideExperience in sideExperiences)

@@ -5,12 +5,11 @@ using UnityEngine;
 /// </summary>
 public class FlyingSackWin : IWin {
 	private SackWinType sackWinType;
-	private long winMultiplyer;
+	private long winAmount;
 
 	public FlyingSackWin (long winAmount, SackWinType sackWinType) {
 		this.sackWinType = sackWinType;
-		// The constructor's amount is stored here and returned as it is by getWinAmount.
-		this.winMultiplyer = winAmount;
+		this.winAmount = winAmount;
 	}
 
 	public WIN_TYPE getWinType () {
@@ -22,7 +21,7 @@ public class FlyingSackWin : IWin {
 	}
 
 	public long getWinAmount () {
-		return winMultiplyer;
+		return winAmount;
 	}
 	
 }

@@ -285,8 +285,8 @@ public class SpinResultsCalcualtor
     {
         // Thresholds are multiples of the total bet: with 20 lines at bet 5 (100), a win of 800 is
         // BIG, 1600 MEGA, 2400 ULTRA. A zero total bet makes the ratio infinite or NaN.
-        float totalBet = (float)(bet * numberOfLines);
-        float winAmountToTotalBet = (float)spinResult.winAmount / totalBet;
+        float totalBet = bet * numberOfLines;
+        float winAmountToTotalBet = spinResult.winAmount / totalBet;
         // Tiers are only raised, never cleared, so a result re-checked after a later award keeps
         // or upgrades its tier.
         if (winAmountToTotalBet >= 24f)
@@ -489,11 +489,11 @@ public class SpinResultsCalcualtor
     {
         int wild = (int)OddsData.SYMBOLS.WILD;
         // -1 marks the end of a row or column and an empty match; it is never a real symbol id.
-        int bonusFunctionalSymbol = -1;
+        int noSymbol = -1;
         for (int i = 0; i < (horizontal ? resultSet.actualSymbols.Length : resultSet.actualSymbols[0].Length); i++)
         {
             // setup iteration vars
-            int currentMatchingSymbol = bonusFunctionalSymbol;
+            int currentMatchingSymbol = noSymbol;
             int currentMatchStart = -1;
             int currentWildStart = -1;
             int lastWildMatch = -1;
@@ -502,7 +502,7 @@ public class SpinResultsCalcualtor
             for (int k = 0; k <= (horizontal ? resultSet.actualSymbols[i].Length : resultSet.actualSymbols.Length); k++)
             {
                 //get current symbto to match
-                int currentSymbol = bonusFunctionalSymbol;
+                int currentSymbol = noSymbol;
                 if (k < (horizontal ? resultSet.actualSymbols[i].Length : resultSet.actualSymbols.Length))
                 {
                     currentSymbol = horizontal ? resultSet.actualSymbols[i][k].symbolIdentifier : resultSet.actualSymbols[k][i].symbolIdentifier;
@@ -525,7 +525,7 @@ public class SpinResultsCalcualtor
 
                 // start a new match
                 if (!specialSymbols.Contains(currentSymbol) &&
-                    (currentMatchStart == -1 || (currentMatchingSymbol == wild && currentSymbol != bonusFunctionalSymbol)))
+                    (currentMatchStart == -1 || (currentMatchingSymbol == wild && currentSymbol != noSymbol)))
                 {
                     currentMatchStart = k;
                     currentMatchingSymbol = currentSymbol;
@@ -541,7 +541,7 @@ public class SpinResultsCalcualtor
                     }
                     int matchAmountToTheEndOfTheReel = k - startReelPosition;
                     bool shouldCheckForWinAmount = !specialSymbols.Contains(currentMatchingSymbol) &&
-                        currentMatchingSymbol != bonusFunctionalSymbol ;
+                        currentMatchingSymbol != noSymbol ;
                     if (shouldCheckForWinAmount)
                     {
                         long MatchAnyCardWinAmount = paytable.getPayTableValue((OddsData.SYMBOLS)currentMatchingSymbol,
@@ -578,7 +578,7 @@ public class SpinResultsCalcualtor
                         lastWildMatch = -1;
                     }
 
-                    if (currentMatchingSymbol != bonusFunctionalSymbol && !specialSymbols.Contains(currentSymbol))
+                    if (currentMatchingSymbol != noSymbol && !specialSymbols.Contains(currentSymbol))
                     {
                         currentMatchingSymbol = currentSymbol;
                         currentMatchStart = k;
@@ -588,7 +588,7 @@ public class SpinResultsCalcualtor
                         currentWildStart = -1;
                         lastWildMatch = -1;
                         currentMatchStart = -1;
-                        currentMatchingSymbol = -1;
+                        currentMatchingSymbol = noSymbol;
                     }
 
                 }

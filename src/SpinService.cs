@@ -140,10 +140,10 @@ public class SpinService : ISpinService
     public virtual ResultSet getResultSet(int columns, int rows)
     {
         List<OddsData> odds = oddService.getCurrentOdds(spinCounters).Odds;
-        var result1 = new ResultSet(machineSettings.HEIGHT_CONFIGURATION, machineSettings.GetMachineTableDimensions());
-        result1.setActualAndVisibleSymbols(symbolsGenerator.generate(columns, rows, odds));
+        var resultSet = new ResultSet(machineSettings.HEIGHT_CONFIGURATION, machineSettings.GetMachineTableDimensions());
+        resultSet.setActualAndVisibleSymbols(symbolsGenerator.generate(columns, rows, odds));
       
-        result1.SackWin = this.sackGenerator.GenerateSackWin(this.oddService.getSackOdds(),
+        resultSet.SackWin = this.sackGenerator.GenerateSackWin(this.oddService.getSackOdds(),
             this.spinCounters.NumOfSpinsBetweenFlyingSack);
 
         if (machineSettings.ENABLE_STICKY_WILDS)
@@ -158,8 +158,8 @@ public class SpinService : ISpinService
                         if (lastResult.actualSymbols[i][j].symbolIdentifier == (int)OddsData.SYMBOLS.WILD)
                         {
                             // All wilds become old wild after freeSpin
-                            result1.actualSymbols[i][j].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
-                            result1.actualSymbols[i][j].itemIdentifier = OddsData.SYMBOLS.WILD.ToString();
+                            resultSet.actualSymbols[i][j].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
+                            resultSet.actualSymbols[i][j].itemIdentifier = OddsData.SYMBOLS.WILD.ToString();
                         }
                     }
                 }
@@ -168,8 +168,8 @@ public class SpinService : ISpinService
 
         // A copy is stored so that later changes by side experiences do not reach the next spin's
         // sticky wilds.
-        lastResult = result1.Clone();
-        return result1;
+        lastResult = resultSet.Clone();
+        return resultSet;
     }
 
     public void addInitialSideExperienceData(ResultSet result)
@@ -329,7 +329,7 @@ public class SpinService : ISpinService
     private void reportSpin()
     {
         AnalyticsManager.sharedManager().reportEvent("GameEvent", Reporter.makeSpinReport(player, lastSpinResult, 
-            (int)lastSpinResult.lines, lastSpinResult.getReportTotalBetAmount(), lastSpinResult.odds_id));
+            lastSpinResult.lines, lastSpinResult.getReportTotalBetAmount(), lastSpinResult.odds_id));
     }
 
     public ISpinResult addFlyingSackToSpinResult(bool didCatchSack, long win)
@@ -401,9 +401,8 @@ public class SpinService : ISpinService
     {
         if (this.lastSpinResult != null)
         {
-            bool isEveryTheyCalculateFinished = lastSpinResult.sackWinType == SackWinType.NONE && 
+            return lastSpinResult.sackWinType == SackWinType.NONE && 
                 !lastSpinResult.hasBonus;
-            return isEveryTheyCalculateFinished;
         }
         return true;
     }

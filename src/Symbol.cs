@@ -120,7 +120,7 @@ public class Symbol : MonoBehaviour {
 	/// drawable index fits.
 	/// </summary>
 	public static int getRandomSymbolWithMaxSize (bool hasJackpot, MachineType machineType, int maxSize, List<int> symbolOdds, HeightConfiguration heightConfiguration) {
-		int symbolHeight = 0;
+		int symbolIndex = 0;
 		if (symbolOdds != null && symbolOdds.Count > 0) {
 			int totalOdds = 0;
 			for( int i = 0; i < symbolOdds.Count; i++) {
@@ -133,7 +133,7 @@ public class Symbol : MonoBehaviour {
 			for (int i = 0; i < symbolOdds.Count; i++) {
 				symbolOddsSum += symbolOdds[i];
 				if(drawn < symbolOddsSum) {
-					symbolHeight = i;
+					symbolIndex = i;
 					break;
 				}
 			}
@@ -143,20 +143,20 @@ public class Symbol : MonoBehaviour {
 			do {
 				if( hasJackpot ) {
 					//can only draw 0-10 now that we have 4 new (mini) jackpot symbols!
-					symbolHeight = UnityEngine.Random.Range (0,11);
+					symbolIndex = UnityEngine.Random.Range (0,11);
 				} else {
 					//can only draw 0-9 now that we have 4 new (mini) jackpot symbols!
-					symbolHeight = UnityEngine.Random.Range (0,10);
+					symbolIndex = UnityEngine.Random.Range (0,10);
 				}
 				
 				// Classic machines redraw from indices 0 to 3 only, whatever was drawn above.
 				if (machineType == MachineType.CLASSIC) {
-					symbolHeight = UnityEngine.Random.Range (0,4);
+					symbolIndex = UnityEngine.Random.Range (0,4);
 				}
-			} while(maxSize < symbolSizes [symbolHeight]);
+			} while(maxSize < symbolSizes [symbolIndex]);
 		}
 		
-		return symbolHeight;
+		return symbolIndex;
 	}
 
 	public Vector3 getGraphicsNodePosition () {
@@ -210,7 +210,7 @@ public class Symbol : MonoBehaviour {
 		// must be a defined value of the enum.
 		dimensions = heightConfiguration.getSymbolDimensionByItemId (((OddsData.SYMBOLS)symbolIndex).ToString ());
 
-		bool setSuccess = sprite.SetSprite(spriteName);
+		sprite.SetSprite(spriteName);
 		this.spriteName = spriteName;
 	}
 }

@@ -56,12 +56,12 @@ public class MachineGUI : MonoBehaviour
 	private bool isCollectGiftEnabled = false;
 	private bool disableSpinWhileInSpin = true;
 	private bool isAutoSpin = false;
-	private long lastTimeChekedForAWin = 0;
+	private long lastWinAmount = 0;
 	private MachineSettings _machineSettings;
 	private GUILevelComponent guiLevelComponent;
 	private GUIBalanceComponent guiBalanceComponent;
 	private IFreeSpinsContainer freeSpinsContainerComponent;
-	private bool isHideLoading = true;
+	private bool isFirstSpinPress = true;
 	public delegate void betUpPressed();
 	public event betUpPressed onBetUpPressed;
 	public delegate void betDownPressed();
@@ -201,7 +201,7 @@ public class MachineGUI : MonoBehaviour
 			collectButton.OnCollectPress += onCollectPress;
 		}
 		
-		lastTimeChekedForAWin = 0;
+		lastWinAmount = 0;
 	}
 	
 	/// <summary>
@@ -231,7 +231,7 @@ public class MachineGUI : MonoBehaviour
 		if( machineSettings.data.hasCustomFreeSpinsContainer )
 		{
 			GameObject containerPrefab = ResourceManager.sharedManager.LoadPrefab(FreeSpinsContainer.FREE_SPINS_CONTAINER_BONANZA_PREFAB_NAME, machineSettings.MACHINE_TAG);
-			GameObject newFreeSpinsContainerObject = (GameObject)Instantiate( containerPrefab );
+			GameObject newFreeSpinsContainerObject = Instantiate( containerPrefab );
 			freeSpinsContainerComponent = (IFreeSpinsContainer) newFreeSpinsContainerObject.GetComponent( typeof(IFreeSpinsContainer) );
 			freeSpinsContainerComponent.setPosition(spinButton.transform.position);
 			newFreeSpinsContainerObject.transform.parent = this.transform;
@@ -246,33 +246,33 @@ public class MachineGUI : MonoBehaviour
 		// neither group it goes to 30 - 33 = -3 under this panel.
 		if( machineSettings.data.progressiveJackpotConfiguration.hasProgressiveJackpot )
 		{
-			Transform tempTransform = null;
+			Transform movedGroupTransform = null;
 			
 			if(balanceLabelObject != null )
 			{
-				tempTransform = balanceLabelObject.transform.parent;
-				tempTransform.localPosition = new Vector3(tempTransform.localPosition.x, -22, tempTransform.localPosition.z);
+				movedGroupTransform = balanceLabelObject.transform.parent;
+				movedGroupTransform.localPosition = new Vector3(movedGroupTransform.localPosition.x, -22, movedGroupTransform.localPosition.z);
 			}
 			
 			// If both labels exist, the score group's parent wins as the placement reference
 			// because it is assigned last.
 			if( scoreLabelObject != null )
 			{
-				tempTransform = scoreLabelObject.transform.parent;
-				tempTransform.localPosition = new Vector3(tempTransform.localPosition.x, -22, tempTransform.localPosition.z);
+				movedGroupTransform = scoreLabelObject.transform.parent;
+				movedGroupTransform.localPosition = new Vector3(movedGroupTransform.localPosition.x, -22, movedGroupTransform.localPosition.z);
 			}
 			
 			
 			GameObject prefab = ResourceManager.sharedManager.LoadPrefab(ProgressiveJackpotsGUI.PREFAB_NAME, machineSettings.MACHINE_TAG);
-			GameObject newObject = (GameObject)Instantiate( prefab );
+			GameObject newObject = Instantiate( prefab );
 			progressiveJackpotsGUI = newObject.GetComponent<ProgressiveJackpotsGUI>();
 			
 			float yOffset = 30;
 			
-			if( tempTransform != null )
+			if( movedGroupTransform != null )
 			{
-				yOffset = tempTransform.localPosition.y;
-				newObject.transform.parent = tempTransform.parent;
+				yOffset = movedGroupTransform.localPosition.y;
+				newObject.transform.parent = movedGroupTransform.parent;
 			}
 			else
 			{
@@ -535,13 +535,13 @@ public class MachineGUI : MonoBehaviour
 	/// </summary>
 	public void setWinAmount( long winAmount )
 	{
-		if(lastTimeChekedForAWin != winAmount)
+		if(lastWinAmount != winAmount)
 		{
 			if(winAmount > 0)
 			{
-				lastTimeChekedForAWin = winAmount;
+				lastWinAmount = winAmount;
 				GameObject fireWorks = (GameObject)Resources.Load("PrefabGraphics/WinEffects/FireWorksAbovePlayersWinPrefab");
-				GameObject newFireWorksObject = (GameObject)Instantiate(fireWorks);
+				GameObject newFireWorksObject = Instantiate(fireWorks);
 				// The effect is placed at the top edge of the win label: its y position plus the
 				// renderer's half height. The label object needs a Renderer component.
 				newFireWorksObject.transform.position = new Vector3(winLabelObject.gameObject.transform.position.x, winLabelObject.gameObject.transform.position.y + winLabelObject.gameObject.GetComponent<Renderer>().bounds.extents.y, winLabelObject.gameObject.transform.position.z);
@@ -633,7 +633,7 @@ public class MachineGUI : MonoBehaviour
 		GoTween tween = new GoTween(jackpotBar.transform, 0.5f, config, null);
 		Go.addTween(tween);
 
-		Coroutine co = StartCoroutine( retractJackpotAfterDelay(duration) );
+		StartCoroutine( retractJackpotAfterDelay(duration) );
 	}
 
 	IEnumerator retractJackpotAfterDelay(float delay)
@@ -708,9 +708,9 @@ public class MachineGUI : MonoBehaviour
 	/// </summary>
 	public virtual void SpinPressed( SPIN_SPEED_SETTINGS speed )
 	{
-		if(isHideLoading)
+		if(isFirstSpinPress)
 		{
-			isHideLoading = false;
+			isFirstSpinPress = false;
 			spinButton.updateTextualPositions();
 		}
 		this.onSpinPressed.Invoke(speed);

@@ -93,7 +93,7 @@ public class ResourceManager : MonoBehaviour {
 	/// The coroutine runs on this component, so disabling or destroying it stops any pending loads.
 	/// </summary>
 	public void LoadPrefabAsync(string name, string requestTag, Action<GameObject> onPrefabLoad){
-		Coroutine a = StartCoroutine (AsyncPrefabLoadRoutine (requestTag, name, onPrefabLoad));
+		StartCoroutine (AsyncPrefabLoadRoutine (requestTag, name, onPrefabLoad));
 	}
 
 	/// <summary>
@@ -125,16 +125,16 @@ public class ResourceManager : MonoBehaviour {
 			yield break;
 		}
 
-		var loadResourceTask2 = Resources.LoadAsync<GameObject> (name);
-		yield return loadResourceTask2;
+		var loadByNameTask = Resources.LoadAsync<GameObject> (name);
+		yield return loadByNameTask;
 
-		GameObject loadedResourceObject2 = (GameObject)loadResourceTask2.asset;
-		if (loadedResourceObject2 == null) {
+		GameObject loadedByNameObject = (GameObject)loadByNameTask.asset;
+		if (loadedByNameObject == null) {
 			LogManager.sharedManager.LogError ("Can't Find Prefab in Resources, or AssetBundle: " + name);
 		}
 
 		// Called even when nothing was found, so onPrefabLoad must handle a null argument.
-		onPrefabLoad(loadedResourceObject2);
+		onPrefabLoad(loadedByNameObject);
 
 
 	}

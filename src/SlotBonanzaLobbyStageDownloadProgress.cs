@@ -49,14 +49,14 @@ public class SlotBonanzaLobbyStageDownloadProgress : MonoBehaviour {
 		}
 		
 		var config = new GoTweenConfig().colorProp(TAG.VAR_MjUxNDg.ToString(), toColor, false).setEaseType(GoEaseType.SineInOut);
-		var color = new GoTween(_downloadingTextSprite, 1.00f, config, (t)=>{
+		var fadeTween = new GoTween(_downloadingTextSprite, 1.00f, config, (t)=>{
 
 			var newDirection = (direction == FadeDirection.FadeIn)?FadeDirection.FadeOut:FadeDirection.FadeIn;
 
 			RunTextFadeAnimation(newDirection);
 		});
 		
-		Go.addTween(color);
+		Go.addTween(fadeTween);
 	}
 	
 	private void RunButtonScaleAnimation(ScaleDirection direction){

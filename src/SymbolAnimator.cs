@@ -17,31 +17,31 @@ public class SymbolAnimator : MonoBehaviour
 		
 		GoTweenConfig rotationForward = new GoTweenConfig();
 		
-		GoTweenConfig tempConfig = rotationForward.setEaseType (GoEaseType.BounceInOut);
+		rotationForward.setEaseType (GoEaseType.BounceInOut);
 		
 		EulerAnglesTweenProperty rotateAnim = new EulerAnglesTweenProperty (new Vector3 (0.0f,ROTATION_DEG,0.0f), false, false);
-		GoTweenConfig tempConfig2 = rotationForward.addTweenProperty (rotateAnim);
-		GoTween scaleTween = new GoTween (sym.transform, ROTATION_TIME, rotationForward, delegate(AbstractGoTween tween) {
+		rotationForward.addTweenProperty (rotateAnim);
+		GoTween rotationTween = new GoTween (sym.transform, ROTATION_TIME, rotationForward, delegate(AbstractGoTween tween) {
 			//on goTween complete we don't need to do anything
 		
 		});	
-		Go.addTween (scaleTween);
+		Go.addTween (rotationTween);
 	}
 
 	public static void StickyWildSpinEffect(GameObject sym)
 	{
 		Go.killAllTweensWithTarget(sym.transform);
 		
-		GoTweenConfig rotationForward = new GoTweenConfig();
+		GoTweenConfig shakeConfig = new GoTweenConfig();
 		
-		GoTweenConfig tempConfig = rotationForward.setEaseType (GoEaseType.BounceInOut);
+		shakeConfig.setEaseType (GoEaseType.BounceInOut);
 		
-		ShakeTweenProperty rotateAnim = new ShakeTweenProperty (new Vector3 (DST_ROTATION,DST_ROTATION,0),GoShakeType.Position, 1,false);
-		GoTweenConfig tempConfig2 = rotationForward.addTweenProperty (rotateAnim);
-		GoTween scaleTween = new GoTween (sym.transform, ROTATION_TIME, rotationForward, delegate(AbstractGoTween tween) {
+		ShakeTweenProperty shakeAnim = new ShakeTweenProperty (new Vector3 (DST_ROTATION,DST_ROTATION,0),GoShakeType.Position, 1,false);
+		shakeConfig.addTweenProperty (shakeAnim);
+		GoTween shakeTween = new GoTween (sym.transform, ROTATION_TIME, shakeConfig, delegate(AbstractGoTween tween) {
 			//on goTween complete we don't need to do anything
 		});	
-		Go.addTween (scaleTween);
+		Go.addTween (shakeTween);
 	}
 
 	/// <summary>
@@ -50,7 +50,7 @@ public class SymbolAnimator : MonoBehaviour
 	/// </summary>
 	public static GameObject AddStickyWildLightEffect(GameObject sym, string resourceRequestTag){
 		GameObject ps = ResourceManager.sharedManager.LoadPrefab ("StickyWildParticleSystemPrefab", resourceRequestTag);
-		GameObject justSymbolIndicationEffect = GameObject.Instantiate (ps) as GameObject;
+		GameObject justSymbolIndicationEffect = GameObject.Instantiate (ps);
 
 		justSymbolIndicationEffect.transform.parent = sym.transform;
 		justSymbolIndicationEffect.transform.position = sym.transform.position;

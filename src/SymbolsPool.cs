@@ -20,7 +20,7 @@ public class SymbolsPool : MonoBehaviour
         GameObject symbolPrefab = ResourceManager.sharedManager.LoadPrefab ("NormalSymbolPrefab", resourceRequestTag);
 		
 		for (int i = 0; i < initialPoolSize; i++) {
-			GameObject symbolInstance = GameObject.Instantiate (symbolPrefab) as GameObject;
+			GameObject symbolInstance = GameObject.Instantiate (symbolPrefab);
 			
 			symbolInstance.transform.parent = m_symbolPoolObject.transform;
 
@@ -38,7 +38,7 @@ public class SymbolsPool : MonoBehaviour
 		
 		if (m_symbolsInstancesQueue.Count == 0) {
 			GameObject symbolPrefab = ResourceManager.sharedManager.LoadPrefab ("NormalSymbolPrefab", resourceRequestTag);
-			symbolGameObject = GameObject.Instantiate (symbolPrefab) as GameObject;
+			symbolGameObject = GameObject.Instantiate (symbolPrefab);
 		} else {
 			symbolGameObject = m_symbolsInstancesQueue.Dequeue ();
 			// Pooled objects are kept inactive, so one must be activated before Reset runs.

@@ -6,7 +6,7 @@ public class UUUDemo : MonoBehaviour {
 	public RectTransform UIWidgetsContainer;
 
 	private bool isDragging;
-	private Vector3 mouseRightDownPosition, widgetsLocalPosition, widgetsLocalPositionOnDown;
+	private Vector3 mouseDownPosition, widgetsLocalPosition, widgetsLocalPositionOnDown;
 
 	// Use this for initialization
 	void Start () {
@@ -21,7 +21,7 @@ public class UUUDemo : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
         {
 			isDragging = true;
-			mouseRightDownPosition = Input.mousePosition;
+			mouseDownPosition = Input.mousePosition;
         }
 
 		if (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1))
@@ -36,8 +36,8 @@ public class UUUDemo : MonoBehaviour {
         {
 			// Screen-pixel delta since the press is added to the drop position. For example, base
 			// 20, press at 100 and mouse at 130 give 50.
-			widgetsLocalPosition.x = widgetsLocalPositionOnDown.x + (Input.mousePosition.x - mouseRightDownPosition.x);
-			widgetsLocalPosition.y = widgetsLocalPositionOnDown.y + (Input.mousePosition.y - mouseRightDownPosition.y);
+			widgetsLocalPosition.x = widgetsLocalPositionOnDown.x + (Input.mousePosition.x - mouseDownPosition.x);
+			widgetsLocalPosition.y = widgetsLocalPositionOnDown.y + (Input.mousePosition.y - mouseDownPosition.y);
 			UIWidgetsContainer.anchoredPosition = widgetsLocalPosition;
         }
 	}

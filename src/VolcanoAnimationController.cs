@@ -23,7 +23,7 @@ public class VolcanoAnimationController : MonoBehaviour {
 	private ParticleSystem m_Smoke;
 	private ParticleSystem m_MeteorsParticles;
 	private ParticleSystem m_BirdsParticles;
-	private GoTween textureOffsetTween;
+	private GoTween shakeTween;
 
 	public GameObject m_BackgroundObject;
 	public GameObject m_BlackSmokeObject;
@@ -42,10 +42,10 @@ public class VolcanoAnimationController : MonoBehaviour {
 		
 	// Use this for initialization
 	void Start () {
-		// Creates and immediately completes a shake, so textureOffsetTween is non-null when a
+		// Creates and immediately completes a shake, so shakeTween is non-null when a
 		// shake method calls complete on it.
-		textureOffsetTween = m_BackgroundObject.transform.shake (EARTHQUAKE_DURATION, new Vector3 (5.0f, 10.0f, 0.0f), GoShakeType.Position, 1, false);
-		textureOffsetTween.complete ();
+		shakeTween = m_BackgroundObject.transform.shake (EARTHQUAKE_DURATION, new Vector3 (5.0f, 10.0f, 0.0f), GoShakeType.Position, 1, false);
+		shakeTween.complete ();
 	}
 
 	public void play(AnimationType type) {
@@ -113,15 +113,15 @@ public class VolcanoAnimationController : MonoBehaviour {
 	void playShakeSmall() {
 		// Finish the running shake first so two shakes do not overlap on the background. This one
 		// is half the big shake: 5x5 over 2.5 s.
-		textureOffsetTween.complete ();
-		textureOffsetTween = m_BackgroundObject.transform.shake (2.5f, new Vector3(5.0f, 5.0f, 0.0f), GoShakeType.Position, 1, false);
-		textureOffsetTween.play ();
+		shakeTween.complete ();
+		shakeTween = m_BackgroundObject.transform.shake (2.5f, new Vector3(5.0f, 5.0f, 0.0f), GoShakeType.Position, 1, false);
+		shakeTween.play ();
 	}
 
 	void playShakeBig() {
-		textureOffsetTween.complete ();
-		textureOffsetTween = m_BackgroundObject.transform.shake (EARTHQUAKE_DURATION, new Vector3(10.0f, 10.0f, 0.0f), GoShakeType.Position, 1, false);
-		textureOffsetTween.play ();
+		shakeTween.complete ();
+		shakeTween = m_BackgroundObject.transform.shake (EARTHQUAKE_DURATION, new Vector3(10.0f, 10.0f, 0.0f), GoShakeType.Position, 1, false);
+		shakeTween.play ();
 	}
 
 	void playEruption() {

@@ -8,7 +8,7 @@ public class spawner_script : MonoBehaviour {
 	void Start () {
 
         // Spawns one copy of the prefab at a fixed screen position when the scene starts.
-        var instance = Instantiate(bubble, new Vector3(600, 300, -10), Quaternion.identity);
+        Instantiate(bubble, new Vector3(600, 300, -10), Quaternion.identity);
 
 	}
 	

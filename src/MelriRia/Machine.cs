@@ -40,7 +40,7 @@ namespace MelriRia
 		private BonusWin bonusWin;
 		private bool isAutoSpinOn;
 		private float jackpotDisplayTimeCounter;
-		private float jackpotPeekTimer;
+		private float jackpotRiseTimer;
 		private bool shouldAutoRaiseBet;
 		
 		/// <summary>
@@ -49,7 +49,7 @@ namespace MelriRia
 		/// </summary>
 		public Dictionary<Vector2, GameObject> StickyWildSymbols;
 		
-		private readonly string tag = "MACHINE";
+		private readonly string flyingSackPauseTag = "MACHINE";
 		
 		/// <summary>
 		/// Screens waiting to be shown. Only the head is ever launched, and it stays in the queue
@@ -85,14 +85,14 @@ namespace MelriRia
 		private void onWin(IWin win) {
 			if(win.getWinType() == WIN_TYPE.SCATTER) {
 				machineView.Pause();
-				Coroutine con = StartCoroutine (DisplayScatter(win));
+				StartCoroutine (DisplayScatter(win));
 				
 				var parameters = new Dictionary<string, string>{{"won_free_spins", win.getWinAmount().ToString()}};
 				AnalyticsManager.sharedManager().reportEventWithStandardParameters(AnalyticsManager.CATEGORY_SCATTER, parameters);
 			} else if(win.getWinType() == WIN_TYPE.BONUS) {
                 machineView.Pause();
 				bonusWin = (BonusWin)win;
-				Coroutine con = StartCoroutine (DisplayBonus(bonusWin.getBonusScore()));
+				StartCoroutine (DisplayBonus(bonusWin.getBonusScore()));
 			} else if(win.getWinType() == WIN_TYPE.JACKPOT) {
 				machineView.Pause();
 				var deplayedJackpot = win as JackpotWin;
@@ -104,7 +104,7 @@ namespace MelriRia
 			} else if(win.getWinType() == WIN_TYPE.BIG_WIN) {
 				machineView.Pause();
 				var bigWin = (BigWin)win;
-				Coroutine coroutine = StartCoroutine (DisplayBigWin(bigWin));
+				StartCoroutine (DisplayBigWin(bigWin));
 				
 				var parameters = new Dictionary<string, string> {
 					{"amount", bigWin.getWinAmount().ToString()}
@@ -113,7 +113,7 @@ namespace MelriRia
 			}
 			else if(win.getWinType() == WIN_TYPE.LEVEL_UP) {
 				machineView.Pause();
-				Coroutine coroutine = StartCoroutine (DisplayLevelUp(win.getWinAmount()));
+				StartCoroutine (DisplayLevelUp(win.getWinAmount()));
 				
 				var parameters = new Dictionary<string, string> {
 					{"new_level", player.getLevel().ToString()}
@@ -121,7 +121,7 @@ namespace MelriRia
 				AnalyticsManager.sharedManager().reportEventWithStandardParameters(AnalyticsManager.CATEGORY_MACHINE_WIN_LEVELUP, parameters);
 			} else if(win.getWinType() == WIN_TYPE.FLYING_SACK){
 				var flyingSack = (FlyingSackWin) win;
-				machineView.Pause(tag);
+				machineView.Pause(flyingSackPauseTag);
 				StartCoroutine(DisplayFlyingSack(win.getWinAmount(), flyingSack.getSackWinType()));
 				
 				var parameters = new Dictionary<string, string> {
@@ -163,7 +163,7 @@ namespace MelriRia
 			// The jackpot screen opens 2 seconds after the win is reported.
 			yield return new WaitForSeconds(2f);
 			
-			var jackpotScreen = AbstractJackpotWinScreen.Create (settings.MACHINE_TAG, this.gameObject, jackpot.getWinAmount (), 
+			AbstractJackpotWinScreen.Create (settings.MACHINE_TAG, this.gameObject, jackpot.getWinAmount (), 
 				() => { machineView.Continue (); }
 				);
 			
@@ -240,7 +240,7 @@ namespace MelriRia
 			machineView.Pause(FIVE_OF_A_KIND_PAUSE_TAG);
 			yield return new WaitForSeconds(0f);
 			var FiveOfAKindScreenPrefab = ResourceManager.sharedManager.LoadPrefab(settings.data.fiveOfAKindPrefabName, settings.MACHINE_TAG);
-			var FiveOfAKindScreenInstance = Instantiate(FiveOfAKindScreenPrefab) as GameObject;
+			var FiveOfAKindScreenInstance = Instantiate(FiveOfAKindScreenPrefab);
 			var fiveOfAKindScreen = FiveOfAKindScreenInstance.GetComponent<Screen>();
 			fiveOfAKindScreen.onClose += (Screen s)=>
 			{
@@ -267,7 +267,7 @@ namespace MelriRia
 			yield return new WaitForSeconds (2);
 			
 			var availableBonusPrefab = ResourceManager.sharedManager.LoadPrefab(StaticConfig.BONUS_PREFAB_NAME, settings.MACHINE_TAG);
-			var avilableBonusObj = Instantiate(availableBonusPrefab) as GameObject;
+			var avilableBonusObj = Instantiate(availableBonusPrefab);
 			var avilableBonus = (IBonus) avilableBonusObj.GetComponent<AbstractBonus>();
 			avilableBonus.ShouldShowInstructions = false;
 
@@ -339,7 +339,7 @@ namespace MelriRia
 			if(settings.data.scatterConfiguration.hasRetrigger) {
 				if(spinService.getCurrentFreeSpins() - win.getWinAmount() > 0) {
 					if(settings.data.scatterConfiguration.freeSpinsRetrigger > 0) {
-						spinService.decreaseFreeSpinsFromSpinResult((int)((ScatterWin)win).getWinAmount());
+						spinService.decreaseFreeSpinsFromSpinResult((int)win.getWinAmount());
 						machineGUI.addedFreeSpinsAnimation(settings.data.scatterConfiguration.freeSpinsRetrigger);
 						spinService.addFreeSpinsToSpinResult(settings.data.scatterConfiguration.freeSpinsRetrigger);
 					} else {
@@ -363,7 +363,7 @@ namespace MelriRia
 			
 			// Adjusts the free spins only when the scatter screen closes, so the counter changes
 			// once the player has seen the award.
-			var scatterScreen = ScatterWinScreenFactory.Create (settings, win, gameObject, (IWin scatterWin) => {
+			ScatterWinScreenFactory.Create (settings, win, gameObject, (IWin scatterWin) => {
 				spinService.decreaseFreeSpinsFromSpinResult (scatter.DecreaseFreeSpins);
 				spinService.addFreeSpinsToSpinResult (scatter.AdditionalFreeSpins);
 				machineGUI.setFreeSpins (spinService.getCurrentFreeSpins ());
@@ -390,7 +390,7 @@ namespace MelriRia
 						if (lineWin.symbolType == OddsData.SYMBOLS.SCATTER)			// dont displat five scatters if is a scatter
 							continue;
 						
-						Coroutine coroutine = StartCoroutine(DisplayFiveOfAKind());
+						StartCoroutine(DisplayFiveOfAKind());
 						break;
 					}
 				}
@@ -539,7 +539,7 @@ namespace MelriRia
 					 getIBackgroundChanger().RestoreBackground();
 				}
 			}
-			AsyncOperation asyncOp = Resources.UnloadUnusedAssets();
+			Resources.UnloadUnusedAssets();
 			
 			foreach(var displayer in sideExperienceLists){
 				displayer.DisplaySideExperienceOnSpinEnd();
@@ -648,12 +648,12 @@ namespace MelriRia
 			settings = this.GetComponent<MachineSettings> ();
 			if (machineGUI == null){
 				if(machineGUIPrefab != null){
-					machineGUI = ((GameObject) Instantiate (machineGUIPrefab)).GetComponent<MachineGUI> ();
+					machineGUI = Instantiate (machineGUIPrefab).GetComponent<MachineGUI> ();
 					machineGUI.transform.parent = transform;
 				} else {
 					if(settings.data.useMenuPrefab){
 						var prefab = ResourceManager.sharedManager.LoadPrefab(SpinMenu.MENU_PREFAB_PATH, settings.MACHINE_TAG);
-						GameObject gui = Instantiate(prefab) as GameObject;
+						GameObject gui = Instantiate(prefab);
 						machineGUI = gui.GetComponent<MachineGUI>();
 						machineGUI.transform.parent = transform;
 						AnchoredCameraSetter cameraAnchor = gui.GetComponent<AnchoredCameraSetter>(); 
@@ -666,7 +666,7 @@ namespace MelriRia
 			
 			
 			var coinsRainPrefab = ResourceManager.sharedManager.LoadPrefab("CoinsRain", settings.MACHINE_TAG);
-			coinsRainPrefab = Instantiate(coinsRainPrefab) as GameObject;
+			coinsRainPrefab = Instantiate(coinsRainPrefab);
 			
 			coinsRainPrefab.transform.parent = this.transform;
 			if(settings.data.shouldDisableQuickSpin){
@@ -835,12 +835,12 @@ namespace MelriRia
 			
 			if(settings.PROGRESSIVE_JACKPOT_CONFIGURATION.hasProgressiveJackpot){
 				var progressiveJackpotPrefab = ResourceManager.sharedManager.LoadPrefab("ProgressiveJackpot", settings.MACHINE_TAG);
-				var progressiveJackpotInstance = Instantiate(progressiveJackpotPrefab) as GameObject;
+				var progressiveJackpotInstance = Instantiate(progressiveJackpotPrefab);
 				var progressiveJackpotScreen = progressiveJackpotInstance.GetComponent<ProgressiveJackpotScreen>();	
 				progressiveJackpotInstance.transform.parent = this.transform;
 				
 				Symbol symbol = machineView.getReelSystem().InstantiateSymbol(settings.MACHINE_TAG);
-				symbol.setSymbol(11, settings.SYMBOL_SPRITES_DEFINITIONS.GetSymbolSpriteNames(OddsData.SYMBOLS.JACKPOT), settings.HEIGHT_CONFIGURATION);
+				symbol.setSymbol((int)OddsData.SYMBOLS.JACKPOT, settings.SYMBOL_SPRITES_DEFINITIONS.GetSymbolSpriteNames(OddsData.SYMBOLS.JACKPOT), settings.HEIGHT_CONFIGURATION);
 				
 				// The bet callback moves to the smallest bet index for the requested amount, but
 				// only if the player's level allows it.
@@ -848,7 +848,6 @@ namespace MelriRia
 					symbol, 
 					(int requestedBet) => {
 						int newBetIndex =  LevelComponent.getMinimumIndexbyAmount(requestedBet);
-						int maxBet = getMaximalBetIndex();
 						if(newBetIndex <= getMaximalBetIndex()) {
 							betIndex = newBetIndex;
 							refreshGUIBetInfo();
@@ -869,7 +868,7 @@ namespace MelriRia
 			if(data.promotionType.Equals(AdManager.SLIDING_OFFER_PROMOTION_TYPE)) {
 				if(slidingOffer == null) {
 					var slidingOfferPrefab = ResourceManager.sharedManager.LoadPrefab(data.prefabName, settings.MACHINE_TAG);
-					var slidingOfferObject = Instantiate(slidingOfferPrefab) as GameObject;
+					var slidingOfferObject = Instantiate(slidingOfferPrefab);
 					slidingOffer = slidingOfferObject.GetComponent<SlidingOffer>();
 					slidingOffer.transform.parent = transform;
 					data.loadPromotionTexture (delegate(Texture2D texture) {
@@ -967,7 +966,7 @@ namespace MelriRia
 		private void onSpecialGift(SpecialGift specialGift) {	// show special gift
 			var specialGiftScreenPrefab = ResourceManager.sharedManager.LoadPrefab(StaticConfig.SPECIAL_GIFT_PREFAB_NAME);
 			specialGift.loadPromotionTexture(delegate() {
-					var specialGiftScreenObject = Instantiate(specialGiftScreenPrefab) as GameObject;
+					var specialGiftScreenObject = Instantiate(specialGiftScreenPrefab);
 					SpecialGiftScreen specialGiftScreen = specialGiftScreenObject.GetComponent<SpecialGiftScreen>();
 					specialGiftScreen.Show(specialGift, delegate() {
 						machineGUI.setLevel(player.getLevel());
@@ -1006,7 +1005,7 @@ namespace MelriRia
 				if(!launcher.wasLaunched) {
 					machineView.Pause();
 					launcher.Launch(()=> {
-						ScreenLauncher l = pauseQueue.Dequeue();
+						pauseQueue.Dequeue();
 						onPauseSpot();
 					});
 				}
@@ -1125,7 +1124,7 @@ namespace MelriRia
 		/// The highest allowed bet index grows with level. It is -1 when the level allows no bets.
 		/// </summary>
 		private int getMaximalBetIndex() {
-			return (int)settings.GetPossibleBets(player.getLevel()).Count - 1;
+			return settings.GetPossibleBets(player.getLevel()).Count - 1;
 		}
 		
 		private void setBetUpState(bool state) {
@@ -1153,9 +1152,9 @@ namespace MelriRia
 		}
 		
 		private void refreshJackpots() {
-			int currentBetLevel = getBet();
+			int currentBet = getBet();
 			foreach (var jackpot in settings.PROGRESSIVE_JACKPOT_CONFIGURATION.progressiveJackpots) {
-				machineGUI.setProgressiveJackpotStatus (jackpot.jackpotType, currentBetLevel >= jackpot.minimumBet);
+				machineGUI.setProgressiveJackpotStatus (jackpot.jackpotType, currentBet >= jackpot.minimumBet);
 			}
 		}
 		
@@ -1241,8 +1240,8 @@ namespace MelriRia
 		}
 		
 		private void infoPressed() {
-			var prefabName = ResourceManager.sharedManager.LoadPrefab(StaticConfig.PAY_TABLE_PREFAB, settings.MACHINE_TAG);
-			GameObject info = Instantiate(prefabName) as GameObject; 
+			var prefab = ResourceManager.sharedManager.LoadPrefab(StaticConfig.PAY_TABLE_PREFAB, settings.MACHINE_TAG);
+			Instantiate(prefab); 
 			AnalyticsManager.sharedManager().reportEvent(AnalyticsManager.PAY_TABLE_OPENED);
 		}
 		
@@ -1405,7 +1404,7 @@ namespace MelriRia
 		/// </summary>
 		void setStickyWildEffects()
 		{
-			bool randomWildSoundAlreadyPlayedForMachineSymbolRefresh = false;
+			bool wildSoundAlreadyPlayed = false;
 			if(settings.MACHINE_TYPE == MachineType.NORMAL && settings.ENABLE_STICKY_WILDS) {
 				if(StickyWildSymbols != null)
 				{
@@ -1422,18 +1421,18 @@ namespace MelriRia
 								{
 									continue;
 								} 
-								else if (reels[reelIndex].symbolList[symbolIndex].symbolIndex == 10)
+								else if (reels[reelIndex].symbolList[symbolIndex].symbolIndex == (int)OddsData.SYMBOLS.WILD)
 								{
 									AudioClip wildSound = null;
-									if (!randomWildSoundAlreadyPlayedForMachineSymbolRefresh)
+									if (!wildSoundAlreadyPlayed)
 									{
 										wildSound = ResourceManager.sharedManager.LoadSound(StaticConfig.WORD_EXPANDING, settings.MACHINE_TAG);
-										randomWildSoundAlreadyPlayedForMachineSymbolRefresh = true;
+										wildSoundAlreadyPlayed = true;
 									}
 									var symbol = machineView.getReelSystem().InstantiateSymbol(settings.MACHINE_TAG);
 									var symbolObject = symbol.gameObject;
 									symbolObject.transform.position = reels[reelIndex].symbolList[symbolIndex].transform.position + new Vector3(0, 0, -1.0f);
-									symbol.setSymbol(10, wildSymbolsNames, settings.HEIGHT_CONFIGURATION);
+									symbol.setSymbol((int)OddsData.SYMBOLS.WILD, wildSymbolsNames, settings.HEIGHT_CONFIGURATION);
 									SymbolAnimator.StickyWildSpinEffect(symbolObject);
 									var aura = SymbolAnimator.AddStickyWildLightEffect(symbolObject, settings.MACHINE_TAG);
 									aura.name = "StickyWildAura";
@@ -1461,21 +1460,21 @@ namespace MelriRia
 		}
 		
 		private void showFlyingSack(long winAmount, SackWinType sackType){
-			GameObject sackScreen = null;
+			GameObject sackScreenPrefab = null;
 			if(sackType == SackWinType.SMALL){
-				sackScreen = ResourceManager.sharedManager.LoadPrefab(StaticConfig.FLYING_SACK_PREFAB_NAME, settings.MACHINE_TAG);
+				sackScreenPrefab = ResourceManager.sharedManager.LoadPrefab(StaticConfig.FLYING_SACK_PREFAB_NAME, settings.MACHINE_TAG);
 			} else if(sackType == SackWinType.BIG){
-				sackScreen = ResourceManager.sharedManager.LoadPrefab(StaticConfig.BIG_FLYING_SACK_PREFAB_NAME, settings.MACHINE_TAG);
+				sackScreenPrefab = ResourceManager.sharedManager.LoadPrefab(StaticConfig.BIG_FLYING_SACK_PREFAB_NAME, settings.MACHINE_TAG);
 			}
 			
 			// An unknown sack type resumes the tagged pause, so the reels are not left paused.
-			if(sackScreen == null){
+			if(sackScreenPrefab == null){
 				LogManager.sharedManager.LogError("Can not find sack prefab");
-				machineView.Continue(tag);
+				machineView.Continue(flyingSackPauseTag);
 				return;
 			}
 			
-			GameObject sackScreenObj = Instantiate(sackScreen) as GameObject;
+			GameObject sackScreenObj = Instantiate(sackScreenPrefab);
 			IFlyingSackScreen flyingSack = (IFlyingSackScreen) sackScreenObj.GetComponent(typeof(IFlyingSackScreen));
 			flyingSack.setOnClosedAction(onFlyingSackEnd);
 			flyingSack.setInitialCoinAmount(winAmount, getBet() * getLines());
@@ -1494,7 +1493,7 @@ namespace MelriRia
 								
 			winAmountOnGUI += flyingSackWinAmount;
 			machineGUI.setWinAmount (winAmountOnGUI);
-			machineView.Continue (tag);
+			machineView.Continue (flyingSackPauseTag);
 		}
 		
 		private void showBonusWin(long i_BonusWin) {
@@ -1508,10 +1507,10 @@ namespace MelriRia
 		}
 		
 		void openSettings() {
-			ISettingsScreen settingsScreen = SettingsScreen.Create(settings.MACHINE_TAG,
+			SettingsScreen.Create(settings.MACHINE_TAG,
 																	player.getDeviceId(), 
 																	this.gameObject,
-																	(IPlayer)player
+																	player
 																	);
 			AnalyticsManager.sharedManager().reportEvent (AnalyticsManager.SETTINGS_OPENED);
 		}
@@ -1519,7 +1518,7 @@ namespace MelriRia
 		void openPayTable() {
 			var prefabName = StaticConfig.PAY_TABLE_PREFAB;
 			var prefab = ResourceManager.sharedManager.LoadPrefab(prefabName, settings.MACHINE_TAG);
-			GameObject info = Instantiate(prefab) as GameObject; 
+			Instantiate(prefab); 
 			AnalyticsManager.sharedManager().reportEvent(AnalyticsManager.PAY_TABLE_OPENED);
 		}
 		
@@ -1534,7 +1533,7 @@ namespace MelriRia
 		
 		//inner calculation part
 		private void raiseBetToMaximum() {
-			betIndex = (int)(settings.GetPossibleBets(player.getLevel()).Count - 1);
+			betIndex = settings.GetPossibleBets(player.getLevel()).Count - 1;
 		}
 		public void raiseBet() {
 			if(betIndex < (settings.GetPossibleBets(player.getLevel()).Count - 1)) {
@@ -1684,12 +1683,12 @@ namespace MelriRia
 				if(lineWinGainAnimator != null) {
 					lineWinGainAnimator.Reset();
 				}
-				if(resetBalanceCoroutine != null)
+				if(resetWinAmountCoroutine != null)
 				{
-					StopCoroutine(resetBalanceCoroutine);
+					StopCoroutine(resetWinAmountCoroutine);
 					machineGUI.setWinAmount(winAmountOnGUI);
 				}
-				resetBalanceCoroutine = StartCoroutine(ResetWinAmountCoroutine());
+				resetWinAmountCoroutine = StartCoroutine(ResetWinAmountCoroutine());
 				machineGUI.setButtonsToInSpinState(true, settings.MACHINE_TYPE, settings.ENABLE_STOP_SPIN);
 				hasStarted = true;
 				if(isAutoSpinOn) {
@@ -1719,7 +1718,7 @@ namespace MelriRia
 			}
 		}
 		
-		Coroutine resetBalanceCoroutine;
+		Coroutine resetWinAmountCoroutine;
 		/// <summary>
 		/// After 1 second, shows whatever total has built up so far.
 		/// </summary>
@@ -1727,7 +1726,7 @@ namespace MelriRia
 		{
 			yield return new WaitForSeconds(1.0f);
 			machineGUI.setWinAmount(winAmountOnGUI);
-			resetBalanceCoroutine = null;
+			resetWinAmountCoroutine = null;
 		}
 		
 		
@@ -1753,11 +1752,11 @@ namespace MelriRia
 		{
 			if(GameConfig.data != null) {
 				if (settings.JACKPOT_CONFIGURATION.hasJackpot) {
-					jackpotPeekTimer += Time.deltaTime;
+					jackpotRiseTimer += Time.deltaTime;
 					// Subtracting the interval keeps the remainder. Example: interval 2 and 2.1
 					// seconds gathered gives one tick, and 0.1 carries over.
-					if (jackpotPeekTimer > settings.JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds) {
-						jackpotPeekTimer -= settings.JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds;
+					if (jackpotRiseTimer > settings.JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds) {
+						jackpotRiseTimer -= settings.JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds;
 
 						data.Jackpot += settings.JACKPOT_CONFIGURATION.jackpotRisePerTick;
 						machineGUI.setJackpot (data.Jackpot);
@@ -1788,9 +1787,9 @@ namespace MelriRia
 			
 			if(GameConfig.data != null) {
 				if(settings.PROGRESSIVE_JACKPOT_CONFIGURATION.hasProgressiveJackpot) {
-					jackpotPeekTimer += Time.deltaTime;
-					if(jackpotPeekTimer > settings.PROGRESSIVE_JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds) {
-						jackpotPeekTimer -= settings.PROGRESSIVE_JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds;
+					jackpotRiseTimer += Time.deltaTime;
+					if(jackpotRiseTimer > settings.PROGRESSIVE_JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds) {
+						jackpotRiseTimer -= settings.PROGRESSIVE_JACKPOT_CONFIGURATION.jackpotRiseIntervalSeconds;
 						foreach (var currProgressiveJackpot in settings.PROGRESSIVE_JACKPOT_CONFIGURATION.progressiveJackpots) {
 							switch (currProgressiveJackpot.jackpotType) {
 							case eJackpotType.BRONZE:

@@ -41,8 +41,7 @@ public class AssetBundleManager : MonoBehaviour
 	private static AssetBundleManager Create()
 	{
 	   GameObject go = new GameObject("AssetBundleManager");
-		AssetBundleManager mgr = go.AddComponent<AssetBundleManager>();
-		return mgr;
+		return go.AddComponent<AssetBundleManager>();
 	}
 
 	private void OnDestroy()
@@ -123,8 +122,7 @@ public class AssetBundleManager : MonoBehaviour
 		{
 			versionOnLocal = PlayerPreferencesWriter.GetInt(assetBundleName + "_version");
 		}
-	   bool toDownload = !Caching.IsVersionCached(assetBundleName + "_assetBundle", assetCfg.getVersion()) || versionOnLocal != assetCfg.getVersion();
-		return toDownload;
+		return !Caching.IsVersionCached(assetBundleName + "_assetBundle", assetCfg.getVersion()) || versionOnLocal != assetCfg.getVersion();
 	}
 
 	public void DownloadAssetBundlesForStage(StageRequirements requirements, IPlayer player)
@@ -152,10 +150,10 @@ public class AssetBundleManager : MonoBehaviour
 			DownloadAssetBundle(bundle, player, delegate(string bundleName, float progress)
 			{
 			   int bundlesCount = requirements.getRequiredAssetBundles().Count;
-			   int bundleIndex2 = requirements.getRequiredAssetBundles().IndexOf(bundleName);
+			   int reportingBundleIndex = requirements.getRequiredAssetBundles().IndexOf(bundleName);
 			   // Overall stage progress: with 4 bundles, bundle index 2 at 0.5 gives 2/4 + 0.5/4 =
 			   // 0.625.
-			   float progressNormalized = (float)bundleIndex2 / (float)bundlesCount + progress / bundlesCount;
+			   float progressNormalized = (float)reportingBundleIndex / bundlesCount + progress / bundlesCount;
 				if (onDownloadProgressChange != null)
 				{
 					onDownloadProgressChange(requirements.stageName, progressNormalized);
@@ -178,24 +176,24 @@ public class AssetBundleManager : MonoBehaviour
 				{
 				   // Continues after the bundle that just finished, found by name. A name listed
 				   // twice resumes after its first occurrence.
-				   int bundleIndex3 = requirements.getRequiredAssetBundles().IndexOf(bundleName) + 1;
-					startDownloadForBundleInStage(requirements, bundleIndex3, player, isLocalDownload && info.localDownload, OnComplete);
+				   int nextBundleIndex = requirements.getRequiredAssetBundles().IndexOf(bundleName) + 1;
+					startDownloadForBundleInStage(requirements, nextBundleIndex, player, isLocalDownload && info.localDownload, OnComplete);
 				}
 			});
 		}
 		else
 		{
-		   DownloadCompletionInfo info2 = new DownloadCompletionInfo();
-			info2.stageName = requirements.stageName;
-			info2.result = AssetBundleManager.DownloadCompletionResult.DownloadSucceeded;
-			info2.localDownload = isLocalDownload;
+		   DownloadCompletionInfo stageInfo = new DownloadCompletionInfo();
+			stageInfo.stageName = requirements.stageName;
+			stageInfo.result = AssetBundleManager.DownloadCompletionResult.DownloadSucceeded;
+			stageInfo.localDownload = isLocalDownload;
 			if (onDownloadCompleted != null)
 			{
-				onDownloadCompleted(requirements.stageName, info2);
+				onDownloadCompleted(requirements.stageName, stageInfo);
 			}
 			if (OnComplete != null)
 			{
-				OnComplete(requirements.stageName, info2);
+				OnComplete(requirements.stageName, stageInfo);
 			}
 		}
 	}
@@ -225,13 +223,13 @@ public class AssetBundleManager : MonoBehaviour
 		}
 	   AssetBundleConfiguration assetBundleConfiguration = getAssetBundleConfigurations(bundleName);
 	   bool toDownload = needToDownloadAssetBundle(bundleName);
-	   AssetBundleDownloadProcess process2 = new AssetBundleDownloadProcess(bundleName);
-		process2.reportProgress += reportProgress;
-		process2.OnDownloadComplete += OnComplete;
+	   AssetBundleDownloadProcess newProcess = new AssetBundleDownloadProcess(bundleName);
+		newProcess.reportProgress += reportProgress;
+		newProcess.OnDownloadComplete += OnComplete;
 		// Registered before any asynchronous work so that overlapping requests find it. Every exit
 		// path must remove it again, or later requests for this bundle keep attaching to a process
 		// that never completes.
-		currentDownloadProcesses.Add(bundleName, process2);
+		currentDownloadProcesses.Add(bundleName, newProcess);
 		if (toDownload)
 		{
 			if (assetBundleConfiguration.name == bundleName)
@@ -251,8 +249,7 @@ public class AssetBundleManager : MonoBehaviour
 							// Clears cached versions below the configured one before fetching the
 							// server URL.
 							RemovePreviousAsstBundleVersions(bundleName + "_assetBundle", assetBundleConfiguration.getVersion());
-	   IEnumerator assetBundle = loadAssetBundle(url, bundleName, assetBundleConfiguration.getVersion(), false);
-	   Coroutine assetProcess = StartCoroutine(assetBundle);
+	   StartCoroutine(loadAssetBundle(url, bundleName, assetBundleConfiguration.getVersion(), false));
 						}
 						else
 						{
@@ -269,23 +266,21 @@ public class AssetBundleManager : MonoBehaviour
 		}
 		else
 		{
-	   IEnumerator assetBundle2 = loadAssetBundle(bundleName + "_assetBundle", bundleName, assetBundleConfiguration.getVersion(), true);
-	   Coroutine assetProcess2 = StartCoroutine(assetBundle2);
+	   StartCoroutine(loadAssetBundle(bundleName + "_assetBundle", bundleName, assetBundleConfiguration.getVersion(), true));
 		}
 	}
 
 	/// <summary>
-	/// Unloads only bundles of the old stage that the new stage does not need. Despite its name,
-	/// old_unused is true when the bundle is still needed.
+	/// Unloads only bundles of the old stage that the new stage does not need.
 	/// </summary>
 	public void unloadOldStageAndKeepNewStage(StageRequirements oldStageRequirements, StageRequirements newStageRequirement)
 	{
-		foreach (string stage in oldStageRequirements.getRequiredAssetBundles())
+		foreach (string bundleName in oldStageRequirements.getRequiredAssetBundles())
 		{
-			bool old_unused = newStageRequirement.getRequiredAssetBundles().Contains(stage);
-			if (!old_unused)
+			bool isStillNeeded = newStageRequirement.getRequiredAssetBundles().Contains(bundleName);
+			if (!isStillNeeded)
 			{
-				UnloadAssetBundle(stage);
+				UnloadAssetBundle(bundleName);
 			}
 		}
 	}
@@ -296,7 +291,7 @@ public class AssetBundleManager : MonoBehaviour
 		{
 			// Unload(true) also destroys objects already loaded from the bundle.
 			loadedAssetBundles[bundleName].Unload(true);
-			bool removed = loadedAssetBundles.Remove(bundleName);
+			loadedAssetBundles.Remove(bundleName);
 		}
 	}
 
@@ -353,7 +348,7 @@ public class AssetBundleManager : MonoBehaviour
 		loadedAssetBundles[bundleName] = bundle;
 		PlayerPreferencesWriter.SetInt(bundleName + "_version", version);
 		currentDownloadProcesses[bundleName].reportSuccess(localDownload);
-		bool removed = currentDownloadProcesses.Remove(bundleName);
+		currentDownloadProcesses.Remove(bundleName);
 	}
 
 	/// <summary>

@@ -23,7 +23,7 @@ namespace MelriRia
 		public List<UnityEngine.Vector3> menuItemsPositions;
 
 
-		private GUIBalanceComponent component;
+		private GUIBalanceComponent balanceComponent;
 
 		public tk2dTextMesh levelLabel;
 		public tk2dUIProgressBar levelProgress;
@@ -38,7 +38,7 @@ namespace MelriRia
 		private Dictionary<string, SlotBonanzaLobbyMachineButton> machineButtons = new Dictionary<string, SlotBonanzaLobbyMachineButton>();
 		private Dictionary<string, bool> stageLockStates = new Dictionary<string, bool>();
 
-		private SlotBonanzaLobbyPersistentData v_persistentData;
+		private SlotBonanzaLobbyPersistentData persistentData;
 
 		public UnityEngine.GameObject rightArrow;
 		public UnityEngine.GameObject leftArrow;
@@ -57,7 +57,7 @@ namespace MelriRia
 		public UnityEngine.GameObject themeButtonPrefab;
 
 		private UnityEngine.Vector3 size;
-		private UnityEngine.Vector3 TopRightCorner;
+		private UnityEngine.Vector3 screenCenterWorld;
 
 		private UnityEngine.Vector2 ButtonSize;
 
@@ -66,22 +66,22 @@ namespace MelriRia
 		private GoTween newPagePositioner;
 
 		void Awake(){
-			component = GUIBalanceComponent.Create(balanceText, gameObject);
+			balanceComponent = GUIBalanceComponent.Create(balanceText, gameObject);
 			levelComponent = new GUILevelComponent(levelProgress, levelLabel, levelProgressLabel);
 		
 			// The page index lives on a separate named object so a later lobby instance can reopen
 			// on the same page; it is created only if no object with that name exists yet.
-			var c = UnityEngine.GameObject.Find(TAG.VAR_M10DI0NDQA.ToString());
+			var persistentDataObject = UnityEngine.GameObject.Find(TAG.VAR_M10DI0NDQA.ToString());
 
-			if(c == null){
-				c = new UnityEngine.GameObject(TAG.VAR_M10DI0NDQA.ToString());
-				c.AddComponent<SlotBonanzaLobbyPersistentData>();
+			if(persistentDataObject == null){
+				persistentDataObject = new UnityEngine.GameObject(TAG.VAR_M10DI0NDQA.ToString());
+				persistentDataObject.AddComponent<SlotBonanzaLobbyPersistentData>();
 			}
 
-			v_persistentData = c.GetComponent<SlotBonanzaLobbyPersistentData>();
-			currentMenuPageIndex = v_persistentData.m_currentPage;
+			persistentData = persistentDataObject.GetComponent<SlotBonanzaLobbyPersistentData>();
+			currentMenuPageIndex = persistentData.m_currentPage;
 
-			// Must run before LoadPage, which reads TopRightCorner to place the sliding pages.
+			// Must run before LoadPage, which reads screenCenterWorld to place the sliding pages.
 			InitPositioningVariables();
 			LoadPage(currentMenuPageIndex);
 			
@@ -109,11 +109,10 @@ namespace MelriRia
 		private void InitPositioningVariables(){
 			// A throwaway button is instantiated only to measure its sprite bounds, then
 			// destroyed.
-			var buttonTest = UnityEngine.Object.Instantiate(themeButtonPrefab) as UnityEngine.GameObject;
+			var buttonTest = UnityEngine.Object.Instantiate(themeButtonPrefab);
 
-			// Despite the name, this is the world point at the screen centre; its x is the slide
-			// offset for pages.
-			TopRightCorner = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Screen.width/2, UnityEngine.Screen.height/2, 0));
+			// The world point at the screen centre; its x is the slide offset for pages.
+			screenCenterWorld = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Screen.width/2, UnityEngine.Screen.height/2, 0));
 			size = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, 0));
 			ButtonSize = buttonTest.GetComponent<SlotBonanzaLobbyMachineButton>().enabledState.GetComponent<tk2dSprite>().GetBounds().size;
 
@@ -141,7 +140,7 @@ namespace MelriRia
 				index = SlotBonanzaLobbyConstants.GetFirstPage();
 			}
 
-			v_persistentData.m_currentPage = index;
+			persistentData.m_currentPage = index;
 
 
 			// Requires currentPage to already hold a page, because the old one is tweened away and
@@ -156,11 +155,11 @@ namespace MelriRia
 			// With no direction (the first load from Awake), dest stays at zero and the new page
 			// is not offset before its tween.
 			if(direction == SwipeDirection.Right){
-				dest = new UnityEngine.Vector3(-TopRightCorner.x, 0, 0);
-				page.transform.position = new UnityEngine.Vector3(TopRightCorner.x, 0, 0);
+				dest = new UnityEngine.Vector3(-screenCenterWorld.x, 0, 0);
+				page.transform.position = new UnityEngine.Vector3(screenCenterWorld.x, 0, 0);
 			}else if(direction == SwipeDirection.Left){
-				dest = new UnityEngine.Vector3(TopRightCorner.x, 0, 0);
-				page.transform.position = new UnityEngine.Vector3(-TopRightCorner.x, 0, 0);
+				dest = new UnityEngine.Vector3(screenCenterWorld.x, 0, 0);
+				page.transform.position = new UnityEngine.Vector3(-screenCenterWorld.x, 0, 0);
 			}
 
 			// A page still sliding in is first put in its place, so it leaves from there and the
@@ -240,9 +239,9 @@ namespace MelriRia
 
 			var i = 0;
 			for(var j = 0; j < machinesPerPage; j++){
-				var machine = (SlotBonanzaMachineData)pageMachines[j];
+				var machine = pageMachines[j];
 
-				var item = UnityEngine.Object.Instantiate(themeButtonPrefab) as UnityEngine.GameObject;
+				var item = UnityEngine.Object.Instantiate(themeButtonPrefab);
 
 				item.transform.parent = page.transform;
 
@@ -275,12 +274,12 @@ namespace MelriRia
 		}
 
 		private void positionAfterDownloadButton( UnityEngine.GameObject machineButton, int nextItemIndex){
-			var bc = machineButton.transform.Find(TAG.VAR_M1000MTM3Nw.ToString()).transform.position;
+			var childPosition = machineButton.transform.Find(TAG.VAR_M1000MTM3Nw.ToString()).transform.position;
 			// Moves the named child down by its vertical distance to the next slot. Example: child
 			// y 100 and next slot y 40 give 100 - 60 = 40.
-			bc.y = bc.y - System.Math.Abs(bc.y-getMenuItemPositionAtIndex(nextItemIndex).y);
+			childPosition.y = childPosition.y - System.Math.Abs(childPosition.y-getMenuItemPositionAtIndex(nextItemIndex).y);
 
-			machineButton.transform.Find(TAG.VAR_M1000MTM3Nw.ToString()).transform.position = bc;
+			machineButton.transform.Find(TAG.VAR_M1000MTM3Nw.ToString()).transform.position = childPosition;
 
 		}
 
@@ -306,10 +305,8 @@ namespace MelriRia
 			sprite.color = from;
 
 
-			var config1 = new GoTweenConfig().colorProp(TAG.VAR_MjUxNDg.ToString(), to, false);
-			var tween = new GoTween(sprite, duration, config1, (t)=> {});
-
-			return tween;
+			var config = new GoTweenConfig().colorProp(TAG.VAR_MjUxNDg.ToString(), to, false);
+			return new GoTween(sprite, duration, config, (t)=> {});
 		}
 
 		private void BlinkArrows(){
@@ -340,16 +337,16 @@ namespace MelriRia
 				var right = rightArrow.GetComponentInChildren<tk2dSprite>();
 				var left = leftArrow.GetComponentInChildren<tk2dSprite>();
 				
-				var semiTransparentColor = right.color;
+				var transparentColor = right.color;
 				
-				semiTransparentColor.a = 0;
+				transparentColor.a = 0;
 				var colorWhite =  UnityEngine.Color.white;
 
-				arrowRightFade.append(TweenSpriteColor(right, colorWhite, semiTransparentColor, 0.7f));
-				arrowRightFade.append(TweenSpriteColor(right, semiTransparentColor, colorWhite, 0.7f));
+				arrowRightFade.append(TweenSpriteColor(right, colorWhite, transparentColor, 0.7f));
+				arrowRightFade.append(TweenSpriteColor(right, transparentColor, colorWhite, 0.7f));
 				
-				arrowLeftFade.append(TweenSpriteColor(left, colorWhite, semiTransparentColor, 0.7f));
-				arrowLeftFade.append(TweenSpriteColor(left, semiTransparentColor, colorWhite, 0.7f));
+				arrowLeftFade.append(TweenSpriteColor(left, colorWhite, transparentColor, 0.7f));
+				arrowLeftFade.append(TweenSpriteColor(left, transparentColor, colorWhite, 0.7f));
 			}
 			
 			arrowRightFade.play();
@@ -391,13 +388,13 @@ namespace MelriRia
 			collectButton.setEnabled(canCollect);
 		}
 		public override void setBalance(long balance){
-			component.setBalance(balance, 1.0f);
+			balanceComponent.setBalance(balance, 1.0f);
 		}
 		public override void setBalanceImmediate(long balance){
-			component.setImmediate(balance);
+			balanceComponent.setImmediate(balance);
 		}
 		public override void setBalance(long balance, float duration){
-			component.setBalance(balance, duration);
+			balanceComponent.setBalance(balance, duration);
 		}
 		public override void shootCoinsAnimation(){
 			Tools.ShootCoinsAt(collectButton.transform.position + STACK_DESTINATION_RELATIVE_POSITION, balanceText.transform.position + STACK_DESTINATION_RELATIVE_POSITION, 2.0f, 20, this);
@@ -406,10 +403,10 @@ namespace MelriRia
 		public override void shootCoinsAnimationFromPosition(UnityEngine.Vector3 shootingSourcePosition){
 			// The coins start one unit closer to the camera than the source, and the target takes
 			// the same z so the path stays on one plane.
-			var rSbt = shootingSourcePosition - new UnityEngine.Vector3(0, 0, 1);
-			var rBalanceText = new UnityEngine.Vector3(balanceText.transform.position.x, balanceText.transform.position.y, rSbt.z);
+			var coinsStart = shootingSourcePosition - new UnityEngine.Vector3(0, 0, 1);
+			var coinsTarget = new UnityEngine.Vector3(balanceText.transform.position.x, balanceText.transform.position.y, coinsStart.z);
 			
-			Tools.ShootCoinsAt(rSbt,  rBalanceText, 1.0f, 7, this);
+			Tools.ShootCoinsAt(coinsStart,  coinsTarget, 1.0f, 7, this);
 		}
 		
 		//MachineDownload
@@ -423,13 +420,13 @@ namespace MelriRia
 			// On failure, the button is told only after the player closes the failure popup.
 			if(!downloadSucceeded){
 				SetUIStatus(false);
-				var dialog = UnityEngine.Object.Instantiate(_downloadFailedPopupPrefab) as UnityEngine.GameObject;
+				var dialog = UnityEngine.Object.Instantiate(_downloadFailedPopupPrefab);
 				dialog.transform.parent = transform;
 				var pos = dialog.transform.position;
 				pos.z -= 5;
 				dialog.transform.position = pos;
-				var c = dialog.GetComponent<LobbyDownloadFailedPopup>();
-				c.Show(()=>{
+				var failedPopup = dialog.GetComponent<LobbyDownloadFailedPopup>();
+				failedPopup.Show(()=>{
 					SetUIStatus(true);
 					if(machineButtons.ContainsKey(stageName)){
 						machineButtons[stageName].onStageDownloadCompleted(downloadSucceeded, resultString);

@@ -94,7 +94,7 @@ public class SlotBonanzaLobbyMachineButton : MonoBehaviour {
 		// stacked popups.
 		button.enabled = false;
 		
-		var popup = Instantiate(_machineLockedPopupPrefab) as GameObject;
+		var popup = Instantiate(_machineLockedPopupPrefab);
 		popup.transform.parent = transform;
 		var popupPos = buttonCenterPlaceholder.transform.position;
 		// The popup is placed 10 units toward the camera from the button's centre.

@@ -17,7 +17,7 @@ namespace MelriRia
             {
                 // A new list is built on every read, so callers can modify it without affecting
                 // later reads.
-                List<string> prefabs = new List<string>()
+                return new List<string>()
                 {
                     "REQUIRED_PREFAB_1",
                     "REQUIRED_PREFAB_2",
@@ -27,7 +27,6 @@ namespace MelriRia
                     "REQUIRED_PREFAB_6",
                     "REQUIRED_PREFAB_7"
                 };
-                return prefabs;
             }
         }
 

@@ -17,7 +17,7 @@ namespace MelriRia
 		
 		private List<Symbol> m_underlyingSymbols = new List<Symbol>();
 
-		private string m_symbolSound;
+		private string m_resourceRequestTag;
 
 		public Action<IAnimatedSymbol> onAnimatedSymbolSplit {
 			get;
@@ -31,7 +31,7 @@ namespace MelriRia
 		}
 		
 		public void setResourceRequestString (string resourceString) {
-			m_symbolSound = resourceString;
+			m_resourceRequestTag = resourceString;
 		}
 		
 		public void addUnderlyingSymbol (Symbol symbol) {
@@ -69,7 +69,7 @@ namespace MelriRia
 		
 		private IEnumerator hugeSymbolAnimation () {
 			
-			SoundManager.sharedManager().playEffect (ResourceManager.sharedManager.LoadSound("Huge_Shrinking", m_symbolSound));
+			SoundManager.sharedManager().playEffect (ResourceManager.sharedManager.LoadSound("Huge_Shrinking", m_resourceRequestTag));
 			
 			GoTweenFlow flow = new GoTweenFlow ();
 			// The shrink takes 0 to 0.5 s and each underlying symbol grows from 0.5 to 1.0 s, so
@@ -102,15 +102,13 @@ namespace MelriRia
 			GoTweenConfig scaleConfig = new GoTweenConfig();
 			
 			ScaleTweenProperty prop = new ScaleTweenProperty (new Vector3 (scaleFactor, scaleFactor, 1));
-			GoTweenConfig tempConfig = scaleConfig.addTweenProperty (prop);
+			scaleConfig.addTweenProperty (prop);
 			
-			GoTweenConfig tempConfig2 = scaleConfig.setEaseType (easeType);
+			scaleConfig.setEaseType (easeType);
 			
-			GoTween scaleTween = new GoTween (gameObject.transform, tweenTime, scaleConfig, delegate(AbstractGoTween tween) {
+			return new GoTween (gameObject.transform, tweenTime, scaleConfig, delegate(AbstractGoTween tween) {
 				
 			});
-			
-			return scaleTween;
 		}
 		
 	}

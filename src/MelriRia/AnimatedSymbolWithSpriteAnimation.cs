@@ -7,7 +7,7 @@ namespace MelriRia
 {
 	public class AnimatedSymbolWithSpriteAnimation : MonoBehaviour, IAnimatedSymbol
 	{	
-		private string m_symbolSprite;
+		private string m_resourceRequestTag;
 		private GameObject m_spriteAnimationInstance = null;
 		private bool m_animationObjectInitialized = false;
 		
@@ -34,7 +34,7 @@ namespace MelriRia
 		/// Runs at most once. The prefab name comes from the first underlying symbol, so at least
 		/// one symbol must be added before the first animation request.
 		/// </summary>
-		private void Instantiate ()
+		private void instantiateSpriteAnimation ()
 		{
 			if (m_animationObjectInitialized) {
 				return;
@@ -44,13 +44,11 @@ namespace MelriRia
 
 			string spriteName = m_underlyingSymbols [0].GetGraphicsNodeSpriteName ();
 
-			string tempSpriteName = spriteName + "_SpriteAnimation";
-			GameObject animationForSymbol = ResourceManager.sharedManager.LoadPrefab (tempSpriteName, m_symbolSprite);
+			string animationPrefabName = spriteName + "_SpriteAnimation";
+			GameObject animationForSymbol = ResourceManager.sharedManager.LoadPrefab (animationPrefabName, m_resourceRequestTag);
 			
 			if (animationForSymbol != null) {
-				// Inside this class the unqualified Instantiate name resolves to the private
-				// overload, so the argument makes this call Object.Instantiate.
-				m_spriteAnimationInstance = Instantiate (animationForSymbol) as GameObject;
+				m_spriteAnimationInstance = Instantiate (animationForSymbol);
 				m_spriteAnimationInstance.transform.parent = gameObject.transform;
 				// A slight negative z offset draws the animation in front of the symbol it covers.
 				m_spriteAnimationInstance.transform.localPosition = new Vector3 (0, 0, -0.1f);
@@ -71,7 +69,7 @@ namespace MelriRia
 		}
 		
 		public void setResourceRequestString (string resourceString) {
-			m_symbolSprite = resourceString;
+			m_resourceRequestTag = resourceString;
 		}
 		
 		public IEnumerator getAnimationForEvent (SymbolAnimationEvents animationEvent, bool soundShouldPlay = true) {
@@ -80,7 +78,7 @@ namespace MelriRia
 		
 		public IEnumerator getAnimationForEvent (SymbolAnimationEvents animationEvent, int reelNumber, bool soundShouldPlay = true)
 		{	
-			Instantiate ();
+			instantiateSpriteAnimation ();
 			
 			if (m_spriteAnimationInstance == null) {
 				return null;

@@ -104,8 +104,7 @@ namespace MelriRia
 			StartCoroutine(shootingRoutine(m_SackObject.transform.position, coinStart, coinDestination, durationPerCoin, delayPerCoin, numberOfCoins, coinPrefab));	
 			// With 20 coins, 0.1s apart and 0.25s each, the last coin lands at 19 * 0.1 + 0.25 =
 			// 2.15s, so the screen closes only after every coin has arrived.
-			float durationOfShootingAnimation = (numberOfCoins -1 ) * delayPerCoin + durationPerCoin;	
-			return durationOfShootingAnimation;
+			return (numberOfCoins -1 ) * delayPerCoin + durationPerCoin;	
 		}	
 		#endregion
 		
@@ -119,7 +118,7 @@ namespace MelriRia
 		}
 		public void StartMoving ()
 		{
-			Coroutine c = StartCoroutine(startMovingRoutine());		
+			StartCoroutine(startMovingRoutine());		
 		}
 		IEnumerator startMovingRoutine()
 		{
@@ -188,13 +187,13 @@ namespace MelriRia
 			// QuadInOut.
 			scoreconfig.setEaseType (GoEaseType.QuadInOut);
 			float duration = 3f;
-			var delta = new GoTween (scoreText.transform, duration, scoreconfig, delegate(AbstractGoTween tween) {
+			var scoreTween = new GoTween (scoreText.transform, duration, scoreconfig, delegate(AbstractGoTween tween) {
 				scoreTextObj.SetActive(false);
 			});
-			var meshRenderer = scoreTextObj.GetComponent<TMPro.TextMeshPro>();
-			if(meshRenderer != null)
-				Go.addTween(meshRenderer.Fade(duration, 0));
-			Go.addTween (delta);
+			var scoreTextMesh = scoreTextObj.GetComponent<TMPro.TextMeshPro>();
+			if(scoreTextMesh != null)
+				Go.addTween(scoreTextMesh.Fade(duration, 0));
+			Go.addTween (scoreTween);
 		}	
 			
 		
@@ -206,7 +205,7 @@ namespace MelriRia
 			
 			for(int i=0; i<numberOfCoins; i++)
 			{
-				GameObject coin = Instantiate(coinPrefab) as GameObject;
+				GameObject coin = Instantiate(coinPrefab);
 				// A tiny negative z draws each coin in front of the sack at its start point.
 				coin.transform.position = from + new Vector3(0f,0f,-0.001f);
 				//tween the coin

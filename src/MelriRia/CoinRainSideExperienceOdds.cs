@@ -9,8 +9,8 @@ namespace MelriRia
 public class CoinRainSideExperienceOdds : ISideExperienceOdds, ISideExperienceOddsDebug
 {
 
-	private int _t_onceEveryXSpins;
-	private float _t_totalBetModifier;
+	private int _lastParsedOnceEveryXSpins;
+	private float _lastParsedTotalBetModifier;
 
 	private int _onceEveryXSpins;
 	public int onceEveryXSpins
@@ -66,8 +66,8 @@ public class CoinRainSideExperienceOdds : ISideExperienceOdds, ISideExperienceOd
 			LoadDevaolts();
 		}
 
-		_t_onceEveryXSpins = onceEveryXSpins;
-		_t_totalBetModifier = totalBetModifier;
+		_lastParsedOnceEveryXSpins = onceEveryXSpins;
+		_lastParsedTotalBetModifier = totalBetModifier;
 
 	}
 

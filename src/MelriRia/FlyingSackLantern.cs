@@ -90,14 +90,13 @@ namespace MelriRia
 			
 			// The shrink lasts about 55–60% of the duration, so its length varies slightly from
 			// lantern to lantern. For example, with a duration of 2, it takes 1.1–1.2s.
-			GoTween fadeOut = lantern.transform.scaleTo((duration / 2.0f) + (duration * UnityEngine.Random.Range(0.05f, 0.1f)), 0);
-			fadeOut.easeType = GoEaseType.ExpoOut;
-			fadeOut.setOnCompleteHandler((tween) => 
+			GoTween shrinkTween = lantern.transform.scaleTo((duration / 2.0f) + (duration * UnityEngine.Random.Range(0.05f, 0.1f)), 0);
+			shrinkTween.easeType = GoEaseType.ExpoOut;
+			shrinkTween.setOnCompleteHandler((tween) => 
 				                                 {
-					int numberOfCoins = 10;
-					// Seven coins are fired here, not numberOfCoins, and they fly straight to the
-					// balance kept at the lantern's z.
-					Coroutine c = StartCoroutine(shootingRoutine(lantern.transform.position, new Vector3(balanceDestination.x, balanceDestination.y, lantern.transform.position.z), 0.5f, 0.1f, 7, coinPrefab));	
+					// Seven coins are fired here, and they fly straight to the balance kept at the
+					// lantern's z.
+					StartCoroutine(shootingRoutine(lantern.transform.position, new Vector3(balanceDestination.x, balanceDestination.y, lantern.transform.position.z), 0.5f, 0.1f, 7, coinPrefab));	
 					// onOutOfScreen is raised right after the coin coroutine starts, while the
 					// coins are still flying.
 					this.onOutOfScreen(this);
@@ -106,7 +105,7 @@ namespace MelriRia
 			scoreObjectText.text = "+" + Tools.getNumericFormatString(score);	
 			scoreObject.transform.position = lantern.transform.position;
 			scoreObject.SetActive(true);
-			GoTween scoreUp = scoreObject.transform.localPositionTo(duration, scoreObject.transform.localPosition + new Vector3(0,75,0));			
+			scoreObject.transform.localPositionTo(duration, scoreObject.transform.localPosition + new Vector3(0,75,0));			
 			
 			exitParticle.Play();
 		}	
@@ -121,23 +120,23 @@ namespace MelriRia
 			scoreObject.SetActive(true);
 			
 			//show
-			var config = new GoTweenConfig()
+			var showConfig = new GoTweenConfig()
 				.addTweenProperty(new FloatTweenProperty("opacity", 0.4f, false));
-			GoTween showTween = new GoTween(this, 0.5f, config, delegate(AbstractGoTween tween){});
+			GoTween showTween = new GoTween(this, 0.5f, showConfig, delegate(AbstractGoTween tween){});
 			
 			//chain
 			GoTweenChain chain = new GoTweenChain();
 			chain.append(showTween);
 			// The chain goes: fade in to 0.4 over 0.5s, hold for 1s, then fade out over 2s.
-			GoTweenChain delayedChain = chain.appendDelay(1.0f);
+			chain.appendDelay(1.0f);
 			
 			//hide
-			var config2 = new GoTweenConfig()
+			var hideConfig = new GoTweenConfig()
 				.addTweenProperty(new FloatTweenProperty("opacity", 0.0f, false));
-			GoTween tween2 = new GoTween(this, 2.0f, config2, delegate(AbstractGoTween tween){});
-			GoTweenChain delayedChain2 = chain.append(tween2);
+			GoTween hideTween = new GoTween(this, 2.0f, hideConfig, delegate(AbstractGoTween tween){});
+			chain.append(hideTween);
 			// The score starts shrinking to zero when the fade-out begins.
-			tween2.setOnBeginHandler( (tween) => { Go.addTween(scoreObject.transform.scaleTo(2.0f, new Vector3(0,0,1)));
+			hideTween.setOnBeginHandler( (tween) => { Go.addTween(scoreObject.transform.scaleTo(2.0f, new Vector3(0,0,1)));
 			});
 			
 			chain.play();
@@ -147,7 +146,7 @@ namespace MelriRia
 		{						
 			for(int i=0; i<numberOfCoins; i++)
 			{
-				GameObject coin = Instantiate(coinPrefab) as GameObject;
+				GameObject coin = Instantiate(coinPrefab);
 				// A tiny negative z draws each coin in front of the lantern.
 				coin.transform.position = from + new Vector3(0f,0f,-0.001f);
 				//tween the coin

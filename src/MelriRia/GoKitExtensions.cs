@@ -23,9 +23,7 @@ namespace MelriRia {
 			var prop = new ColorTweenProperty( "color", new Color(target.color.r, target.color.g, target.color.b, alpha), false );
 			config.addTweenProperty( prop );
 
-			var tween = new GoTween( target, duration, config );
-			
-			return tween;
+			return new GoTween( target, duration, config );
 		}
 
 		/// <summary>
@@ -34,7 +32,6 @@ namespace MelriRia {
 		/// </summary>
 		public static GoTween FadeUUShader( this SpriteRenderer target, float duration, float alpha )
 		{
-			Color curColor = target.material.GetColor("_FaceColor");
 			Color newColor = new Color(target.color.r, target.color.g, target.color.b, alpha);
 			var tween = target.material.colorTo(duration, newColor , "_FaceColor");
 			tween.easeType = GoEaseType.Linear;
@@ -50,17 +47,13 @@ namespace MelriRia {
 			var config = new GoTweenConfig();
 			config.addTweenProperty( prop );
 
-			var tween = new GoTween( target, duration, config );
-
-			return tween;
+			return new GoTween( target, duration, config );
 		}
 
 		public static GoTween Fade (this TMPro.TextMeshPro target, float duration, float alpha) {
 			var prop = new ColorTweenProperty( "color", new Color(target.color.r, target.color.g, target.color.b, alpha), false );
 			var config = new GoTweenConfig().addTweenProperty(prop);
-			var tween = new GoTween( target, duration, config );
-
-			return tween;
+			return new GoTween( target, duration, config );
 		}
 
 
@@ -71,10 +64,8 @@ namespace MelriRia {
 		{
 			PositionPathTweenProperty pathProp = new PositionPathTweenProperty(path, false, false, GoLookAtType.None, null );
 			
-			var prop = new GoTweenConfig().addTweenProperty( pathProp );
-			var tween = new GoTween( target, duration, prop );
-			
-			return tween;
+			var config = new GoTweenConfig().addTweenProperty( pathProp );
+			return new GoTween( target, duration, config );
 		}
 
 	}

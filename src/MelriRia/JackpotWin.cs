@@ -5,7 +5,7 @@ namespace MelriRia {
 	public class JackpotWin : IWin {
 		private WIN_TYPE winType;
 		private long winAmount;
-		private eJackpotType eJackpotType;
+		private eJackpotType jackpotType;
 
 		/// <summary>
 		/// The amount arrives as int and is widened to long, so a single jackpot win cannot exceed
@@ -14,12 +14,12 @@ namespace MelriRia {
 		public JackpotWin(int winAmount, eJackpotType jackpotType) {
 			this.winType = WIN_TYPE.JACKPOT;
 			this.winAmount = winAmount;
-			this.eJackpotType = jackpotType;
+			this.jackpotType = jackpotType;
 		}
 
 		public eJackpotType JackpotType {
 			get {
-				return this.eJackpotType;
+				return this.jackpotType;
 			}
 		}
 

@@ -16,8 +16,8 @@ namespace MelriRia
 		public Sprite lineIndicatorToPut;
 		private Sprite lineIndicatorSprite;
 
-		private SpriteRenderer lineIndicator1;
-		private SpriteRenderer lineIndicator2;
+		private SpriteRenderer leftLineIndicator;
+		private SpriteRenderer rightLineIndicator;
 
 		private void Awake ()
 		{
@@ -30,11 +30,11 @@ namespace MelriRia
 			reelsBackgroundSpriteRenderer = transform.FindChild ("SlotMachine").GetComponent<SpriteRenderer> ();
 			reelsBackgroundImage = reelsBackgroundSpriteRenderer.sprite;
 
-			lineIndicator1 = transform.FindChild("LineIndicatorLeft").GetComponent<SpriteRenderer>();
-			lineIndicator2 = transform.FindChild("LineIndicatorRight").GetComponent<SpriteRenderer>();
+			leftLineIndicator = transform.FindChild("LineIndicatorLeft").GetComponent<SpriteRenderer>();
+			rightLineIndicator = transform.FindChild("LineIndicatorRight").GetComponent<SpriteRenderer>();
 			// Only the left indicator's sprite is saved, and RestoreBackground puts it on both
 			// indicators, so the two must start with the same artwork.
-			lineIndicatorSprite = lineIndicator1.sprite;
+			lineIndicatorSprite = leftLineIndicator.sprite;
 		}
 
 		/// <summary>
@@ -44,16 +44,16 @@ namespace MelriRia
 		{
 			backgroundImageSpriteRenderer.sprite = backgroundImageToPut;
 			reelsBackgroundSpriteRenderer.sprite = reelsBackgroundToPut;
-			lineIndicator1.sprite = lineIndicatorToPut;
-			lineIndicator2.sprite = lineIndicatorToPut;
+			leftLineIndicator.sprite = lineIndicatorToPut;
+			rightLineIndicator.sprite = lineIndicatorToPut;
 		}
 
 		public void RestoreBackground ()
 		{
 			backgroundImageSpriteRenderer.sprite = backgroundImage;
 			reelsBackgroundSpriteRenderer.sprite = reelsBackgroundImage;
-			lineIndicator1.sprite = lineIndicatorSprite;
-			lineIndicator2.sprite = lineIndicatorSprite;
+			leftLineIndicator.sprite = lineIndicatorSprite;
+			rightLineIndicator.sprite = lineIndicatorSprite;
 		}
 	}
 }

@@ -111,8 +111,7 @@ namespace MelriRia {
 
         public bool IsTallWilds () {
             // Wilds count as tall only when their height is more than one cell.
-            bool isTall = data.heightConfiguration.wildDimensions.height > 1;
-            return isTall;
+            return data.heightConfiguration.wildDimensions.height > 1;
         }
 
         /// <summary>

@@ -191,8 +191,8 @@ namespace MelriRia {
 
 			if(PlayerPreferencesWriter.HasKey(GameData.NEXT_COLLECT_ENTRY_TAG)) {
 				// Convert.ToInt64 throws if the stored string is not an integer.
-				long temp = Convert.ToInt64(PlayerPreferencesWriter.GetString(GameData.NEXT_COLLECT_ENTRY_TAG));
-				this.nextCollectDate = DateTime.FromBinary(temp);
+				long nextCollectBinary = Convert.ToInt64(PlayerPreferencesWriter.GetString(GameData.NEXT_COLLECT_ENTRY_TAG));
+				this.nextCollectDate = DateTime.FromBinary(nextCollectBinary);
 			}
 
 			if(PlayerPreferencesWriter.HasKey(GameData.SEEN_BONUS_ENTRY_TAG)) {

@@ -112,17 +112,17 @@ namespace MelriRia
 						// Slides down by floatingTextSteep (55 units) over 0.5 s, holds 4 s, then
 						// slides back up; one run lasts about 5 s.
 						Vector3 target = banner.transform.localPosition - new Vector3(0.0f, floatingTextSteep, 0.0f);
-						var localPosition1 = GoKitTweenExtensions.localPositionTo(banner.transform, 0.5f, target, false);
-						localPosition1.easeType = textEase;
-						goTweenChain.append(localPosition1);
+						var slideDownTween = GoKitTweenExtensions.localPositionTo(banner.transform, 0.5f, target, false);
+						slideDownTween.easeType = textEase;
+						goTweenChain.append(slideDownTween);
 
 						goTweenChain.appendDelay(4.0f);
 
 						// Back to the reset position, where the banner still is while the chain is built.
 						target = banner.transform.localPosition;
-						var localPosition = GoKitTweenExtensions.localPositionTo(banner.transform, 0.5f, target, false);
-						localPosition.easeType = textEase;
-						goTweenChain.append(localPosition);
+						var slideBackTween = GoKitTweenExtensions.localPositionTo(banner.transform, 0.5f, target, false);
+						slideBackTween.easeType = textEase;
+						goTweenChain.append(slideBackTween);
             
 						goTweenChain.setOnCompleteHandler((tween) => {
 								isAnimationRunning = false;

@@ -10,7 +10,7 @@ namespace MelriRia {
 
 		private int bet;
 
-		private eJackpotType eJackpotType;
+		private eJackpotType jackpotType;
 
 		public ProgressiveJackpot (ProgressiveJackpotConfiguration jackpotConfiguration, IMachineData machineData, int bet) {
 			this.bet = bet;
@@ -32,7 +32,7 @@ namespace MelriRia {
 		/// </summary>
 		public eJackpotType JackpotType {
 			get {
-				return this.eJackpotType;
+				return this.jackpotType;
 			}
 		}
 
@@ -47,7 +47,7 @@ namespace MelriRia {
 
 				// Reset on every call so a tier from an earlier lookup cannot block a lower tier
 				// now.
-				this.eJackpotType = eJackpotType.REGULAR;
+				this.jackpotType = eJackpotType.REGULAR;
 
 				// Entry order does not matter: a tier only replaces the current one when its enum
 				// value is higher, so the highest qualifying tier wins.
@@ -60,24 +60,24 @@ namespace MelriRia {
 						switch (jackpotParams.jackpotType)
 						{
 							case eJackpotType.BRONZE:
-								if (eJackpotType.BRONZE > this.eJackpotType)
+								if (eJackpotType.BRONZE > this.jackpotType)
 								{
 									currentJackpot = machineData.BronzeJackpot;
-									this.eJackpotType = eJackpotType.BRONZE;
+									this.jackpotType = eJackpotType.BRONZE;
 								}
 							break;
 							case eJackpotType.SILVER:
-								if (eJackpotType.SILVER > this.eJackpotType)
+								if (eJackpotType.SILVER > this.jackpotType)
 								{
 									currentJackpot = machineData.SilverJackpot;
-									this.eJackpotType = eJackpotType.SILVER;
+									this.jackpotType = eJackpotType.SILVER;
 								}
 							break;
 							case eJackpotType.GOLD:
-							if (eJackpotType.GOLD > this.eJackpotType)
+							if (eJackpotType.GOLD > this.jackpotType)
 								{
 									currentJackpot = machineData.GoldJackpot;
-									this.eJackpotType = eJackpotType.GOLD;
+									this.jackpotType = eJackpotType.GOLD;
 								}
 							break;
 						}

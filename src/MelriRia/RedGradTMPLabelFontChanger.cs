@@ -34,14 +34,14 @@ namespace MelriRia
 			colorGradient.bottomLeft = this.color;
 			colorGradient.bottomRight = this.color;
 			base.GetComponent<TextMeshPro>().colorGradient = colorGradient;
-			base.GetComponent<TextMeshPro>().outlineColor = (Color32)this.color;
+			base.GetComponent<TextMeshPro>().outlineColor = this.color;
 		}
 
 		public void RevertColorToEnabledBet()
 		{
 			base.GetComponent<TextMeshPro>().colorGradient = this.vertexGradient;
 			// The outline goes back to white rather than to a saved value.
-			base.GetComponent<TextMeshPro>().outlineColor = (Color32)this.outlineTextColor;
+			base.GetComponent<TextMeshPro>().outlineColor = this.outlineTextColor;
 		}
 	}
 }

@@ -129,19 +129,19 @@ namespace MelriRia
 
 			setActualSymbols(actualSymbols);
 		}
-	    private int[][] GetIntChansChannext(int[][] channel)
+	    private int[][] CopyIntGrid(int[][] grid)
 	    {
-		    ArrayList resultChannels = new ArrayList();
-		    for (int i = 0; i < channel.Length; i++)
+		    ArrayList copiedRows = new ArrayList();
+		    for (int i = 0; i < grid.Length; i++)
 		    {
-			    ArrayList curr = new ArrayList();
-			    for (int j = 0; j < channel[i].Length; j++)
+			    ArrayList row = new ArrayList();
+			    for (int j = 0; j < grid[i].Length; j++)
 			    {
-				    curr.Add(channel[i][j]);
+				    row.Add(grid[i][j]);
 			    }
-			    resultChannels.Add(curr.ToArray(typeof (int)));
+			    copiedRows.Add(row.ToArray(typeof (int)));
 		    }
-		    return (int[][]) resultChannels.ToArray(typeof (int[]));
+		    return (int[][]) copiedRows.ToArray(typeof (int[]));
 	    }
 
 		/// <summary>

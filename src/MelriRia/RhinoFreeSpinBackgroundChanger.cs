@@ -37,7 +37,7 @@ namespace MelriRia
 
         public Sprite reelsBackgroundToPut;
         private Sprite reelsBackgroundOriginal;
-        private SpriteRenderer reelsBackgroundOriginalRenderer;
+        private SpriteRenderer reelsBackgroundRenderer;
 
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace MelriRia
             backgroundRenderer = transform.FindChild("BG").GetComponent<SpriteRenderer>();
             backgroundImageDefault = backgroundRenderer.sprite;
 
-            reelsBackgroundOriginalRenderer = transform.FindChild("BG_Reels").GetComponent<SpriteRenderer>();
-            reelsBackgroundOriginal = reelsBackgroundOriginalRenderer.sprite;
+            reelsBackgroundRenderer = transform.FindChild("BG_Reels").GetComponent<SpriteRenderer>();
+            reelsBackgroundOriginal = reelsBackgroundRenderer.sprite;
 
             bottomDaskboardDefaultSprite = bottomDashboard.sprite;
             upperDashBoardDefault = upperDashboard.sprite;
@@ -66,7 +66,7 @@ namespace MelriRia
         public void ChangeBackground()
         {
             backgroundRenderer.sprite = backgroundImageToPut;
-            reelsBackgroundOriginalRenderer.sprite = reelsBackgroundToPut;
+            reelsBackgroundRenderer.sprite = reelsBackgroundToPut;
 
             upperDashboard.sprite = upperDashBoardSprite;
             bottomDashboard.sprite = bottomDashboardSprite;
@@ -78,7 +78,7 @@ namespace MelriRia
         public void RestoreBackground()
         {
             backgroundRenderer.sprite = backgroundImageDefault;
-            reelsBackgroundOriginalRenderer.sprite = reelsBackgroundOriginal;
+            reelsBackgroundRenderer.sprite = reelsBackgroundOriginal;
 
             upperDashboard.sprite = upperDashBoardDefault;
             bottomDashboard.sprite = bottomDaskboardDefaultSprite;

@@ -69,35 +69,35 @@ namespace MelriRia
 
                 var fadeIn = star.starSprite.Fade(timeInterval, 1.0f);
                 star.starSprite.transform.localScale = Vector3.one;
-                var scaleTwo = star.starSprite.transform.scaleTo(1.6f,  Vector3.one * 0.2f);
+                var shrinkTween = star.starSprite.transform.scaleTo(1.6f,  Vector3.one * 0.2f);
                 var fadeOut = star.starSprite.Fade(timeInterval, 0.0f);
 
-                var rotateTwo = star.starSprite.transform.localEulerAnglesTo(1.6f, new Vector3(0.0f, 0.0f, 560.0f));
+                var spinTween = star.starSprite.transform.localEulerAnglesTo(1.6f, new Vector3(0.0f, 0.0f, 560.0f));
 
                 var move = starObject.transform.FollowPath(1.8f, pathSpline);
                 
                 // Stars are staggered 0.2 s apart; each fades out at 1.6 s after its start, ending
                 // around 1.8 s, when the move finishes.
-                flow.insert(timeInterval * (float)i, rotateTwo);
-                flow.insert(timeInterval * (float)i, move);
-                flow.insert(timeInterval * (float)i, fadeIn);
-                flow.insert(timeInterval * (float)i, scaleTwo);
+                flow.insert(timeInterval * i, spinTween);
+                flow.insert(timeInterval * i, move);
+                flow.insert(timeInterval * i, fadeIn);
+                flow.insert(timeInterval * i, shrinkTween);
 
-                var fadeTimeFlow = flow.insert((timeInterval * (float)i) + 1.6f, fadeOut);
+                flow.insert((timeInterval * i) + 1.6f, fadeOut);
 
                 starObjects.Add(star);
             }
 
             flow.setOnCompleteHandler((tween) => {
 
-                foreach(var os in starObjects) {
+                foreach(var star in starObjects) {
 
                     // Particles are detached and left to self-destruct, so trails finish after the
                     // star object is destroyed.
-                    os.particleSystem.transform.parent = null;
-                    os.particleSystem.Stop();
-                    var destruct = os.particleSystem.gameObject.AddComponent<CFX_AutoDestructShuriken>();
-                    UnityEngine.Object.Destroy(os.gameObject);
+                    star.particleSystem.transform.parent = null;
+                    star.particleSystem.Stop();
+                    star.particleSystem.gameObject.AddComponent<CFX_AutoDestructShuriken>();
+                    UnityEngine.Object.Destroy(star.gameObject);
                 }
 
                 starObjects.Clear();

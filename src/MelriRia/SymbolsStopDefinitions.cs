@@ -22,8 +22,8 @@ namespace MelriRia {
                 LogManager.sharedManager.LogError("Sprite name was not configured for " + symbol);
             }
             // A missing entry is logged first, then throws here.
-            int currentPosition = Mathf.Min(stopCount, symbolStopDefinition.numberOfStopSounds);
-            string soundName = string.Format("common/Symbols/{0}/{1}", symbol.ToString().ToLower(), currentPosition.ToString());
+            int soundNumber = Mathf.Min(stopCount, symbolStopDefinition.numberOfStopSounds);
+            string soundName = string.Format("common/Symbols/{0}/{1}", symbol.ToString().ToLower(), soundNumber.ToString());
             return ResourceManager.sharedManager.LoadSound(soundName, resourceRequestTag);
         }
 

@@ -11,7 +11,7 @@ namespace MelriRia {
 
         private Sprite reelsBackgroundOriginal;
 
-        private SpriteRenderer reelsBackgroundOriginalRenderer;
+        private SpriteRenderer reelsBackgroundRenderer;
 
         /// <summary>
         /// Requires children named "BG" and "BG_Reels"; FindChild returning null throws here.
@@ -21,20 +21,20 @@ namespace MelriRia {
             backgroundRenderer = transform.FindChild("BG").GetComponent<SpriteRenderer>();
             backgroundImageDefault = backgroundRenderer.sprite;
 
-            reelsBackgroundOriginalRenderer = transform.FindChild("BG_Reels").GetComponent<SpriteRenderer>();
-            reelsBackgroundOriginal = reelsBackgroundOriginalRenderer.sprite;
+            reelsBackgroundRenderer = transform.FindChild("BG_Reels").GetComponent<SpriteRenderer>();
+            reelsBackgroundOriginal = reelsBackgroundRenderer.sprite;
         }
 
         public void ChangeBackground()
         {
             backgroundRenderer.sprite = backgroundImageToPut;
-            reelsBackgroundOriginalRenderer.sprite = reelsBackgroundToPut;
+            reelsBackgroundRenderer.sprite = reelsBackgroundToPut;
         }
 
         public void RestoreBackground()
         {
             backgroundRenderer.sprite = backgroundImageDefault;
-            reelsBackgroundOriginalRenderer.sprite = reelsBackgroundOriginal;
+            reelsBackgroundRenderer.sprite = reelsBackgroundOriginal;
         }
     }
 

@@ -22,8 +22,8 @@ namespace MelriRia{
 			this.onScatterWinComplete = onComplete;
 			this.win = win;
 			
-			// The cast drops any fraction of the win amount. This must follow line 24, because the
-			// setter writes through txtFreeSpins.
+			// The cast drops any fraction of the win amount. This must follow the txtFreeSpins
+			// assignment above, because the setter writes through it.
 			FreeSpins = (int) win.getWinAmount();
 		}
 		

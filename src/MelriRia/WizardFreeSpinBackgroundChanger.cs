@@ -14,7 +14,7 @@ namespace MelriRia
 
         private Sprite reelsBackgroundOriginal;
 
-        private SpriteRenderer reelsBackgroundOriginalRenderer;
+        private SpriteRenderer reelsBackgroundRenderer;
 
         public GameObject menuToHideOnTransition;
         
@@ -31,8 +31,8 @@ namespace MelriRia
             backgroundRenderer = transform.FindChild("BG").GetComponent<SpriteRenderer>();
             backgroundImageDefault = backgroundRenderer.sprite;
 
-            reelsBackgroundOriginalRenderer = transform.FindChild("BG_Reels").GetComponent<SpriteRenderer>();
-            reelsBackgroundOriginal = reelsBackgroundOriginalRenderer.sprite;
+            reelsBackgroundRenderer = transform.FindChild("BG_Reels").GetComponent<SpriteRenderer>();
+            reelsBackgroundOriginal = reelsBackgroundRenderer.sprite;
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace MelriRia
         public void ChangeBackground()
         {
             backgroundRenderer.sprite = backgroundImageToPut;
-            reelsBackgroundOriginalRenderer.sprite = reelsBackgroundToPut;
+            reelsBackgroundRenderer.sprite = reelsBackgroundToPut;
 
             float transitionDuration = 3.0f;
 
@@ -59,7 +59,7 @@ namespace MelriRia
             // free spins.
             lightningEffectObject.SetActive(false);
             backgroundRenderer.sprite = backgroundImageDefault;
-            reelsBackgroundOriginalRenderer.sprite = reelsBackgroundOriginal;
+            reelsBackgroundRenderer.sprite = reelsBackgroundOriginal;
         }
 
         IEnumerator getMenuBackAfterTransition()

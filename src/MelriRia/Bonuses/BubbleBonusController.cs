@@ -14,10 +14,10 @@ namespace MelriRia.Bonuses
         /// pays its win once and resets to zero.
         /// </summary>
         public const int DEBUG_MODE = 1;
-        private int comboFulfilFishLength = 5;
+        private int comboFulfilBombLength = 5;
         private int comboFulfilSandClockLength = 4;
         private int comboFulfilGemLength = 4;
-        private int comboWinFish = 50;
+        private int comboWinBomb = 50;
         private int comboWinSandClock = 50;
         private int comboWinGem = 50;
 
@@ -27,9 +27,9 @@ namespace MelriRia.Bonuses
         public tk2dUIItem goButton;
         private int sumScore = 0;
         private int sumCombo = 0;
-        private int fishCount = 0;
-        private int sandClockCount = 0;
         private int gemCount = 0;
+        private int sandClockCount = 0;
+        private int bombCount = 0;
         public List<BubbleHandler> bubbleList =  new List<BubbleHandler>();
         public GameObject winText;
         public GameObject timeText;
@@ -46,7 +46,7 @@ namespace MelriRia.Bonuses
         public AudioClip backgroundMusic;
         public ParticleSystem coinFountainParticle;
         public GameObject bubblePopParticle;
-        int totalBubbleNumber = 30;
+        int remainingSeconds = 30;
         private System.Action<int> endBonusEvent;
         Screen thisScreen;
         public int timePauseCount = 0;
@@ -76,14 +76,14 @@ namespace MelriRia.Bonuses
             switch (bubbleType)
             {
                 case BUBBLE_TYPE.BOMB:
-                    gemCount++;
-                    if (gemCount == comboFulfilFishLength)
+                    bombCount++;
+                    if (bombCount == comboFulfilBombLength)
                     {
-                        gemCount = 0;
+                        bombCount = 0;
                         comboText.GetComponent<tk2dTextMesh>().text = "GEM CRUSHER";
-                        comboWinText.GetComponent<tk2dTextMesh>().text = "+"+comboWinFish;
+                        comboWinText.GetComponent<tk2dTextMesh>().text = "+"+comboWinBomb;
                         isUpdate = true;
-                        updateScore(comboWinFish);
+                        updateScore(comboWinBomb);
                     }
                     break;
                 case BUBBLE_TYPE.FREEZE_TIME:
@@ -98,10 +98,10 @@ namespace MelriRia.Bonuses
                     }
                     break;
                 case BUBBLE_TYPE.GEM:
-                    fishCount++;
-                    if (fishCount == comboFulfilGemLength)
+                    gemCount++;
+                    if (gemCount == comboFulfilGemLength)
                     {
-                        fishCount = 0;
+                        gemCount = 0;
                         comboText.GetComponent<tk2dTextMesh>().text = "PRIZE KILLER";
                         comboWinText.GetComponent<tk2dTextMesh>().text = "+" + comboWinGem;
                         isUpdate = true;
@@ -120,7 +120,7 @@ namespace MelriRia.Bonuses
                 comboLabel.SetActive(true);
                 SoundManager.sharedManager().playEffect(comboSound);
                 coinFountainParticle.Play();
-                var timer = StartCoroutine(comboRemoveLayer());
+                StartCoroutine(comboRemoveLayer());
                
                
             }
@@ -145,7 +145,7 @@ namespace MelriRia.Bonuses
             for (int i = 0; i < 3; i++)
             {
                 var tween = new GoTween(comboLabel.GetComponentsInChildren<tk2dTextMesh>()[i], 1f, goconfig);
-                GoTweenFlow insertTween = flow.insert(0f, tween);
+                flow.insert(0f, tween);
             }
             flow.setOnCompleteHandler(x =>
             {
@@ -200,9 +200,9 @@ namespace MelriRia.Bonuses
             thisScreen = GetComponent<Screen>();
             instance = this;
             updateScore(0);
-            // totalBubbleNumber is the remaining round time in seconds, shown here as the starting
-            // clock, e.g. 30 shows "0:30".
-            updateTime(totalBubbleNumber);
+            // The remaining round time in seconds is shown here as the starting clock, e.g. 30
+            // shows "0:30".
+            updateTime(remainingSeconds);
             bubbleSpawner.GetComponent<BubbleSpawner>().setActionTimePause(this.setTimePause);
             bubbleSpawner.GetComponent<BubbleSpawner>().setActionTimeResume(this.setTimeResume);
             bubbleSpawner.GetComponent<BubbleSpawner>().setActionControllerPopBubble(this.bubblePop);
@@ -232,7 +232,7 @@ namespace MelriRia.Bonuses
             // Moves the particle 100 units toward the camera on z so it draws in front of the
             // bubble.
             Vector3 particlePos = new Vector3(bubble.transform.position.x, bubble.transform.position.y, bubble.transform.position.z-100) ;
-            GameObject popParticle = (GameObject)Instantiate(bubblePopParticle, particlePos, Quaternion.identity);
+            GameObject popParticle = Instantiate(bubblePopParticle, particlePos, Quaternion.identity);
             popParticle.GetComponent<ParticleSystem>().Play();
         }
       
@@ -310,13 +310,13 @@ namespace MelriRia.Bonuses
         IEnumerator Timer()
         {
 
-            while (totalBubbleNumber > 0)
+            while (remainingSeconds > 0)
             {
                 
                 if (timePauseCount==0)
                 {
-                    totalBubbleNumber--;
-                    updateTime(totalBubbleNumber);
+                    remainingSeconds--;
+                    updateTime(remainingSeconds);
                 }
                 yield return new WaitForSeconds(1f);
                 

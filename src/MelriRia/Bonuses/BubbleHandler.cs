@@ -11,9 +11,9 @@ namespace MelriRia.Bonuses
     public class BubbleHandler : MonoBehaviour
     {
         public GameObject spawnPos;
-        private const int parm = 50;
-        private const int parm1 = 130;
-        private const int parm2 = 230;
+        private const int maxRiseAboveSpawn = 50;
+        private const int bombPopRadius = 130;
+        private const int bombPushRadius = 230;
         private const int parm3 = 2;
         public BUBBLE_TYPE bubbleType;
         public int bubbleLife=0;
@@ -37,12 +37,12 @@ namespace MelriRia.Bonuses
         }
 
         /// <summary>
-        /// A bubble that rises more than parm units above its spawn object is removed with state 0,
-        /// giving no score, and signals the spawner.
+        /// A bubble that rises more than maxRiseAboveSpawn units above its spawn object is removed
+        /// with state 0, giving no score, and signals the spawner.
         /// </summary>
         void Update()
         {
-            if (gameObject.transform.position.y>spawnPos.transform.position.y+parm)
+            if (gameObject.transform.position.y>spawnPos.transform.position.y+maxRiseAboveSpawn)
             {
                 popBubble(this,0);
                 if(tooManyBubblesAction!=null)
@@ -86,9 +86,9 @@ namespace MelriRia.Bonuses
         }
 
         /// <summary>
-        /// After a two-second fuse, bubbles closer than parm1 are popped with state 2 (scored and
-        /// combo-counted), except other bombs and hourglasses; bubbles from parm1 up to parm2 are
-        /// pushed away instead.
+        /// After a two-second fuse, bubbles closer than bombPopRadius are popped with state 2
+        /// (scored and combo-counted), except other bombs and hourglasses; bubbles from
+        /// bombPopRadius up to bombPushRadius are pushed away instead.
         /// </summary>
         IEnumerator triggerBomb(BubbleHandler thisObj)
         {
@@ -104,7 +104,7 @@ namespace MelriRia.Bonuses
             for (var i = BubbleBonusController.instance.bubbleList.Count - 1; i >= 0; i--)
             {
                 var bubble = BubbleBonusController.instance.bubbleList[i];
-                if (bubbleDistance(thisObj,bubble)<parm1)
+                if (bubbleDistance(thisObj,bubble)<bombPopRadius)
                 {
                    
                     if (thisObj != bubble)
@@ -114,9 +114,9 @@ namespace MelriRia.Bonuses
                     }
                     
                 }
-                else if (bubbleDistance(thisObj, bubble) >= parm1)
+                else if (bubbleDistance(thisObj, bubble) >= bombPopRadius)
                 {
-                    if (bubbleDistance(thisObj, bubble) < parm2)
+                    if (bubbleDistance(thisObj, bubble) < bombPushRadius)
                     {
                         AddExplosionForce(bubble.GetComponent<Rigidbody2D>(), 1500, thisObj.transform.position, 500);
                     }
@@ -130,12 +130,12 @@ namespace MelriRia.Bonuses
 
         void handleBomb(BubbleHandler thisBubble)
         {
-            var timer = StartCoroutine(triggerBomb(thisBubble));
+            StartCoroutine(triggerBomb(thisBubble));
         }
 
         void handleSandClock()
         {
-            var timer = StartCoroutine(triggerSandClock());
+            StartCoroutine(triggerSandClock());
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace MelriRia.Bonuses
                 }
                 if (spriteString != null)
                 {
-                    bool success = GetComponent<tk2dSprite>().SetSprite(spriteString);
+                    GetComponent<tk2dSprite>().SetSprite(spriteString);
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace MelriRia.Bonuses
         GoTweenFlow showRisingScore(GameObject gameObj,float duration)
         {
             Vector3 risingTextPos = new Vector3(gameObj.transform.position.x, gameObj.transform.position.y, gameObject.transform.position.z) ;
-            GameObject risingScoreObj = (GameObject)Instantiate(prefRisingScore, risingTextPos, Quaternion.identity);
+            GameObject risingScoreObj = Instantiate(prefRisingScore, risingTextPos, Quaternion.identity);
             GoTween twPosRise = risingScoreObj.transform.positionTo(duration, new Vector3(risingScoreObj.transform.position.x, risingScoreObj.transform.position.y + 100,-50));
             var config = new GoTweenConfig();
             var colorTweenProperty =
@@ -204,7 +204,7 @@ namespace MelriRia.Bonuses
             risingScoreObj.GetComponent<TextMeshPro>().text = "+" + ((int)bubbleType).ToString();
             var flow = new GoTweenFlow();
             flow.insert(0, twPosRise);
-            GoTweenFlow insertFlow=flow.insert(0,twColor);
+            flow.insert(0,twColor);
             flow.setOnCompleteHandler(x => {
                 Object.Destroy(risingScoreObj.gameObject);
             });
@@ -257,7 +257,7 @@ namespace MelriRia.Bonuses
                 string imageTag=Tags.regular_bubble + Random.Range(1,5).ToString()+Tags.regular_bubble_S;
                 if(imageTag!=null)
                 {
-                    bool success = GetComponent<tk2dSprite>().SetSprite(imageTag);
+                    GetComponent<tk2dSprite>().SetSprite(imageTag);
                 }
             }
         }

@@ -9,7 +9,7 @@ namespace MelriRia.Bonuses
     public class BubbleSpawner : MonoBehaviour
     {
         private const int shortestDistance = 20;
-        private const int longestDistance = 200;
+        private const int maxBubbleCount = 200;
         public static BubbleSpawner instance;
         public List<GameObject> prefList;
         public GameObject boundLeft;
@@ -32,7 +32,7 @@ namespace MelriRia.Bonuses
 
         void StartSpawning()
         {
-            var timer = StartCoroutine(Spawn());
+            StartCoroutine(Spawn());
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace MelriRia.Bonuses
             while (true)
             {
                 List<int> occupied_space = new List<int>();
-                if (BubbleBonusController.instance.bubbleList.Count < longestDistance)
+                if (BubbleBonusController.instance.bubbleList.Count < maxBubbleCount)
                 {
                     var spawn_amount = UnityEngine.Random.Range(5, 10);
 
@@ -93,7 +93,7 @@ namespace MelriRia.Bonuses
                                 break;
                         }
                         Vector3 spawnPos = new Vector3(random_x, spawnPoint.transform.position.y, gameObject.transform.position.z);
-                        GameObject bubbleGo = (GameObject)Instantiate(go, spawnPos, Quaternion.identity);
+                        GameObject bubbleGo = Instantiate(go, spawnPos, Quaternion.identity);
                         bubbleGo.transform.parent = transform;
                         var bubble = bubbleGo.GetComponent<BubbleHandler>();
                         BubbleBonusController.instance.bubbleList.Add(bubble);
@@ -110,7 +110,7 @@ namespace MelriRia.Bonuses
         }
         public void BeginSpawn()
         {
-            var timer = StartCoroutine(Spawn());
+            StartCoroutine(Spawn());
         }
 
         

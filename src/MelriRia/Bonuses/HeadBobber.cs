@@ -43,18 +43,18 @@ namespace MelriRia.Bonuses {
 				}
 			}
 			if(sinValue!=0){
-				float rotateValue = sinValue*bobbingAmount;
+				float bobOffset = sinValue*bobbingAmount;
 				// The distance moved this frame, clamped to 0..1, scales the bob, so slow steps
 				// bob less than full-speed ones.
 				float t = moveValue;
 				t=Mathf.Clamp(t,0,1);
-				rotateValue = t*rotateValue;
-				transform.localPosition = new Vector3(transform.localPosition.x,originalY+rotateValue,transform.localPosition.z);
+				bobOffset = t*bobOffset;
+				transform.localPosition = new Vector3(transform.localPosition.x,originalY+bobOffset,transform.localPosition.z);
 				// A footstep plays when the offset crosses from positive to negative, once per
 				// sine cycle.
-				if(rotateValue<0 && lastSin>0)
+				if(bobOffset<0 && lastSin>0)
 					SoundManager.sharedManager().playEffect(footstepClip);
-				lastSin=rotateValue;
+				lastSin=bobOffset;
 			}else{
 				transform.localPosition = new Vector3(transform.localPosition.x,originalY,transform.localPosition.z); 
 			}

@@ -103,7 +103,7 @@ namespace MelriRia.Bonuses {
 						roomPrefab = mazePrizeRoomObject;
 					}
 					
-					GameObject room = (GameObject) Instantiate(roomPrefab);
+					GameObject room = Instantiate(roomPrefab);
 					linkMazeObject(true,room);
 					
 					
@@ -127,7 +127,7 @@ namespace MelriRia.Bonuses {
 						endAnimation();
 					});
 					// MazeEnd opens its door once the camera comes within 13 units.
-					GameObject mazeEnd = (GameObject) Instantiate(mazeEndObject);
+					GameObject mazeEnd = Instantiate(mazeEndObject);
 					linkMazeObject(true,mazeEnd);
 					MazeEnd script = mazeEnd.GetComponent<MazeEnd>();
 					script.setTransformForFlare(mazeCamera);
@@ -144,7 +144,7 @@ namespace MelriRia.Bonuses {
 						roomPrefab = mazePrizeRoomObject;
 					}
 					
-					GameObject room = (GameObject) Instantiate(roomPrefab);
+					GameObject room = Instantiate(roomPrefab);
 					linkMazeObject(false,room);
 					
 					mazeRoom = room.GetComponent<MazeRoom>();
@@ -162,7 +162,7 @@ namespace MelriRia.Bonuses {
 					FollowWayPoints(mazeRoom.waypointsToRight,delegate{
 						endAnimation();
 					});
-					GameObject mazeEnd = (GameObject) Instantiate(mazeEndObject);
+					GameObject mazeEnd = Instantiate(mazeEndObject);
 					linkMazeObject(false,mazeEnd);
 					MazeEnd script = mazeEnd.GetComponent<MazeEnd>();
 					script.setTransformForFlare(mazeCamera);

@@ -27,12 +27,12 @@ namespace MelriRia.Bonuses
 			maze.OnRoomInteractionEnd+= OnRoomInteractionEnd;
 			
 			GoTweenChain tweenChainArrow1 = new GoTweenChain();
-		    GoTweenChain itemOne = tweenChainArrow1.append(getMoveLeft(arrowLeft.transform));
-		    GoTweenChain itemTwo = tweenChainArrow1.append(getMoveRight(arrowLeft.transform));
+		    tweenChainArrow1.append(getMoveLeft(arrowLeft.transform));
+		    tweenChainArrow1.append(getMoveRight(arrowLeft.transform));
 			
 			GoTweenChain tweenChainArrow2 = new GoTweenChain();
-		    GoTweenChain itemThree = tweenChainArrow2.append(getMoveRight(arrowRight.transform));
-		    GoTweenChain itemFour = tweenChainArrow2.append(getMoveLeft(arrowRight.transform));
+		    tweenChainArrow2.append(getMoveRight(arrowRight.transform));
+		    tweenChainArrow2.append(getMoveLeft(arrowRight.transform));
 		        
     		// Each arrow swings 20 units out and back at 0.5 seconds per half, then restarts
     		// forever.
@@ -64,16 +64,14 @@ namespace MelriRia.Bonuses
 			// The offset is relative and in local space.
 			config.addTweenProperty(new PositionTweenProperty(new Vector3(20,0,0),true,true));
 			config.setEaseType(GoEaseType.SineInOut);
-			GoTween moveLeft = new GoTween(transform,0.5f,config,(tween) => {});
-			return moveLeft;
+			return new GoTween(transform,0.5f,config,(tween) => {});
 		}
 		
 		GoTween getMoveLeft(Transform transform){
 			GoTweenConfig config = new GoTweenConfig();
 			config.addTweenProperty(new PositionTweenProperty(-new Vector3(20,0,0),true,true));
 			config.setEaseType(GoEaseType.SineInOut);
-			GoTween moveRight = new GoTween(transform,0.5f,config,(tween) => {});
-			return moveRight;
+			return new GoTween(transform,0.5f,config,(tween) => {});
 		}
 		
 		void hideArrows(){
@@ -103,7 +101,7 @@ namespace MelriRia.Bonuses
 	    public override void StartBonus(int scoreAmount, System.Action<int> onBonusEnd)
 	    {
 			prizeWon = scoreAmount;
-			GameObject mazeInstance = (GameObject) Instantiate(mazeObject);
+			GameObject mazeInstance = Instantiate(mazeObject);
 			maze = mazeInstance.GetComponent<Maze3D>();
 			maze.transform.parent = transform;
 			maze.wonChest = bonusDenominator;

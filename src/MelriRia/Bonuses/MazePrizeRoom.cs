@@ -21,7 +21,7 @@ namespace MelriRia.Bonuses
 			base.OpenChest (score);
 			SoundManager.sharedManager ().playEffect (DoorClip);
 			textMesh.text = "+" + score;
-			var coroutine = StartCoroutine (EndRoutine ());
+			StartCoroutine (EndRoutine ());
 			Debug.Log ("Isso?: " + score);
 		}
 
@@ -33,8 +33,8 @@ namespace MelriRia.Bonuses
 			float max = 1.1f;
 			// Pitch maps score linearly from 0.9 at 0 to 1.1 at 600, so 300 plays at 1.0. It is
 			// not clamped, so 900 gives 1.2.
-			float proportioned = min + (scorePrize / 600f) * (max - min);
-			m_win = SoundManager.sharedManager ().playEffectFromClip (winClip, proportioned);
+			float pitch = min + (scorePrize / 600f) * (max - min);
+			m_win = SoundManager.sharedManager ().playEffectFromClip (winClip, pitch);
 			yield return new WaitForSeconds (2);
 			poofSystem.Play ();
 			Diamond.SetActive (false);

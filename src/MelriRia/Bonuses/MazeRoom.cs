@@ -44,7 +44,7 @@ namespace MelriRia.Bonuses
 			// With an empty list currentChest stays null, so OpenChest falls back to the room
 			// animation.
 			if (mazeChests.Count > 0) {
-				var clone = Instantiate (mazeChests [indexChestToInstanciate]) as GameObject;
+				var clone = Instantiate (mazeChests [indexChestToInstanciate]);
 				clone.transform.position = chestMountPoint.position;
 				clone.transform.rotation = chestMountPoint.rotation;
 				// The pose is set before parenting, so the clone keeps the mount's world position
@@ -62,8 +62,8 @@ namespace MelriRia.Bonuses
 		}
 
 		public void UpdateLookParticleLookAt (Transform transform){
-			var p = GetComponentsInChildren<MazeLookAtCamera> ();
-			foreach (var item in p) {
+			var lookAtCameras = GetComponentsInChildren<MazeLookAtCamera> ();
+			foreach (var item in lookAtCameras) {
 				item.lookAt = transform;
 			}
 		}

@@ -8,7 +8,7 @@ namespace MelriRia.Bonuses {
 	/// </summary>
 	public class VaultCoinController : MonoBehaviour
     {
-        private const float rotationDuration = 1.7f;
+        private const float fallDurationSplit = 1.7f;
         private const float coinFallDuration = 2.2f;
         private const float bagFallDuration = 1.2f;
         private const float animationDuration = 1.7f;
@@ -107,22 +107,22 @@ namespace MelriRia.Bonuses {
 
         private void SetBagImage(int score)
         {
-            var set_sprite = this.sprite.SetSprite("VaultScene/" + score.ToString() +"_Bag");
+            this.sprite.SetSprite("VaultScene/" + score.ToString() +"_Bag");
             // Each shape gets its own collider size. Only the y offset changes and x is kept.
             this.boundingCircle.radius = this.bagRadius;
             this.boundingCircle.offset = new Vector2(this.boundingCircle.offset.x, bagYPosition);
             // Bags fall over 1.2 to 1.7 s and coins over 1.7 to 2.2 s, so bags tend to land
             // sooner.
-            this.getFallTween(gameObject, UnityEngine.Random.Range(bagFallDuration, rotationDuration)).play();
+            this.getFallTween(gameObject, UnityEngine.Random.Range(bagFallDuration, fallDurationSplit)).play();
             this.is_currenty_coin = false;
         }
 
         private void SetCoinImage(int score)
         {
-            var set_sprite = this.sprite.SetSprite("VaultScene/" + score.ToString() + "_Coin");
+            this.sprite.SetSprite("VaultScene/" + score.ToString() + "_Coin");
             this.boundingCircle.radius = this.coinRadius;
             this.boundingCircle.offset = new Vector2(this.boundingCircle.offset.x, coinYPosition);
-            this.getFallTween(gameObject, UnityEngine.Random.Range(rotationDuration, coinFallDuration)).play();
+            this.getFallTween(gameObject, UnityEngine.Random.Range(fallDurationSplit, coinFallDuration)).play();
             this.is_currenty_coin = true;
         }
 

@@ -48,8 +48,8 @@ namespace MelriRia.Bonuses {
             // afterwards.
             while (VaultController.instance.time > 0)
             {
-                int multiple = UnityEngine.Random.Range(1, 4);
-                for (int i = 0; i < multiple; ++i)
+                int pieceCount = UnityEngine.Random.Range(1, 4);
+                for (int i = 0; i < pieceCount; ++i)
                 {
                     // x lies between the two bounds, y between yBound and the spawner's height,
                     // and z is the spawner's.
@@ -57,10 +57,10 @@ namespace MelriRia.Bonuses {
                         (UnityEngine.Random.Range(leftBound.transform.position.x, rightBound.transform.position.x),
                         UnityEngine.Random.Range(yBound.transform.position.y, gameObject.transform.position.y),
                          gameObject.transform.position.z);
-                    var obj = (GameObject)Instantiate(coin, position, Quaternion.identity);
-                    VaultCoinController temp = obj.GetComponent<VaultCoinController>();
+                    var obj = Instantiate(coin, position, Quaternion.identity);
+                    VaultCoinController coinController = obj.GetComponent<VaultCoinController>();
                     int choice = generateBiasedChoice();         
-                    temp.SetScore(this.possibleValues[choice]);
+                    coinController.SetScore(this.possibleValues[choice]);
                 }
                 yield return new WaitForSeconds(0.5f);
             }
@@ -68,7 +68,7 @@ namespace MelriRia.Bonuses {
 
         public void BeginSpawn()
         {
-            Coroutine spwan_routine = StartCoroutine(Spawn());
+            StartCoroutine(Spawn());
         }
 
         /// <summary>
